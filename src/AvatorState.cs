@@ -1,0 +1,14 @@
+using UnityEngine;
+using AD;
+using UnityEngine.UIElements;
+
+/// <summary>
+/// Avatar states covering the start, clear, fail and idle outcomes.
+/// </summary>
+public enum AvatorState
+{
+    Start,
+    Clear,
+    Fail,
+    Idle,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members of its own; everything comes from LPCommonPopup.
+/// </summary>
+public class FriendsOvertakingPopup : LPCommonPopup
+{
+}

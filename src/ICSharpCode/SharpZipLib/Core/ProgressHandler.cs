@@ -1,0 +1,7 @@
+namespace ICSharpCode.SharpZipLib.Core
+{
+    /// <summary>
+    /// A handler that reports progress through the progress arguments.
+    /// </summary>
+    public delegate void ProgressHandler(object sender, ProgressEventArgs e);
+}

@@ -1,0 +1,16 @@
+using Common;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Menu behaviour whose Start and Update currently do nothing.
+/// </summary>
+public class MenuUIControl : MonoBehaviour {
+    // Use this for initialization
+    void Start() {
+    }
+
+    // Update is called once per frame
+    void Update() {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No members. The component adds nothing beyond its type.
+/// </summary>
+public class PackageItem : MonoBehaviour
+{
+}

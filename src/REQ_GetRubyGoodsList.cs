@@ -1,0 +1,83 @@
+//@@WSPROTO_START  
+using System.Net;
+using System.IO;
+public sealed class REQ_GetRubyGoodsList : XDR.IMessage
+{
+    /// <summary>
+    /// Identifier written first and checked in Load; it must match the peer's value for this
+    /// request.
+    /// </summary>
+    public const int nMsgID = (int)0x05b99e0a;
+
+    /// <summary>
+    /// When true, the identifier is left out because this message is nested inside another.
+    /// </summary>
+    private bool bSubMessageFlag;
+    public long userNo;
+
+    public REQ_GetRubyGoodsList()
+    {
+        bSubMessageFlag = false;
+    }
+
+    public override int GetID()
+    {
+        return nMsgID;
+    }
+
+    public override string GetName()
+    {
+        return "REQ_GetRubyGoodsList";
+    }
+
+    /// <summary>
+    /// Identifier plus userNo; this must stay in step with the fields Save writes.
+    /// </summary>
+    public override int GetLength()
+    {
+        int nLength = 0;
+
+        if (!bSubMessageFlag)
+        {
+            nLength += XDR.Translator.Serializer.GetIntLength(nMsgID);
+        }
+        nLength += XDR.Translator.Serializer.GetLongLength(userNo);
+        return nLength;
+    }
+
+    public override void Save(BinaryWriter stream)
+    {
+        if (!bSubMessageFlag)
+        {
+            stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
+        }
+        // The only payload is userNo, so Load must read back exactly this one long.
+        XDR.Translator.Serializer.SaveLong(stream, userNo);
+    }
+
+    public override void Load(BinaryReader stream)
+    {
+        if (!bSubMessageFlag)
+        {
+            // NetworkToHostOrder turns the big-endian identifier back into host order before it is
+            // compared.
+            int nReadMsgID = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            if (nReadMsgID != nMsgID)
+            {
+                throw new XDR.XDRException("REQ_GetRubyGoodsList.Load() - Invalid message identifier");
+            }
+        }
+        userNo = XDR.Translator.Serializer.LoadLong(stream);
+    }
+
+    public override void SetSubMessageFlag(bool bSubMessageFlag)
+    {
+        this.bSubMessageFlag = bSubMessageFlag;
+    }
+
+    public override bool GetSubMessageFlag()
+    {
+        return bSubMessageFlag;
+    }
+}
+//@@WSPROTO_END

@@ -1,0 +1,117 @@
+using System.IO;
+using System.Net;
+
+/// <summary>
+/// 宝岛信息
+/// </summary>
+public sealed class REQ_TreasureIslandList : XDR.IMessage
+{
+
+    /// <summary>
+    /// The leading number is checked in Load and throws XDRException on a mismatch.
+    /// </summary>
+    public const int nMsgID = 161905530;
+    private bool bSubMessageFlag;
+
+    public REQ_TreasureIslandList()
+    {
+        bSubMessageFlag = false;
+    }
+
+    /// <summary>
+    /// This is the only body field. It is signed, though the island type ids in other messages are
+    /// uint.
+    /// </summary>
+    public int treasureIslandTypeId;
+
+    #region IMessage Impl
+
+    /// <summary>
+    /// 获取消息号。 
+    /// </summary>
+    /// <returns>消息号。</returns>
+    public override int GetID()
+    {
+        return nMsgID;
+    }
+
+    /// <summary>
+    /// 获取消息名称。
+    /// </summary>
+    /// <returns>消息名称。</returns>
+
+    public override string GetName()
+    {
+        return "REQ_TreasureIslandList";
+    }
+
+
+    /// <summary>
+    /// 获得该消息的长度，以字节计。
+    /// </summary>
+    /// <returns>消息长度。</returns>
+    public override int GetLength()
+    {
+        // The size is the header plus one int body field, or just the body when this is a
+        // sub-message.
+        int nSize = 0;
+
+        // 消息头信息
+        if (!bSubMessageFlag)
+        {
+            nSize += XDR.Translator.Serializer.GetIntLength(nMsgID);
+        }
+
+        // 消息体信息 
+        nSize += XDR.Translator.Serializer.GetIntLength(treasureIslandTypeId);
+
+        return nSize;
+    }
+
+
+    public override void Save(BinaryWriter stream)
+    {
+        // 消息头信息
+        if (!bSubMessageFlag)
+        {
+            // nMsgID要求是BigEndian，因此调用NetworkOrder进行转换
+            stream.Write(IPAddress.HostToNetworkOrder(nMsgID));
+        }
+
+        // 消息体信息
+        XDR.Translator.Serializer.SaveInt(stream, treasureIslandTypeId);
+
+    }
+
+    /// <summary>
+    /// After the header check, the stream must hold exactly one int for the body.
+    /// </summary>
+    public override void Load(BinaryReader stream)
+    {
+        // 消息头信息
+        if (!bSubMessageFlag)
+        {
+            // nMsgID要求是BigEndian，因此调用NetworkOrder进行转换
+            int messageId = IPAddress.NetworkToHostOrder(stream.ReadInt32());
+            if (messageId != nMsgID)
+            {
+                throw new XDR.XDRException("REQ_TreasureIslandList.Load() - Invalid message identifier");
+            }
+        }
+
+        // 消息体信息  
+        treasureIslandTypeId = XDR.Translator.Serializer.LoadInt(stream);
+    }
+
+
+    public override void SetSubMessageFlag(bool bSubMessageFlag)
+    {
+        this.bSubMessageFlag = bSubMessageFlag;
+    }
+
+    public override bool GetSubMessageFlag()
+    {
+        return bSubMessageFlag;
+    }
+    #endregion
+}

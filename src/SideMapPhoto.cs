@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Side map photo; all behaviour comes from HorizontalPhoto.
+/// </summary>
+public class SideMapPhoto : HorizontalPhoto {
+}

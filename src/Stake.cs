@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to Armor. It behaves exactly as an Armor, and only the type differs.
+/// </summary>
+public class Stake : Armor
+{
+}
