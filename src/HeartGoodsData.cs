@@ -2,6 +2,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //0x02c820da/46670042
 public sealed class HeartGoodsData : XDR.IMessage

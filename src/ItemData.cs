@@ -2,6 +2,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //0x02407bfa/37780474
 public sealed class ItemData : XDR.IMessage

@@ -2,6 +2,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //0x0c1d963a/203265594
 public sealed class ItemGoodsData : XDR.IMessage

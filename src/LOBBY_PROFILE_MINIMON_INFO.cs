@@ -2,6 +2,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //0x02c629ba/46541242
 public sealed class LOBBY_PROFILE_MINIMON_INFO : XDR.IMessage

@@ -2,6 +2,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //0x061e912a/102666538
 public sealed class LOBBY_PROFILE_USER_INFO : XDR.IMessage

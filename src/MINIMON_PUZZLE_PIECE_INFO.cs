@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //POST_CMD_MINIMON_PUZZLE_PIECE_INFO	0x0130cf3a	19975994
 public sealed class MINIMON_PUZZLE_PIECE_INFO : XDR.IMessage

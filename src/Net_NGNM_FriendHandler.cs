@@ -3,6 +3,7 @@ using System.Net;
 using System.IO;
 using System.Collections.Generic;
 using XDR;
+using Translator = XDR.Translator;
 using XDR.Translator;
 
 /// <summary>

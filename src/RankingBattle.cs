@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //POST_CMD_PLAYER_LEVEL_CLEAR_REWARD_INFO	0x0f908bca	261131210
 public sealed class LEVEL_CLEAR_REWARD_INFO : XDR.IMessage

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 public sealed class XDRInGameStat : XDR.IMessage
 {

@@ -2,6 +2,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //0x0a8e13aa/177083306
 public sealed class XDRMinimon : XDR.IMessage

@@ -2,6 +2,7 @@ using System.IO;
 using System.Net;          //Network,LAN
 using System.Net.Sockets;
 using XDR;
+using Translator = XDR.Translator;
 
 //0x0c55ce7a/206950010
 public sealed class XDRRangedValue : XDR.IMessage

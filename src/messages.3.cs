@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using XDR;
+using Translator = XDR.Translator;
 
 /// <summary>
 /// Request for an island of the given type; the body is a single int after the optional id.

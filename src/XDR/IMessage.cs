@@ -7,6 +7,7 @@ namespace XDR
 	/// Base for protocol messages that write themselves to a binary stream and read themselves
 	/// back.
 	/// </summary>
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
 	public abstract class IMessage
 	{
 		//메시지 ID
