@@ -21,6 +21,7 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> _sceneLoads = new List<AsyncOperation>();
 		static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 		static readonly Stopwatch _clock = Stopwatch.StartNew();
+		static readonly HashSet<string> _keepEmpty = new HashSet<string>();
 
 		// While a scene or prefab is built, or a tree copied, new parts wait here for their lifecycle.
 		static List<GameObject> _pendingObjects;
@@ -38,6 +39,12 @@ namespace UnityEngine
 		public static void RegisterPrefab(string path, Func<GameObject> build) { _prefabs[path] = build; }
 
 		public static bool HasScene(string name) { return _scenes.ContainsKey(name); }
+
+		// Names reference fields that the scene leaves empty, so they get no placeholder.
+		public static void KeepEmpty(Type type, params string[] fields)
+		{
+			foreach (string field in fields) _keepEmpty.Add(type.FullName + "." + field);
+		}
 
 		public static IList<GameObject> Roots { get { return _roots.AsReadOnly(); } }
 
@@ -81,6 +88,7 @@ namespace UnityEngine
 			_invokes.Clear();
 			_toDestroy.Clear();
 			_sceneLoads.Clear();
+			_keepEmpty.Clear();
 			_currentScene = "";
 			Input.Reset();
 		}
@@ -611,7 +619,7 @@ namespace UnityEngine
 					if (value == null) { value = Activator.CreateInstance(ft); f.SetValue(target, value); }
 					Fill(value, owner, references, scope, depth + 1);
 				}
-				else if (references && typeof(Object).IsAssignableFrom(ft) && ReferenceEquals(value, null))
+				else if (references && typeof(Object).IsAssignableFrom(ft) && ReferenceEquals(value, null) && !_keepEmpty.Contains(f.DeclaringType.FullName + "." + f.Name))
 				{
 					Object reference = Reference(ft, f.Name, owner, scope, depth);
 					if (reference != null) f.SetValue(target, reference);

@@ -81,9 +81,10 @@ namespace UnityEngine
 		public void Dispose() { }
 	}
 
-	// A pack is a zip file. Its entry "main.txt" names the main asset: a component type, whose
-	// array fields take the pack's other entries under a folder of the field's name, or an entry
-	// name, whose file is the main asset itself.
+	// A pack is a zip file. The first line of its entry "main.txt" names the main asset: an entry,
+	// whose file is the main asset itself, or a component type, whose array fields take the pack's
+	// other entries under a folder of the field's name and whose other fields take the values of the
+	// following "field=value" lines.
 	public class AssetBundle : Object
 	{
 		Object _mainAsset;
@@ -100,9 +101,10 @@ namespace UnityEngine
 				{
 					ZipArchiveEntry main = zip.GetEntry("main.txt");
 					if (main == null) return bundle;
-					string what = Read(main).Trim();
+					string[] lines = Read(main).Split('\n');
+					string what = lines[0].Trim();
 					ZipArchiveEntry file = zip.GetEntry(what);
-					bundle._mainAsset = file != null ? Asset(file, typeof(Object)) : Holder(zip, what);
+					bundle._mainAsset = file != null ? Asset(file, typeof(Object)) : Holder(zip, what, lines);
 				}
 			}
 			catch (InvalidDataException)
@@ -114,7 +116,7 @@ namespace UnityEngine
 
 		public void Unload(bool unloadAllLoadedObjects) { _destroyed = true; }
 
-		static Object Holder(ZipArchive zip, string typeName)
+		static Object Holder(ZipArchive zip, string typeName, string[] lines)
 		{
 			Type type = null;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
@@ -136,6 +138,13 @@ namespace UnityEngine
 					Array items = Array.CreateInstance(element, entries.Count);
 					for (int i = 0; i < entries.Count; i++) items.SetValue(Asset(entries[i], element), i);
 					f.SetValue(c, items);
+				}
+				for (int i = 1; i < lines.Length; i++)
+				{
+					int eq = lines[i].IndexOf('=');
+					if (eq < 0) continue;
+					FieldInfo f = type.GetField(lines[i].Substring(0, eq).Trim(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (f != null) f.SetValue(c, Convert.ChangeType(lines[i].Substring(eq + 1).Trim(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
 				}
 			});
 			return holder;
