@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Calvirix;
+using Lpp;
 
 /// <summary>
 /// One cell of the board grid, addressed by posX and posY. It owns the piece resting on it and
@@ -699,6 +699,7 @@ public class BaseHold : StageObject
 			case BaseHoldState.Fixture:
 			case BaseHoldState.MagicPot:
 			case BaseHoldState.Empty:
+			{
 				BaseHold north = GetDirection( LPDirection.North );
 				if( north != null ) {
 					BaseHoldState baseState = north.baseState;
@@ -714,6 +715,7 @@ public class BaseHold : StageObject
 
 					_floor.gameObject.SetActive( true );
 				}
+			}
 				break;
 				
 			// A passage hides pieces outright when fed from above. Otherwise it clips against the
@@ -2655,7 +2657,7 @@ public class BaseHold : StageObject
 			}
 
 			--jellyCount;
-			if( Scoreboard.instance.missionType == Calvirix.MissionType.JellyClear ) {
+			if( Scoreboard.instance.missionType == MissionType.JellyClear ) {
 				Scoreboard.instance.Achieve( 0, 0 );
 			}
 		}
@@ -4266,7 +4268,7 @@ public class BaseHold : StageObject
 
 			_stage._history.AddHistory( _fixtureCategory );
 
-			if( Scoreboard.instance.missionType == Calvirix.MissionType.ChainmanClear ) {
+			if( Scoreboard.instance.missionType == MissionType.ChainmanClear ) {
 				Scoreboard.instance.Achieve( 0, 0 );
 			}
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Calvirix;
+using Lpp;
 using UnityEngine;
 
 public class ChainmanClear : Mission

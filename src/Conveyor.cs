@@ -519,7 +519,7 @@ public class Conveyor : MonoBehaviour {
 		}
 
 		bh = _basehold.GetDirection(dir);
-		if ((bh == null) || ((bh.baseState != BaseHold.State.Empty) && (!bh.ContainObject(Fly.Indexer.Conveyor)))) {
+		if ((bh == null) || ((bh.baseState != BaseHoldState.None) && (!bh.ContainObject(Fly.Indexer.Conveyor)))) {
 			Logger.Log("Can't place conveyor there."); return;
 		}
 
@@ -592,7 +592,7 @@ public class Conveyor : MonoBehaviour {
 		holds.Add(_basehold);
 		bool jammed = false;
 		
-		if (_basehold.baseState != BaseHold.State.Empty) {
+		if (_basehold.baseState != BaseHoldState.None) {
 			jammed = true;
 		}
 		
@@ -600,7 +600,7 @@ public class Conveyor : MonoBehaviour {
 			BaseHold prevBaseHold = GetPrevBaseHold();
 			// The holds.Contains check ends the walk when the far-end link brings it back round.
 			while (prevBaseHold != null && !holds.Contains(prevBaseHold)) {
-				if (prevBaseHold.baseState != BaseHold.State.Empty) {
+				if (prevBaseHold.baseState != BaseHoldState.None) {
 					jammed = true;
 					break;
 				}
@@ -614,7 +614,7 @@ public class Conveyor : MonoBehaviour {
 		if (!jammed) {
 			BaseHold nextBaseHold = GetNextBaseHold();
 			while (nextBaseHold != null && !holds.Contains(nextBaseHold)) {
-				if (nextBaseHold.baseState != BaseHold.State.Empty) {
+				if (nextBaseHold.baseState != BaseHoldState.None) {
 					jammed = true;
 					break;
 				}
@@ -856,7 +856,7 @@ public class Conveyor : MonoBehaviour {
 
 		}
 
-		if (_basehold.fixtureCategory != Category.None) {
+		if (_basehold.fixtureCategory != FixtureCategory.None) {
 			_basehold.AnimSmokeEffect();
 		}
 	}

@@ -348,6 +348,9 @@ public enum Notification
   MissionClear = 1,  // 게임 미션 클리어 - 무슨 행위였더라..
   MissionFail = 2,  // 게임 미션 실패시 중 캔디 던지기 행위에서 딜레이 후 발생
   PartyTime = 3,  // 이벤트 시작시 - 플레쉬카드 밖에서는 생기지 않아요. 플레쉬카드에서 그 효과를 확장시킬때 응용하기
+  Purchase_Continue_by_turn = 4,
+  Purchase_Continue_by_bomb = 5,
+  Purchase_Continue_by_bomb_and_turn = 6,
 }
 
 /**
@@ -369,7 +372,8 @@ public enum Equipment
   Baram,       // 바람 장비
   CupCake1,     // 1*1 컵케잌 장비
   CupCake2,     // 2*1 쭉파이 장비
-  CupCake3     // 3*3 확장 컵케익 장비
+  CupCake3,     // 3*3 확장 컵케익 장비
+  Gift
 }
 
 /**
@@ -436,7 +440,9 @@ public enum ClippingState
  */
 public enum BaseHoldState
 {
-  None = -1,
+  // Mended: None was -1, which made every "(state & filter) != None" test true (every cell read as
+  // an entrance). The plain cell is 0 under both names, as the cell code uses them.
+  None = 0,
   Normal = 0,
   /// <summary>
   /// Bits 0–7 are entrance kinds, masked by EntranceFilter (0xff). Bits 8–11 are exit kinds, masked

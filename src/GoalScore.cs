@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Calvirix;
+using Lpp;
 using UnityEngine;
 
 public class GoalScore : Mission

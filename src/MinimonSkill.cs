@@ -1,5 +1,5 @@
 using UnityEngine;
-using Fly;
+using static Fly;
 using System.Collections.Generic;
 using System.Linq;
 

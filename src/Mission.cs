@@ -11,7 +11,7 @@ using UnityEngine;
 public abstract class Mission : MonoBehaviour
 {
     /// <summary>
-    /// Values are stored as Calvirix.SecInt and converted on each access. A new objective starts
+    /// Values are stored as Lpp.SecInt and converted on each access. A new objective starts
     /// with category -1 so it matches no category until one is assigned.
     /// </summary>
     [System.Serializable]
@@ -19,10 +19,10 @@ public abstract class Mission : MonoBehaviour
     {
         public Objective()
         {
-            _category = new Calvirix.SecInt( -1 );
-            _count = new Calvirix.SecInt( 0 );
+            _category = new Lpp.SecInt( -1 );
+            _count = new Lpp.SecInt( 0 );
 
-            _initCount = new Calvirix.SecInt( 0 );
+            _initCount = new Lpp.SecInt( 0 );
         }
 
         public int category
@@ -33,7 +33,7 @@ public abstract class Mission : MonoBehaviour
             }
             set
             {
-                _category = (Calvirix.SecInt) value;
+                _category = (Lpp.SecInt) value;
             }
         }
 
@@ -45,7 +45,7 @@ public abstract class Mission : MonoBehaviour
             }
             set
             {
-                _count = (Calvirix.SecInt)value;
+                _count = (Lpp.SecInt)value;
             }
         }
 
@@ -58,7 +58,7 @@ public abstract class Mission : MonoBehaviour
 
             set
             {
-                _initCount = (Calvirix.SecInt) value;
+                _initCount = (Lpp.SecInt) value;
             }
         }
 
@@ -72,9 +72,9 @@ public abstract class Mission : MonoBehaviour
             _initCount = null;
         }
 
-        private Calvirix.SecInt _category = null;
-        private Calvirix.SecInt _count = null;
-        private Calvirix.SecInt _initCount = null;
+        private Lpp.SecInt _category = null;
+        private Lpp.SecInt _count = null;
+        private Lpp.SecInt _initCount = null;
     }
     
     public const float exposeDuration = 1.5f;

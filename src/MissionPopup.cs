@@ -316,7 +316,7 @@ public class MissionPopup : LPCommonPopup
 				}
 			}
 		}
-		else if ( type == MissionType.ScoreClear )
+		else if ( type == MissionType.GoalScore )
 		{
 			_missionBlock.SetActive(false);
 			_missionCupCake.SetActive(false);

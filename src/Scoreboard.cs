@@ -17,9 +17,9 @@ public class Scoreboard : MonoBehaviour
 	/// </summary>
 	public static Scoreboard instance { get; private set; }
 
-	private Calvirix.SecInt _gradePointOne;
-    private Calvirix.SecInt _gradePointTwo;
-    private Calvirix.SecInt _gradePointThree;
+	private Lpp.SecInt _gradePointOne;
+    private Lpp.SecInt _gradePointTwo;
+    private Lpp.SecInt _gradePointThree;
 
     private int _clearTurn;
 	[SerializeField]
@@ -37,7 +37,7 @@ public class Scoreboard : MonoBehaviour
         }
         set
         {
-            _gradePointOne = (Calvirix.SecInt)value;
+            _gradePointOne = (Lpp.SecInt)value;
         }
     }
     public int gradePointTwo
@@ -48,7 +48,7 @@ public class Scoreboard : MonoBehaviour
         }
         set
         {
-            _gradePointTwo = (Calvirix.SecInt)value;
+            _gradePointTwo = (Lpp.SecInt)value;
         }
     }
     public int gradePointThree
@@ -59,7 +59,7 @@ public class Scoreboard : MonoBehaviour
         }
         set
         {
-            _gradePointThree = (Calvirix.SecInt)value;
+            _gradePointThree = (Lpp.SecInt)value;
         }
     }
     public int clearTurn
@@ -82,15 +82,15 @@ public class Scoreboard : MonoBehaviour
     {
         instance = this;
 
-		_score = new Calvirix.SecInt(0);
-		_bonus = new Calvirix.SecInt(0);
-		_combo = new Calvirix.SecInt(0);
-		_minimonBonus = new Calvirix.SecInt(0);
-		_minimonBonusRatio = new Calvirix.SecInt(0);
+		_score = new Lpp.SecInt(0);
+		_bonus = new Lpp.SecInt(0);
+		_combo = new Lpp.SecInt(0);
+		_minimonBonus = new Lpp.SecInt(0);
+		_minimonBonusRatio = new Lpp.SecInt(0);
 
-        _gradePointOne = new Calvirix.SecInt( 0 );
-        _gradePointTwo = new Calvirix.SecInt( 0 );
-        _gradePointThree = new Calvirix.SecInt( 0 );
+        _gradePointOne = new Lpp.SecInt( 0 );
+        _gradePointTwo = new Lpp.SecInt( 0 );
+        _gradePointThree = new Lpp.SecInt( 0 );
     }
 	
 	private void Start()
@@ -308,15 +308,15 @@ public class Scoreboard : MonoBehaviour
 
     #region Score
 
-	Calvirix.SecInt _score;
+	Lpp.SecInt _score;
 
-	Calvirix.SecInt _bonus;
+	Lpp.SecInt _bonus;
 	
-	Calvirix.SecInt _minimonBonus;
+	Lpp.SecInt _minimonBonus;
 
-	Calvirix.SecInt _minimonBonusRatio;
+	Lpp.SecInt _minimonBonusRatio;
 
-    Calvirix.SecInt _combo;
+    Lpp.SecInt _combo;
     float _matchTime;
 	
 	[SerializeField]
@@ -330,7 +330,7 @@ public class Scoreboard : MonoBehaviour
         }
         set
         {
-			_score = (Calvirix.SecInt) value;
+			_score = (Lpp.SecInt) value;
             if (mission)
             {       
                 mission.UpdateScore(_score);
@@ -341,13 +341,13 @@ public class Scoreboard : MonoBehaviour
 	public int minimonBonus
 	{
 		get {	return _minimonBonus;	}
-		set {	_minimonBonus = (Calvirix.SecInt)value;	}
+		set {	_minimonBonus = (Lpp.SecInt)value;	}
 	}
 
 	public int minimonBonusRatio
 	{
 		get {	return _minimonBonusRatio;	}
-		set {	_minimonBonusRatio = (Calvirix.SecInt)value;	}
+		set {	_minimonBonusRatio = (Lpp.SecInt)value;	}
 	}
 
     /// <summary>
@@ -362,7 +362,7 @@ public class Scoreboard : MonoBehaviour
             GameUIControl.instance.SetBonusScore(_bonus);
         }
 
-        _bonus = (Calvirix.SecInt)0;
+        _bonus = (Lpp.SecInt)0;
     }
 
     /// <summary>
@@ -391,7 +391,7 @@ public class Scoreboard : MonoBehaviour
         }
         set
         {
-            _combo = (Calvirix.SecInt) value;
+            _combo = (Lpp.SecInt) value;
         }
     }
 
@@ -402,9 +402,9 @@ public class Scoreboard : MonoBehaviour
         _matchTime = Time.time;
 
 		// Integer Random.Range excludes its maximum, so this picks one of 11 consecutive sound
-		// tags starting at 同.
+		// tags starting at Combo1 (the tag was garbled here; mended).
 		int rand = UnityEngine.Random.Range(0, 11);
-        Speaker.instance.Play((SoundTags)((int)SoundTags.同 + rand));
+        Speaker.instance.Play((SoundTags)((int)SoundTags.Combo1 + rand));
     }
 
     /// <summary>

@@ -306,7 +306,7 @@ public partial class Stage : MonoBehaviour{
 		Jewel.readyCount++;
 		// If the pool has no object, the popup and its sound are skipped but the moves are still
 		// added.
-		var go = _flyweights.Acquire(97) as GameObject;
+		var go = (GameObject)_flyweights.Acquire(97);
 		if (go != null) {
 			Speaker.instance.Play(SoundTags.IG_FX_MINIMON_PLUS_MOVE);
 			var pos = GameUIControl.instance.GetTurnPosition();

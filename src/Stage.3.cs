@@ -777,7 +777,7 @@ public partial class Stage : MonoBehaviour {
         // Before the plain fill, try to seed one wall-limited sequence so that exactly one swap is
         // available on the board; the cells used are removed from the list so the final fill
         // leaves them alone.
-        if (_judge.QueryForBaseHoldSequence(limitedToWall: true))
+        if (_judge.QueryForBaseHoldSequence(ignoreJewel: true))
         {// sequence는 주로 hyperbomb가 사용한다. 이는 한 라인을 전부 제거한다.
             var indices = new List<int>();
             var penders = new List<BaseHold>();

@@ -189,7 +189,7 @@ public partial class Stage : MonoBehaviour
 
 		public void AddHistory(HyperCategory hyperCategory)
 		{
-			if (hyperCategory == HyperCategory.None)
+			if (hyperCategory == HyperCategory.Normal)
 			{
 				return;
 			}

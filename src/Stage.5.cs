@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Fly;
+using static Fly;
 
 public partial class Stage : MonoBehaviour
 {
@@ -96,24 +96,24 @@ public partial class Stage : MonoBehaviour
             if (target.jewel)
                 target.jewel.AddBurstHyper();
 
-            InterActable.Category _selCategory;
+            Category _selCategory;
 
             // Without a partner the colour comes from _trigger. If _trigger is None, a random
             // colour that still has breakable cells is used.
             if (remainder == null)
             {
-                if (_trigger != InterActable.Category.None)
+                if (_trigger != Category.None)
                 {
                     _selCategory = _trigger;
                 }
                 else
                 {
-                    List<InterActable.Category> lst = new List<InterActable.Category>();
+                    List<Category> lst = new List<Category>();
                     // Yellow is the fallback when no colour among the first maxCategory colours
                     // has a breakable cell.
-                    _selCategory = InterActable.Category.Yellow;
+                    _selCategory = Category.Yellow;
                     for (int i = 0; i < _stage.controls.maxCategory; ++i)
-                        lst.Add((InterActable.Category)i);
+                        lst.Add((Category)i);
 
                     while (lst.Count > 0)
                     {
@@ -325,7 +325,7 @@ public partial class Stage : MonoBehaviour
         /// Rainbow trail that bangs dest when it lands. The counters are raised here and lowered in
         /// the completion callback, so the stage waits for every trail in flight.
         /// </summary>
-        void ShowRainbowTrailEffect(BaseHold begin, BaseHold dest, float dur, InterActable.Category trigger)
+        void ShowRainbowTrailEffect(BaseHold begin, BaseHold dest, float dur, Category trigger)
         {
             ++_stage.hyperBangCount;
             ++Jewel.readyCount;
@@ -400,7 +400,7 @@ public partial class Stage : MonoBehaviour
         /// Same as ShowRainbowTrailEffect, but uses the trail object stored on dest's
         /// SuperRainbowTrail slot instead of the pool. The slot is removed when the trail lands.
         /// </summary>
-        void ShowSuperRainbowTrailEffect(BaseHold begin, BaseHold dest, float dur, InterActable.Category trigger)
+        void ShowSuperRainbowTrailEffect(BaseHold begin, BaseHold dest, float dur, Category trigger)
         {
             ++_stage.hyperBangCount;
             ++Jewel.readyCount;
@@ -590,7 +590,7 @@ public partial class Stage : MonoBehaviour
 
                 Jewel jewel = target_.jewel;
                 // Colourless jewels are animated only when they are I-category specials.
-                if (jewel.category != InterActable.Category.None ||
+                if (jewel.category != Category.None ||
                     (jewel.IsHyper && jewel.hyperCategory == HyperCategory.I))
                 {
                     target_.highlighted = true;

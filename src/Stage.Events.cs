@@ -68,7 +68,7 @@ public partial class Stage : MonoBehaviour
 					var bh = w[iter1][iter2];
 					var j = bh.jewel;
 					
-					if(j != null && j.IsMatchable && bh.fixtureCategory == Fixture.None)
+					if(j != null && j.IsMatchable && bh.fixtureCategory == FixtureCategory.None)
 					{
 						if(j.isRefreshable)
 						{
@@ -414,7 +414,7 @@ public partial class Stage : MonoBehaviour
 					
 					foreach(var nbr2 in nbr)
 					{
-						if(nbr2 != null && _list.Contains(nbr2) == true && nbr2.baseState == BaseState.None)
+						if(nbr2 != null && _list.Contains(nbr2) == true && nbr2.baseState == BaseHoldState.None)
 						{
 							for(var j=0 ; j<_hyper.Count ; ++j)
 							{
@@ -438,7 +438,7 @@ public partial class Stage : MonoBehaviour
 				
 				foreach(var nbr2 in nbr)
 				{
-					if(nbr2 != null && _list.Contains(nbr2) == true && nbr2.baseState == BaseState.None)
+					if(nbr2 != null && _list.Contains(nbr2) == true && nbr2.baseState == BaseHoldState.None)
 					{
 						return true;
 					}
@@ -450,7 +450,7 @@ public partial class Stage : MonoBehaviour
 					
 					foreach(var nbr3 in nbr2)
 					{
-						if(nbr3 != null && _list.Contains(nbr3) == true && nbr3.baseState == BaseState.None)
+						if(nbr3 != null && _list.Contains(nbr3) == true && nbr3.baseState == BaseHoldState.None)
 						{
 							nbr3.jewel.Exchange(_rainbow[0]);
 							return true;
@@ -852,7 +852,7 @@ public partial class Stage : MonoBehaviour
 			
 			foreach(var bang in bangs)
 			{
-				bang.basehold.Bang(trigger);
+				bang.basehold.Bang(trigger, false, false);
 			}
 		}
 		

@@ -253,7 +253,7 @@ public partial class Stage : MonoBehaviour
         {
             for (int j = 0; j < _baseholds[i].Length; j++)
             {
-                if (_baseholds[i][j].baseState == BaseHold.State.Normal)
+                if (_baseholds[i][j].baseState == BaseHoldState.Normal)
                 {
                     BaseHold bas = _baseholds[i][j];
                     if (bas.HasJewel())
@@ -811,10 +811,12 @@ public partial class Stage : MonoBehaviour
         {
             Logger.LogError("not contain IT_MAGICWAND");
         }
-        if (LPGameData.instance._dicInventory.ContainsKey((ushort)ItemType.IT_ADDMOVE))
+        // Mended: read IT_ADDMOVE (the pre-game +3), while the in-game move item it logs and buys is
+        // IT_ADDMOVE_FIVE.
+        if (LPGameData.instance._dicInventory.ContainsKey((ushort)ItemType.IT_ADDMOVE_FIVE))
         {
             Logger.Log("contain IT_ADDMOVE_FIVE");
-            GameUIControl.instance._itemMovePlusCount.Text = LPGameData.instance._dicInventory[(ushort)ItemType.IT_ADDMOVE].nRemainCount.ToString();
+            GameUIControl.instance._itemMovePlusCount.Text = LPGameData.instance._dicInventory[(ushort)ItemType.IT_ADDMOVE_FIVE].nRemainCount.ToString();
         }
         else
         {

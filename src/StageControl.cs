@@ -1952,7 +1952,7 @@ public class StageControl : MonoBehaviour
         Logger.Log("ReadStage");
         string strType = (string)dict["type"];
         _stageType = (StageType)(int)EnumHelper.Parse(typeof(StageType), strType);
-        if (_stageType == StageType.NORMAL)
+        if (_stageType == StageType.Turn)
         {
             // The level's own turn count is used in the map tool or when the start info carries no
             // turn override.

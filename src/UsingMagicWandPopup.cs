@@ -1,11 +1,9 @@
-using GameDB;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Item-use popup with no behaviour of its own beyond LPCommonPopup.
 /// </summary>
-public class UsingMagicWandPopup : LPCommonPopup
+public class UsingMagicWandPopup : UsingItemPopup
 {
 
 }
