@@ -148,7 +148,17 @@ namespace UnityEngine
 
 		public Material() { }
 
-		public Material(Shader shader) { name = shader == null ? "" : shader.name; }
+		public Material(Shader shader)
+		{
+			name = shader == null ? "" : shader.name;
+			this.shader = shader;
+		}
+
+		public Shader shader { get; set; }
+
+		public Texture mainTexture { get; set; }
+
+		public int renderQueue { get; set; }
 
 		public void SetMatrix(string propertyName, Matrix4x4 matrix) { _matrices[propertyName] = matrix; }
 	}
@@ -206,8 +216,14 @@ namespace UnityEngine
 		readonly List<AnimationState> _states = new List<AnimationState>();
 		AnimationState _playing;
 		float _playStart;
+		AnimationClip _clip;
 
-		public AnimationClip clip { get; set; }
+		// An animation that nobody gave a clip plays a blank one of the untimed length.
+		public AnimationClip clip
+		{
+			get { return _clip ?? (_clip = new AnimationClip { name = "default" }); }
+			set { _clip = value; }
+		}
 
 		public WrapMode wrapMode { get; set; }
 
@@ -217,14 +233,15 @@ namespace UnityEngine
 		{
 			foreach (AnimationState s in _states)
 				if (s.name == name) return s;
-			AnimationState state = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+			AnimationClip stateClip = _clip != null && _clip.name == name ? _clip : new AnimationClip { name = name };
+			AnimationState state = new AnimationState { name = name, clip = stateClip };
 			_states.Add(state);
 			return state;
 		}
 
 		public AnimationClip GetClip(string name) { return State(name).clip; }
 
-		public bool Play() { return Play(clip != null ? clip.name : "default"); }
+		public bool Play() { return Play(clip.name); }
 
 		public bool Play(string animation)
 		{

@@ -179,6 +179,14 @@ namespace UnityEngine
 			return r;
 		}
 
+		public void SetColumn(int column, Vector4 v)
+		{
+			this[0, column] = v.x;
+			this[1, column] = v.y;
+			this[2, column] = v.z;
+			this[3, column] = v.w;
+		}
+
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(
