@@ -70,21 +70,13 @@ public class EventDelegate
 
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{
-		foreach (EventDelegate del in list)
-			if (del.Is(callback)) return del;
-		EventDelegate added = new EventDelegate(callback);
-		list.Add(added);
-		return added;
+		EventDelegate del = new EventDelegate(callback);
+		list.Add(del);
+		return del;
 	}
 
 	public static void Add(List<EventDelegate> list, EventDelegate del)
 	{
 		if (!list.Contains(del)) list.Add(del);
-	}
-
-	bool Is(Callback callback)
-	{
-		if (_callback != null) return _callback == callback;
-		return ReferenceEquals(callback.Target, target) && callback.Method.Name == methodName;
 	}
 }

@@ -8,22 +8,14 @@ public class UIButton : MonoBehaviour
 	public static UIButton current;
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	public GameObject tweenTarget;
 	public string hoverSprite = "";
 	public string pressedSprite = "";
 	public string disabledSprite = "";
 	string _normalSprite = "";
 	bool _isEnabled = true;
 
-	// The sprite that shows the button's state: on the tween target, else on the button.
-	UISprite Target
-	{
-		get
-		{
-			GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-			return go.GetComponent<UISprite>();
-		}
-	}
+	// The sprite that shows the button's state.
+	UISprite Target { get { return GetComponent<UISprite>(); } }
 
 	public string normalSprite
 	{
@@ -41,6 +33,7 @@ public class UIButton : MonoBehaviour
 		get { return enabled && _isEnabled; }
 		set
 		{
+			if (!value) KeepNormalSprite();
 			_isEnabled = value;
 			Collider c = GetComponent<Collider>();
 			if (c != null) c.enabled = value;
@@ -54,11 +47,18 @@ public class UIButton : MonoBehaviour
 		if (target != null && !string.IsNullOrEmpty(sprite)) target.spriteName = sprite;
 	}
 
+	// Before another state shows, the sprite that shows now counts as the normal one, unless the
+	// code named one.
+	void KeepNormalSprite()
+	{
+		UISprite target = Target;
+		if (_normalSprite == "" && target != null) _normalSprite = target.spriteName;
+	}
+
 	protected virtual void OnPress(bool isPressed)
 	{
 		if (!isEnabled) return;
-		UISprite target = Target;
-		if (isPressed && _normalSprite == "" && target != null) _normalSprite = target.spriteName;
+		if (isPressed) KeepNormalSprite();
 		Show(isPressed ? pressedSprite : _normalSprite);
 	}
 
@@ -101,7 +101,7 @@ public class UIToggle : MonoBehaviour
 		}
 	}
 
-	public bool isChecked { get { return value; } set { this.value = value; } }
+	public bool isChecked { get { return value; } }
 
 	public static UIToggle GetActiveToggle(int group)
 	{
