@@ -52,6 +52,9 @@ namespace UnityEngine
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return Runtime.LoadSceneAsync(levelName); }
 
+		// The scene replaces every object not kept with DontDestroyOnLoad, at the start of the next frame.
+		public static void LoadLevel(string levelName) { Runtime.LoadSceneAsync(levelName)._single = true; }
+
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
 		public static void Quit() { quitRequested = true; }

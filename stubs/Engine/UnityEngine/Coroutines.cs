@@ -35,6 +35,7 @@ namespace UnityEngine
 	{
 		internal readonly string _scene;
 		internal bool _isDone;
+		internal bool _single;
 
 		internal AsyncOperation(string scene) { _scene = scene; }
 

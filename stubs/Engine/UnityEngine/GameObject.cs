@@ -13,6 +13,8 @@ namespace UnityEngine
 		// Set for the blank objects made where the editor would have set a reference.
 		internal bool _isPlaceholder;
 		internal string _scene;
+		// Set by DontDestroyOnLoad: a scene loaded in place of the others keeps the tree holding it.
+		internal bool _keepOnLoad;
 		Transform _transform;
 
 		public GameObject() : this("New Game Object") { }

@@ -58,7 +58,11 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static void DontDestroyOnLoad(Object target) { }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go._keepOnLoad = true;
+		}
 
 		public static Object FindObjectOfType(Type type) { return Runtime.FindObjectOfType(type); }
 	}

@@ -96,6 +96,9 @@ namespace UnityEngine
 			foreach (AsyncOperation op in _sceneLoads.ToArray())
 			{
 				_sceneLoads.Remove(op);
+				if (op._single)
+					foreach (GameObject root in _roots.ToArray())
+						if (!KeptOnLoad(root)) DestroyNow(root);
 				LoadScene(op._scene);
 				op._isDone = true;
 			}
@@ -128,6 +131,13 @@ namespace UnityEngine
 				if (b != null && b._awoken) list.Add(b);
 			}
 			foreach (Transform child in go.transform._children.ToArray()) CollectLive(child._gameObject, list);
+		}
+
+		static bool KeptOnLoad(GameObject go)
+		{
+			if (go._keepOnLoad) return true;
+			foreach (Transform child in go.transform._children) if (KeptOnLoad(child._gameObject)) return true;
+			return false;
 		}
 
 		static bool IsRunning(Behaviour b) { return !b._destroyed && b._enabled && b._gameObject.activeInHierarchy; }
