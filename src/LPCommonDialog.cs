@@ -45,7 +45,7 @@ public class LPCommonDialog : LPCommonPopup
 	/// <summary>
 	/// All Show methods need Awake to have set the instance.
 	/// </summary>
-	public static void ShowOkay(string msg, Action okay, Action deny = null, bool isSysFont = false)
+	public static void ShowOkay(string msg, Action okay = null, Action deny = null, bool isSysFont = false)
 	{
 		instance._okStyle.SetActive(true);
 		instance._yesnoStyle.SetActive(false);
@@ -54,7 +54,7 @@ public class LPCommonDialog : LPCommonPopup
 		instance.ShowDialog(msg, okay, deny, isSysFont);
 	}
 
-	public static void ShowYesNo(string msg, Action yes, Action no, string yesKey = "msg_btn_yes", string noKey = "msg_btn_no")
+	public static void ShowYesNo(string msg, Action yes, Action no = null, string yesKey = "msg_btn_yes", string noKey = "msg_btn_no")
 	{
 		instance._okStyle.SetActive(false);
 		instance._yesnoStyle.SetActive(true);
@@ -80,6 +80,11 @@ public class LPCommonDialog : LPCommonPopup
 		instance._customButtonCollider.size = size;
 
 		instance.ShowDialog(msg, yes, no);
+	}
+
+	public static string EmptyMessageString()
+	{
+		return string.Empty;
 	}
 
 	public static void SetYesNoLebal(string yesKey = "msg_btn_yes", string noKey = "msg_btn_no")
