@@ -239,7 +239,7 @@ public class ChapterPopup : LPCommonPopup
         // A null from Acquire means no object was available, and that item is skipped.
         foreach (DecoData data in _stageData.lstIntroDeco)
         {
-            var flyweight = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)ObjectType.DECO);
+            var flyweight = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalDeco);
             if (flyweight == null)
             {
                 continue;
@@ -251,7 +251,7 @@ public class ChapterPopup : LPCommonPopup
 
         foreach (AniData data in _stageData.lstIntroAni)
         {
-            var flyweight = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)ObjectType.ANI);
+            var flyweight = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalAni);
             if (flyweight == null)
             {
                 continue;
@@ -263,7 +263,7 @@ public class ChapterPopup : LPCommonPopup
 
         foreach (SpriteData data in _stageData.lstIntroSprite)
         {
-            var flyweight = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)ObjectType.SPRITE);
+            var flyweight = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalSprite);
             if (flyweight == null)
             {
                 continue;
@@ -275,7 +275,7 @@ public class ChapterPopup : LPCommonPopup
 
         foreach (BalloonData data in _stageData.lstIntroBalloon)
         {
-            var flyweight = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)ObjectType.BALLOON);
+            var flyweight = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalBalloon);
             if (flyweight == null)
             {
                 continue;

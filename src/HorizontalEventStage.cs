@@ -541,7 +541,7 @@ public class HorizontalEventStage : MonoBehaviour {
 
         foreach (LevelData data in _lstButtonData) {
             // When the pool returns nothing, that level simply gets no button.
-            GameObject obj = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)FlyweightType.HORIZONTAL_LEVEL);
+            GameObject obj = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalLevel);
             if (obj == null) {
                 continue;
             }

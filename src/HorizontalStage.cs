@@ -1112,7 +1112,7 @@ public class HorizontalStage : LPUIListItem
             // The first chapter never gets a gate.
             if (_stageData.gate != null && _stageData.index > 0)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalGate);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalGate);
                 if (go != null)
                 {
                     // Gate and level positions are taken from the road, so the roads must be added
@@ -1126,7 +1126,7 @@ public class HorizontalStage : LPUIListItem
 
             if (_stageData.bonus != null)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalBonus);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalBonus);
                 if (go != null)
                 {
                     var bonus = go.GetComponent<HorizontalBonus>();
@@ -1141,7 +1141,7 @@ public class HorizontalStage : LPUIListItem
             for (int i = 0; i < _stageData.lstLevel.Count; i++)
             {
                 var item = _stageData.lstLevel[i];
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalLevel);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalLevel);
                 if (go == null)
                     continue;
 
@@ -1167,7 +1167,7 @@ public class HorizontalStage : LPUIListItem
             
             foreach (var item in _stageData.lstDeco)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalDeco);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalDeco);
                 if (go == null)
                     continue;
 
@@ -1180,7 +1180,7 @@ public class HorizontalStage : LPUIListItem
 
             foreach (var item in _stageData.lstBG)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalBG);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalBG);
                 if (go == null)
                     continue;
 
@@ -1193,7 +1193,7 @@ public class HorizontalStage : LPUIListItem
 
             foreach (var item in _stageData.lstAni)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalAni);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalAni);
                 if (go == null)
                     continue;
 
@@ -1206,7 +1206,7 @@ public class HorizontalStage : LPUIListItem
 
             foreach (var item in _stageData.lstSprite)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalSprite);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalSprite);
                 if (go == null)
                     continue;
 
@@ -1219,7 +1219,7 @@ public class HorizontalStage : LPUIListItem
 
             if (isAllGoldGrade)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalAllGoldEff);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalStageAllGoldEff);
                 go.transform.parent = gameObject.transform;
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.zero;
@@ -1274,7 +1274,7 @@ public class HorizontalStage : LPUIListItem
 
             foreach (var item in _stageData.lstIntroDeco)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalDeco);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalDeco);
                 if (go == null)
                     continue;
 
@@ -1287,7 +1287,7 @@ public class HorizontalStage : LPUIListItem
 
             foreach (var item in _stageData.lstIntroAni)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalAni);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalAni);
                 if (go == null)
                     continue;
 
@@ -1300,7 +1300,7 @@ public class HorizontalStage : LPUIListItem
 
             foreach (var item in _stageData.lstIntroSprite)
             {
-                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalSprite);
+                var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalSprite);
                 if (go == null)
                     continue;
 
@@ -1313,7 +1313,7 @@ public class HorizontalStage : LPUIListItem
 
 			foreach (var item in _stageData.lstIntroBalloon)
 			{
-				var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(Indexer.HorizontalBalloon);
+				var go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.HorizontalBalloon);
 				if (go == null)
 					continue;
 

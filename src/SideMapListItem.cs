@@ -115,7 +115,7 @@ public class SideMapListItem : LPUIListItem {
                 isExist = true;
             }
 
-            GameObject prefab = (GameObject)NewLobbyControl.instance.flyweights.Acquire(FlyweightManager.ItemId.itemSideMapLevelPoint);
+            GameObject prefab = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.SideMapLevelPoint);
             prefab.transform.localScale = Vector3.one;
             prefab.transform.parent = transform;
             prefab.transform.localPosition = Vector3.zero;

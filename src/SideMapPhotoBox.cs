@@ -29,7 +29,7 @@ public class SideMapPhotoBox : HorizontalPhotoBox
 		// Own photo goes first so it is index 0, drawn on top and never moved when the stack fans.
 		if(isMyPos)
 		{
-			GameObject myPhotoObj = (GameObject)NewLobbyControl.instance.flyweights.Acquire(FLYWEIGHT_OBJECT.SIDEMAP_PHOTO_BOX_PHOTO);
+			GameObject myPhotoObj = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.SideMapPhoto);
 			myPhotoObj.transform.localScale = Vector3.one;
 			myPhotoObj.transform.parent = this.transform;
 			SideMapPhoto myPhoto = myPhotoObj.GetComponent<SideMapPhoto>();
@@ -45,7 +45,7 @@ public class SideMapPhotoBox : HorizontalPhotoBox
 				if(LPCommon.instance.isMIDMine(s) )
 					continue;
 				
-				GameObject photoObj = (GameObject)NewLobbyControl.instance.flyweights.Acquire(FLYWEIGHT_OBJECT.SIDEMAP_PHOTO_BOX_PHOTO);
+				GameObject photoObj = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.SideMapPhoto);
 				photoObj.transform.localScale = Vector3.one;
 				photoObj.transform.parent = this.transform;
 				SideMapPhoto photo = photoObj.GetComponent<SideMapPhoto>();
@@ -75,7 +75,7 @@ public class SideMapPhotoBox : HorizontalPhotoBox
 					if(LPCommon.instance.isMIDMine(s) )
 						continue;
 					
-					GameObject photoObj = (GameObject)NewLobbyControl.instance.flyweights.Acquire(FLYWEIGHT_OBJECT.SIDEMAP_PHOTO_BOX_PHOTO);
+					GameObject photoObj = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.SideMapPhoto);
 					photoObj.transform.localScale = Vector3.one;
 					photoObj.transform.parent = this.transform;
 					SideMapPhoto photo = photoObj.GetComponent<SideMapPhoto>();

@@ -302,7 +302,7 @@ public class TreasureLevel : HorizontalButton
 
 		if (NewLobbyControl.instance && NewLobbyControl.instance.flyweights)
 		{
-			GameObject go = NewLobbyControl.instance.flyweights.Acquire(10) as GameObject;
+			GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(10);
 			if(go != null)
 			{
 				go.transform.parent = this.transform;
@@ -507,7 +507,7 @@ public class TreasureLevel : HorizontalButton
         // The previous reward goes back to the pool before a new one is acquired, so each level
         // holds at most one.
         RemoveReward();
-        GameObject go = NewLobbyControl.instance.flyweights.Acquire(12) as GameObject;
+        GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
         go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
         _reward = go.GetComponent<HorizontalReward>();
@@ -518,7 +518,7 @@ public class TreasureLevel : HorizontalButton
     public void SetLevelReward(LEVEL_CLEAR_REWARD_INFO info, GameMode mod = GameMode.Normal, bool isLeft = false)
     {
         RemoveReward();
-        GameObject go = NewLobbyControl.instance.flyweights.Acquire(12) as GameObject;
+        GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
         go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
         _reward = go.GetComponent<HorizontalReward>();
@@ -529,7 +529,7 @@ public class TreasureLevel : HorizontalButton
     public void SetLevelReward(LPGameData.CollectEventObjectInfo info, bool isLeft = false)
     {
         RemoveReward();
-        GameObject go = NewLobbyControl.instance.flyweights.Acquire(12) as GameObject;
+        GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
         go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
         _reward = go.GetComponent<HorizontalReward>();

@@ -434,7 +434,7 @@ public class TreasureMainPopup : LPCommonPopup
         currentScore    = (int)msg.currentTotalPoint;
         foreach (LevelData d in _lstButtonData)
         {
-            GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)AcquireIndex.TreasureLevel);
+            GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.TreasureLevel);
             if (go == null)
             {
                 // If the pool has no object, that level gets no button, and GetLevel returns null
@@ -473,7 +473,7 @@ public class TreasureMainPopup : LPCommonPopup
         currentScore    = (int)msg.currentTotalPoint;
         foreach (LevelData d in _lstButtonData)
         {
-            GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)AcquireIndex.TreasureLevel);
+            GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.TreasureLevel);
             if (go == null)
             {
                 continue;
@@ -506,7 +506,7 @@ public class TreasureMainPopup : LPCommonPopup
         currentScore    = (int)msg.currentTotalPoint;
         foreach (LevelData d in _lstButtonData)
         {
-            GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)AcquireIndex.TreasureLevel);
+            GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.TreasureLevel);
             if (go == null)
             {
                 continue;
@@ -539,7 +539,7 @@ public class TreasureMainPopup : LPCommonPopup
         currentScore    = (int)msg.currentTotalPoint;
         foreach (LevelData d in _lstButtonData)
         {
-            GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)AcquireIndex.TreasureLevel);
+            GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire((int)NewLobbyControl.indexer.TreasureLevel);
             if (go == null)
             {
                 continue;
