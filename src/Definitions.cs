@@ -197,6 +197,33 @@ internal enum MailType
     // 트레져아일랜드 2016.12.01 추가
     MT_TREASURE_ISLAND_MAP,     // 트레져 아일랜드 맵 완성 보상
     MT_TREASURE_ISLAND_REWARD,  // 트레져 아일랜드 최종 보상
+
+    // Event mails listed by MessageListItem.
+    MT_RUBY_PROMOTION,
+    MT_EVENT_ATTEND,
+    MT_EVENT_STAMP,
+    MT_EVENT_FRIENDS,
+    MT_EVENT_INVITE_FRIEND_REWARD,
+    MT_EVENT_CLEAR_REWARD,
+    MT_EVENT_ATTENDANCE_REWARD_LINE,
+    MT_EVENT_WELCOME_STAMP,
+    MT_EVENT_COME_BACK,
+    MT_EVENT_WAKEUP,
+    MT_EVENT_JAMES_RELAY,
+    MT_EVENT_LEVEL_CLEAR_SPE_REWARD,
+    MT_EVENT_MISSION_DAY_CLEAR,
+    MT_EVENT_MISSION_WEEKLY_CLEAR,
+    EMT_EVENT_LUCKYCHAIN_SUCCESS,
+    MT_EVENT_SALLY_MSG_GACHA,
+    MT_EVENT_COLLECT_MINIMON,
+    MT_EVENT_CHRISTMAS,
+    MT_EVENT_LUCKYBAG,
+    MT_EVENT_BLOSSOM_16,
+    MT_EVENT_ADDRUBY,
+    MT_EVENT_BIGWIN,
+    MT_EVENT_MAXREWARD,
+    MT_EVENT_TREASURE,
+    MT_EVENT_TREASURE_OPEN,
 }
 
 /**
@@ -265,6 +292,7 @@ internal enum ItemType
     IT_FAILMOVE_PKG_07,	// 실패후 75젤리 수집 추가
     IT_FAILMOVE_PKG_08,	// 실패후 75초콜릿 수집 추가
     IT_FAILMOVE_PKG_09,	// 실패후 75조각 수집 추가
+    IT_ADD_HEART,
 }
 
 /**
@@ -532,6 +560,7 @@ public enum RoadCategory
   NISO = 0x84,
   NIWO = 0x82,
   NIEO = 0x81,
+  DIRECTION = 0x0F,	// mask of the OUT bits
 };
 
 /**
@@ -968,6 +997,11 @@ internal enum TALRIREX_ERROR_CODE
     // 트레져 아이랜드 Gold
     ERR_EXCEED_MAX_TREASURE_COIN,                       // 보물섬 골드 보유 최대량 초과
     ERR_NOT_ENOUGH_TREASURE_COIN,                       // 보물섬 골드 부족
+
+    ERR_REDLIST_IS_ALREADY_CLOSED,
+    ERR_EMPTY_RUBY_ITEM,
+    ERR_SLINGSHOT_GET_RETRY,
+    ERR_COLLECT_EVENT_REWARD_PIECE_NOT_ENOUGH,
 }
 
 

@@ -1095,7 +1095,7 @@ public class MapInfoTool : MonoBehaviour
         List<string> lines = new List<string>();
         string filepath = "MapData/gameinfo.csv";
         lines.Add("Index");
-        for (int i = (int)GameMode.Normal; i < (int)GameMode.End; i++)
+        for (int i = (int)GameMode.Normal; i < (int)GameMode.MAX; i++)
         {
             string modeName = Enum.GetName(typeof(GameMode), i);
             // Each mode takes a name cell plus four empty cells in the header, five in all, for
