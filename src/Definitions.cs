@@ -293,6 +293,7 @@ internal enum ItemType
     IT_FAILMOVE_PKG_08,	// 실패후 75초콜릿 수집 추가
     IT_FAILMOVE_PKG_09,	// 실패후 75조각 수집 추가
     IT_ADD_HEART,
+    IT_SLINGSHOT,
 }
 
 /**

@@ -4068,6 +4068,18 @@ public class LPGameData : MonoBehaviour
         }
     }
     
+    // Mail event type (MAILINFO_V160.nEventType)
+    public enum EventType : int
+    {
+        Tutorial = 1,
+        Retention,
+        Review,
+        RankingReward,
+        FriendInvite,
+        Coupon,
+        RetentionWakeup,
+    }
+    
     // Minimon Descriptor
     public enum MinimonDescType : int
     {
@@ -4298,6 +4310,12 @@ public class LPGameData : MonoBehaviour
             }
         }
         return string.Empty;
+    }
+    
+    public string GetSlingshotRewardItemKey()
+    {
+        ItemInfo info = GetItemInfo((int)ItemType.IT_SLINGSHOT);
+        return (info != null) ? info.strKey : string.Empty;
     }
     
     public bool SetRewardTexture(int rewardtype, UITexture texture, bool isSmallSize = false)

@@ -32,10 +32,10 @@ public partial class LPPopupController : MonoBehaviour {
 				LPCommonDialog.ShowOkay(string.Format(Localization.Get("lb_msg_event_reward"),
 					eventName, LPGameData.instance.GetRewardName((uint)rewardType), rewardAmount),
 					LobbyUIControl.instance._popupMgr.ShowMinimonListPopup, LobbyUIControl.instance._popupMgr.ShowMinimonListPopup);
-			} else if (rewardType == (int)CommonRewardTypes.SkillUnlimited) {
+			} else if (rewardType == (int)CommonRewardType.CRT_TIMEBASE_FREEHEART_1HOUR) {
 				string msgText = string.Format(Localization.Get("lb_heart_timebase_equipped"), (int)ItemValue.TIME);
 				LPCommonDialog.ShowOkay(msgText, null, null);
-			} else if(rewardType == (int)CommonRewardTypes.MoveBuff) {
+			} else if(rewardType == (int)CommonRewardType.CRT_MOVE_BUFF_FREE_1HOUR) {
 				LPCommonDialog.ShowOkay(Localization.Get("lb_movebuff_equipped"), null, null);
 			} else {
 				if (notiAction != null) notiAction();
@@ -124,10 +124,10 @@ public partial class LPPopupController : MonoBehaviour {
 				}
 				// Time-based buff rewards override the generic dialog. Hearts get a dialog of
 				// their own and everything else gets the name-and-amount text.
-				if (msg.nRewardType == (int)CommonRewardTypes.SkillUnlimited) {
+				if (msg.nRewardType == (int)CommonRewardType.CRT_TIMEBASE_FREEHEART_1HOUR) {
 					string msgText = string.Format(Localization.Get("lb_heart_timebase_equipped"), (int)ItemValue.TIME);
 					LPCommonDialog.ShowOkay(msgText, null, null);
-				} else if(msg.nRewardType == (int)CommonRewardTypes.MoveBuff) {
+				} else if(msg.nRewardType == (int)CommonRewardType.CRT_MOVE_BUFF_FREE_1HOUR) {
 					LPCommonDialog.ShowOkay(Localization.Get("lb_movebuff_equipped"), null, null);
 				} else if(LPGameData.instance.isHeart((uint)msg.nRewardType)) {
 					LPCommonDialog.ShowOkay(Localization.Get("lb_msg_accept_heart"), null, null);
@@ -157,10 +157,10 @@ public partial class LPPopupController : MonoBehaviour {
 					GrowthyController.CommonRewardItemEvent(LPCommon.instance.lastLevel, msg.nRewardType, msg.nRewardAmount, string.Empty);
 				}
 
-				if (msg.nRewardType == (int)CommonRewardTypes.SkillUnlimited) {
+				if (msg.nRewardType == (int)CommonRewardType.CRT_TIMEBASE_FREEHEART_1HOUR) {
 					string msgText = string.Format(Localization.Get("lb_heart_timebase_equipped"), (int)ItemValue.TIME);
 					LPCommonDialog.ShowOkay(msgText, null, null);
-				} else if(msg.nRewardType == (int)CommonRewardTypes.MoveBuff) {
+				} else if(msg.nRewardType == (int)CommonRewardType.CRT_MOVE_BUFF_FREE_1HOUR) {
 					LPCommonDialog.ShowOkay(Localization.Get("lb_movebuff_equipped"), null, null);
 				} else { 
 					LPCommonDialog.ShowOkay(Localization.Get("lb_event_reward_accept"), null, null);
@@ -192,7 +192,7 @@ public partial class LPPopupController : MonoBehaviour {
 				ProcessReceivePresent(string.Empty, msg.nRewardType, msg.nRewardAmount, (int)EventMailCode.CommonPackage, (coinType) => {
 					GrowthyController.NewPlayerEventGetFree(coinType, msg.nRewardAmount.ToString());
 				}, () => {
-					GrowthyController.ItemEvent(LPCommon.instance.lastLevel, (int)ItemID.SLINGSHOT, (int)ItemValue.TIME, "PreGift");
+					GrowthyController.ItemEvent(LPCommon.instance.lastLevel, (int)ItemType.IT_SLINGSHOT, (int)ItemValue.TIME, "PreGift");
 	                LobbyUIControl.instance._popupMgr.ShowJamesGiftPopupWithoutCheck(
 	                	LPGameData.instance.GetSlingshotRewardItemKey(), 
 	                	LPCommonDialog.EmptyMessageString(), 
@@ -206,7 +206,7 @@ public partial class LPPopupController : MonoBehaviour {
 					GrowthyController.WakeUpEventGetFree(coinType, msg.nRewardAmount.ToString());
 				}, () => {
 					Nelo.LogBreadcrumb("Wake Up Event!");
-                    GrowthyController.ItemEvent(LPCommon.instance.lastLevel, (int)ItemID.SLINGSHOT, (int)ItemValue.TIME, "PreGift");
+                    GrowthyController.ItemEvent(LPCommon.instance.lastLevel, (int)ItemType.IT_SLINGSHOT, (int)ItemValue.TIME, "PreGift");
                     LobbyUIControl.instance._popupMgr.ShowJamesGiftPopupWithoutCheck(
                     	LPGameData.instance.GetSlingshotRewardItemKey(), 
                     	Localization.Get("new_player_wakeup"), 
@@ -233,7 +233,7 @@ public partial class LPPopupController : MonoBehaviour {
 			case MailType.MT_NPC_OVERTAKE: 
 				ProcessReceivePresent(Localization.Get("event_npc_mail"), msg.nRewardType, msg.nRewardAmount, (int)EventMailCode.CommonPackage, (coinType) => {
 					GrowthyController.GetToNPCRankRewardEvent(coinType, msg.nRewardAmount.ToString());
-				}, () => {GrowthyController.ItemEvent(LPCommon.instance.lastLevel, (int)ItemID.SLINGSHOT, (int)ItemValue.TIME, "PreGift");
+				}, () => {GrowthyController.ItemEvent(LPCommon.instance.lastLevel, (int)ItemType.IT_SLINGSHOT, (int)ItemValue.TIME, "PreGift");
                     LobbyUIControl.instance._popupMgr.ShowJamesGiftPopupWithoutCheck(
                     	LPGameData.instance.GetSlingshotRewardItemKey(), 
                     	Localization.Get("event_npc_dialog"), 
@@ -256,7 +256,7 @@ public partial class LPPopupController : MonoBehaviour {
 					LPCommon.instance.gotRewardFromRollette = true;
 
 				}, () => {
-					GrowthyController.ItemEvent(LPCommon.instance.lastLevel, (int)ItemID.SLINGSHOT, (int)ItemValue.TIME, "PreGift");
+					GrowthyController.ItemEvent(LPCommon.instance.lastLevel, (int)ItemType.IT_SLINGSHOT, (int)ItemValue.TIME, "PreGift");
 					LobbyUIControl.instance._popupMgr.ShowJamesGiftPopupWithoutCheck(
 						LPGameData.instance.GetSlingshotRewardItemKey(),
 						Localization.Get("event_npc_gift_dialog"),
@@ -336,7 +336,7 @@ public partial class LPPopupController : MonoBehaviour {
         		GrowthyController.ItemEvent(LPCommon.instance.lastLevel, 13, 1, string.Empty);
 
 		        GrowthyController.ItemLogJamesGiftBox(LPCommon.instance.lastLevel, -1);
-				LobbyUIControl.instance._popupMgr.ShowJamesGiftPopup();
+				LobbyUIControl.instance._popupMgr.ShowJamesGiftPopup(null);
 				break;
 			// Lucky chain mail only has its row removed and shows nothing.
 			case MailType.MT_LUCKY_CHAIN:
@@ -393,7 +393,7 @@ public partial class LPPopupController : MonoBehaviour {
 				okMsg += ("\n" + Localization.Get("lobby_luckybox_result_heart"));
 			}else if (LPGameData.instance.isFriendCoin(msg.nCommonRewardType)) {
 				GrowthyController.CouponGetFriendCoin(couponCode, msg.nRewardAmount.ToString());
-			} else if (msg.nCommonRewardType == (int)CommonRewardTypes.SkillUnlimited || msg.nCommonRewardType == (int)CommonRewardTypes.MoveBuff) { 
+			} else if (msg.nCommonRewardType == (int)CommonRewardType.CRT_TIMEBASE_FREEHEART_1HOUR || msg.nCommonRewardType == (int)CommonRewardType.CRT_MOVE_BUFF_FREE_1HOUR) { 
 				okMsg += ("\n" + Localization.Get("lobby_luckybox_result_heart"));
 				GrowthyController.CommonRewardItemEvent(LPCommon.instance.lastLevel, (int)msg.nCommonRewardType, (int)msg.nRewardAmount, "Use Coupon");
 			} else {

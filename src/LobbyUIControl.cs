@@ -1129,7 +1129,7 @@ public class LobbyUIControl : MonoBehaviour
             REQ_FriendRanking msg   = new REQ_FriendRanking();
             msg.nUserNo             = LPCommon.instance.user._number;
             msg.rankingOffset       = 0;
-            msg.nRankingType        = (int)LPGameData.eLPFRType.FR_STAGE_SCORE;
+            msg.nRankingType        = (byte)RankingType.RT_LEVEL;
             NetworkController.instance.HttpAsyncCall(msg);
         }
         else

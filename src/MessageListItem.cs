@@ -728,13 +728,13 @@ public class MessageListItem : LPUIListItem
 
             // Move-buff and time-based rewards ask for confirmation first. The claim is sent only
             // from the OK callback.
-            if (_nRewardType == (Int32)LPGameData.RewardType.RT_MOVEBUFF) 
+            if (_nRewardType == (Int32)CommonRewardType.CRT_MOVE_BUFF_FREE_1HOUR) 
             {
                 LPCommonDialog.ShowOkay(Localization.Get("lb_movebuff_alert"), delegate () {
                     RequestReceivePresentInMailBox();        // 메일 받기 요청(무브보너스+ 상품)
                 });
             }
-            else if(_nRewardType == (Int32)LPGameData.RewardType.RT_TIMEBASE)
+            else if(_nRewardType == (Int32)CommonRewardType.CRT_TIMEBASE_FREEHEART_1HOUR)
             {
                 LPCommonDialog.ShowOkay(Localization.Get("lb_heart_timebase_receive"), delegate () {
                     RequestReceivePresentInMailBox();

@@ -2107,6 +2107,12 @@ public class PopupManager : MonoBehaviour {
 		LobbyUIControl.instance._topPanel.depth = messagePopup._panel.depth + 1;
 	}
 	
+	public void HideMessagePopup() {
+		if (isMessagePopupShown) {
+			messagePopup.OnCloseButtonClicked();
+		}
+	}
+	
 	public void ShowSettingPopup() {
 		SetPopupDelegate(()=> 
 		                 { 
@@ -2654,6 +2660,17 @@ public class PopupManager : MonoBehaviour {
 		jamesGiftPopup.transform.parent = LobbyUIControl.instance._anchor;
 		jamesGiftPopup.ShowPopup(null);
 		jamesGiftPopup.SetDelegate(next);
+	}
+
+	public void ShowJamesGiftPopupWithoutCheck(string itemKey, string message, Action okay, Action closed) {
+		jamesGiftPopup.transform.parent = LobbyUIControl.instance._anchor;
+		jamesGiftPopup.ShowPopup(null);
+		jamesGiftPopup.SetInfo(itemKey, message, okay);
+		jamesGiftPopup.SetDelegate(closed);
+	}
+
+	public void OnHideNewPlayerEventPopup() {
+		LobbyUIControl.instance.UpdateUIState();
 	}
 
 	//팝업 다음 작업 지정
