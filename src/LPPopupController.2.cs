@@ -35,7 +35,7 @@ public partial class LPPopupController : MonoBehaviour
 		}
 
 		//growthy write log
-		if(msg.nOpenMoneyType == (int)RubyType.MONEY_RUBY)
+		if(msg.nOpenMoneyType == (int)MoneyType.MT_RUBY)
 		{
 			string type = "1";
 			int before = LPCommon.instance.ruby;

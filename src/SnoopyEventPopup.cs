@@ -511,7 +511,7 @@ public class SnoopyEventPopup : LPCommonPopup
 		if(LPCommon.instance.heartCount < 5)
 		{
 			REQ_V220_MinimonProductionSkillUse req = new REQ_V220_MinimonProductionSkillUse();
-			req.minimonDescId = (uint)MINIMON_DESC_ID.SNOOPY;
+			req.minimonDescId = (int)MINIMON_DESC_ID.SNOOPY;
 			NetworkController.instance.HttpAsyncCall(req as IMessage, false, false, false, false);
 		}
 		else
@@ -528,7 +528,7 @@ public class SnoopyEventPopup : LPCommonPopup
 		Speaker.instance.Play(SoundTags.LB_FX_COMMON_OK);
 		
 		REQ_V220_MinimonProductionSkillUse req = new REQ_V220_MinimonProductionSkillUse();
-		req.minimonDescId = (uint)MINIMON_DESC_ID.WOODSTOCK;
+		req.minimonDescId = (int)MINIMON_DESC_ID.WOODSTOCK;
 		NetworkController.instance.HttpAsyncCall(req as IMessage, false, false, false, false);
 	}
 	
