@@ -101,7 +101,7 @@ public class EvolutionIngredientDetailPopup : LPCommonPopup
 								Logger.Log("Minimon Item Clicked in EvolutionIngredientDetailPopup: " + minimonId);
 
 								LPGameData.MinimonInfo minimon = LPGameData.instance.GetMinimon(minimonId);
-								LobbyUIControl.instance._popupMgr.ShowMinimonDetailPopup(minimon);
+								LobbyUIControl.instance._popupMgr.ShowMinimonDetailPopup(minimon, null);
 							});
 					}
 				}

@@ -112,7 +112,7 @@ public class EvolutionIngredientInventory : MonoBehaviour
 					iItem.SetInfo(allIngredients[index],
 						(int ingredientId) =>
 						{
-							LobbyUIControl.instance._popupMgr.ShowEvolutionIngredientDetailPopup(ingredientId);
+							LobbyUIControl.instance._popupMgr.ShowEvolutionIngredientDetailPopup(ingredientId, null);
 						});
 				}
 			}

@@ -161,7 +161,7 @@ public class LuckyBagPopup : LPCommonPopup
         SetDelegate(() =>
         {
             LobbyUIControl.instance.uiState = UIState.TopNBottom;
-            LobbyUIControl.instance.RequestWeeklyMission();
+            LobbyUIControl.instance.RequestWeeklyMission(null);
         });
         OnClosePopupButtonClicked();
     }

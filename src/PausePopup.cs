@@ -7,7 +7,7 @@ public class PausePopup : LPCommonPopup
 	// Use this for initialization
 	public void InitPopup ()
 	{
-		SetDelegate();
+		SetDelegate(null);
 	}
 	
 	IEnumerator UpdateHeartTime ()

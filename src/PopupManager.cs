@@ -3086,7 +3086,7 @@ public class PopupManager : MonoBehaviour {
 		});
 	}
 
-	public void ShowTreasureBoxPopup(Action next) {
+	public void ShowTreasureBoxPopup(Action next = null) {
 		treasureBoxPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureBoxPopup.ShowPopup();
 		treasureBoxPopup.SetInfo();
@@ -3109,7 +3109,7 @@ public class PopupManager : MonoBehaviour {
 		treasureBoxInfoPopup.SetDelegate(next);
 	}
 
-	public void ShowTreasureIslandPopup(Action next) {
+	public void ShowTreasureIslandPopup(Action next = null) {
 		treasureIslandPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureIslandPopup.ShowPopup(()=> {
 				// In the ShowPopup callback the lobby switches to ShipUI and the top bar goes
@@ -3132,7 +3132,7 @@ public class PopupManager : MonoBehaviour {
 		treasureIslandPopup.SetDelegate(next);
 	}
 
-	public void ShowTreasureIslandPopup(int type, Action next) {
+	public void ShowTreasureIslandPopup(int type, Action next = null) {
 		treasureIslandPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureIslandPopup.ShowPopup(()=> {
 				LobbyUIControl.instance.uiState = UIState.ShipUI;
@@ -3177,7 +3177,7 @@ public class PopupManager : MonoBehaviour {
 		treasureJoinPopup.SetDelegate(next);
 	}
 
-	public void ShowTreasureMainPopup(RES_TreasureIslandDetailInfo msg, Action next) {
+	public void ShowTreasureMainPopup(RES_TreasureIslandDetailInfo msg, Action next = null) {
 		treasureMainPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureMainPopup.ShowPopup(()=>
 		                            {
@@ -3198,7 +3198,7 @@ public class PopupManager : MonoBehaviour {
 		treasureMainPopup.SetInfo(msg);
 		treasureMainPopup.SetDelegate(next);
 	}
-	public void ShowTreasureMainPopup(RES_TreasureIslandCreate msg, Action next) {
+	public void ShowTreasureMainPopup(RES_TreasureIslandCreate msg, Action next = null) {
 		treasureMainPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureMainPopup.ShowPopup(()=>
 		                            {
@@ -3217,7 +3217,7 @@ public class PopupManager : MonoBehaviour {
 		treasureMainPopup.SetInfo(msg);
 		treasureMainPopup.SetDelegate(next);
 	}
-	public void ShowTreasureMainPopup(RES_TreasureIslandJoin msg, Action next) {
+	public void ShowTreasureMainPopup(RES_TreasureIslandJoin msg, Action next = null) {
 		// ShowPopup runs only on a fresh open. Init, SetInfo and SetDelegate always run, so a join
 		// result refreshes an open main popup in place.
 		if (!isTreasureMainPopupShown) {
@@ -3240,7 +3240,7 @@ public class PopupManager : MonoBehaviour {
 		treasureMainPopup.SetInfo(msg);
 		treasureMainPopup.SetDelegate(next);
 	}
-	public void ShowTreasureMainPopup(RES_RandomTreasureIslandsByType msg, Action next) {
+	public void ShowTreasureMainPopup(RES_RandomTreasureIslandsByType msg, Action next = null) {
 		// Runs either as the ShowPopup callback on a fresh open or at once when the popup is
 		// already open, so the choice dialog appears in both cases.
 		Action actionPopupShow = 
@@ -3295,7 +3295,7 @@ public class PopupManager : MonoBehaviour {
 		// Two below the result panel, so the result covers the top bar.
 		LobbyUIControl.instance._topPanel.depth = treasureResultPopup._panel.depth - 2;
 	}
-	public void ShowTreasureRewardInfoPopup(int islandType, Action next) {
+	public void ShowTreasureRewardInfoPopup(int islandType, Action next = null) {
 		treasureRewardInfoPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureRewardInfoPopup.ShowPopup(null);
 		treasureRewardInfoPopup.SetInfo(islandType);

@@ -223,7 +223,7 @@ public class TreasureBoxInfoPopup : LPCommonPopup
 									  }
 									  else
 									  {
-										  newItem.SetInfo(_lstReward.GetRange(index * 7, 7));
+										  newItem.SetInfo(_lstReward.GetRange(index * 7, 7), false);
 									  }
 								  }
 							  }, 
@@ -313,7 +313,7 @@ public class TreasureBoxInfoPopup : LPCommonPopup
 			LobbyUIControl.instance._popupMgr.CloseAllEnablePopup(delegate() {
 				
 				LobbyUIControl.instance.uiState = UIState.TopNBottom;
-				HorizontalStageController.instance.ShowContents();
+				HorizontalStageController.instance.ShowContents(true);
 	            HorizontalStageController.instance.GoToPosition( HorizontalStageController.instance.GetStageIndex(level), 10f, delegate() {
 					
 					LobbyUIControl.instance.SetEnableInput(true);

@@ -650,7 +650,7 @@ public class TreasureJoinPopup : LPCommonPopup
     public void OnInfoButtonClicked()
     {
         Logger.Log("OnInfoButtonClicked");
-        LobbyUIControl.instance._popupMgr.ShowTreasureBoxInfoPopup();
+        LobbyUIControl.instance._popupMgr.ShowTreasureBoxInfoPopup(null);
     }
 
     public void OnCloseButtonClicked()
