@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using enums;
 
 public partial class LPPopupController : MonoBehaviour
 {
@@ -17,7 +16,7 @@ public partial class LPPopupController : MonoBehaviour
 
         // Any non-success code shows a dialog and returns, so join info and leaderboard are only
         // updated on success.
-        if (msg.resultCode != (uint)enums.TALRIREX_ERROR_CODE.ERR_SUCCESS)
+        if (msg.resultCode != (uint)TALRIREX_ERROR_CODE.ERR_SUCCESS)
         {
             switch ((TALRIREX_ERROR_CODE)(int)msg.resultCode)
             {
@@ -87,7 +86,7 @@ public partial class LPPopupController : MonoBehaviour
         Logger.Log("msg.resultCode : " + (TALRIREX_ERROR_CODE)(int)msg.resultCode);
         LobbyUIControl.instance.SetEnableInput(true);
 
-        if (msg.resultCode != (uint)enums.TALRIREX_ERROR_CODE.ERR_SUCCESS)
+        if (msg.resultCode != (uint)TALRIREX_ERROR_CODE.ERR_SUCCESS)
         {
             switch ((TALRIREX_ERROR_CODE)(int)msg.resultCode)
             {
@@ -139,7 +138,7 @@ public partial class LPPopupController : MonoBehaviour
         Logger.Log("msg.resultCode : " + (TALRIREX_ERROR_CODE)(int)msg.resultCode);
         LobbyUIControl.instance.SetEnableInput(true);
 
-        if (msg.resultCode != (uint)enums.TALRIREX_ERROR_CODE.ERR_SUCCESS)
+        if (msg.resultCode != (uint)TALRIREX_ERROR_CODE.ERR_SUCCESS)
         {
             switch ((TALRIREX_ERROR_CODE)(int)msg.resultCode)
             {
@@ -182,7 +181,7 @@ public partial class LPPopupController : MonoBehaviour
         LobbyUIControl.instance.SetEnableInput(true);
 
         // resultCode is compared as int here, while the other handlers compare it as uint.
-        if (msg.resultCode != (int)enums.TALRIREX_ERROR_CODE.ERR_SUCCESS)
+        if (msg.resultCode != (int)TALRIREX_ERROR_CODE.ERR_SUCCESS)
         {
             switch ((TALRIREX_ERROR_CODE)msg.resultCode)
             {
@@ -239,7 +238,7 @@ public partial class LPPopupController : MonoBehaviour
 
         // Failure removes the pending next step for this reply; success lets CheckNextOnRes run
         // it. Every path does one or the other.
-        if (msg.resultCode != (uint)enums.TALRIREX_ERROR_CODE.ERR_SUCCESS)
+        if (msg.resultCode != (uint)TALRIREX_ERROR_CODE.ERR_SUCCESS)
         {
             TALRIREX_ERROR_CODE err_code = (TALRIREX_ERROR_CODE)msg.resultCode;
             LPCommonDialog.ShowOkay(Localization.Get("lobby_request_fail"));
@@ -257,7 +256,7 @@ public partial class LPPopupController : MonoBehaviour
         Logger.Log("msg.resultCode : " + (TALRIREX_ERROR_CODE)(int)msg.resultCode);
         LobbyUIControl.instance.SetEnableInput(true);
 
-        if (msg.resultCode != (uint)enums.TALRIREX_ERROR_CODE.ERR_SUCCESS)
+        if (msg.resultCode != (uint)TALRIREX_ERROR_CODE.ERR_SUCCESS)
         {
             switch ((TALRIREX_ERROR_CODE)(int)msg.resultCode)
             {
@@ -286,7 +285,7 @@ public partial class LPPopupController : MonoBehaviour
         Logger.Log("msg.resultCode : " + (TALRIREX_ERROR_CODE)(int)msg.resultCode);
         LobbyUIControl.instance.SetEnableInput(true);
 
-        if (msg.resultCode != (uint)enums.TALRIREX_ERROR_CODE.ERR_SUCCESS)
+        if (msg.resultCode != (uint)TALRIREX_ERROR_CODE.ERR_SUCCESS)
         {
             switch ((TALRIREX_ERROR_CODE)(int)msg.resultCode)
             {
@@ -312,7 +311,7 @@ public partial class LPPopupController : MonoBehaviour
         Logger.Log("msg.resultCode : " + (TALRIREX_ERROR_CODE)msg.resultCode);
         LobbyUIControl.instance.SetEnableInput(true);
 
-        if (msg.resultCode != (uint)enums.TALRIREX_ERROR_CODE.ERR_SUCCESS)
+        if (msg.resultCode != (uint)TALRIREX_ERROR_CODE.ERR_SUCCESS)
         {
             switch ((TALRIREX_ERROR_CODE)msg.resultCode)
             {

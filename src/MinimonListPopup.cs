@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using XDR;
-using Logger = XDR.Logger;
 
 /// <summary>
 /// Lobby popup for owned minimons: shows the equipped one, a sortable list, and an ingredient view
