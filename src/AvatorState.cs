@@ -1,6 +1,4 @@
 using UnityEngine;
-using AD;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Avatar states covering the start, clear, fail and idle outcomes.

@@ -2,12 +2,6 @@
 
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Util;
-using COM.AB.LP;
-using DataAnalysis;
-using Pelterex;
-using LP_Framework;
-using UnityEngine.SceneManagement;
 using UnityEngine;
 
 #endregion

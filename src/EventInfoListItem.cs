@@ -1,5 +1,4 @@
 using UnityEngine;
-using XDL;
 
 /// <summary>
 /// One entry in the event notice list. Its label shows the notice sequence number.

@@ -1,4 +1,3 @@
-using LPProtocol;
 using UnityEngine;
 
 public class FriendPointGachaPopup : LPCommonPopup

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using Common;
-using AssetBundles;
-using State;
 
 /// <summary>
 /// One badge prefab beside a level node. It switches between a normal reward view and a zigsaw

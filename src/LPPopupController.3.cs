@@ -1,8 +1,6 @@
 using System;
-using System.Aim.Io.SharedObj;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public partial class LPPopupController : MonoBehaviour
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UIPanelManager;
-using aws;
 
 public class LPCenterOnChild : UICenterOnChild {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MessageDef2;
 
 /// <summary>
 /// Popup for a level-clear, event-opponent or collection-event reward; each SetInfo variant picks

@@ -1,6 +1,4 @@
-using Common;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Menu behaviour whose Start and Update currently do nothing.

@@ -1,6 +1,5 @@
 using System;
 
-using GameResource;
 using XDR;
 
 public class OpenStagePopup : LPCommonPopup

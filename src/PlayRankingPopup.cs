@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Sytedor.LT;
-using JsonFx.Json;
 
 //플레이 랭킹 변경 공유 팝업
 public class PlayRankingPopup : LPCommonPopup

@@ -1,6 +1,4 @@
-using GameDB;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Item-use popup with no behaviour of its own beyond LPCommonPopup.

@@ -4,17 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using AOT;
-using Applifier.Impact;
-using Assets.Scripts.Util;
-using Attendance;
-using COM.AB.LP;
-using DataAnalysis;
-using Pelterex;
-using EvtaZo;
-using LP_Framework;
-using Newtonsoft.Json;
-using Spine;
 using UnityEngine;
 
 #endregion

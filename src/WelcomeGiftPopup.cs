@@ -1,10 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using COM.AB.LP;
-using EvtaZo;
-using LP_Framework;
-using Spine;
 using UnityEngine;
 
 #endregion

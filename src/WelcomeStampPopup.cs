@@ -1,9 +1,5 @@
 #region
 
-using COM.AB.LP;
-using EvtaZo;
-using LP_Framework;
-using Spine;
 using UnityEngine;
 
 #endregion
