@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using MiniJSON;
+using XDR;
 
 public class HorizontalStageController : MonoBehaviour
 {

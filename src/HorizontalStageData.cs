@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using XDR;
 
 /// <summary>
 /// Base transform data shared by every element placed on a chapter map.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using XDR;
 
 public partial class LPPopupController : MonoBehaviour
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using XDR;
 
 /// <summary>
 /// Lobby screen controller, reached through the static instance. It shows hearts, rubies, mail and

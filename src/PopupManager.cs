@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using XDR;
 
 /// <summary>
 /// Holds one lazily created instance of each popup. Each instance is placed under _popupTrs and
