@@ -1163,13 +1163,47 @@ public class GrowthyController : MonoBehaviour {
 		WriteMoneyLog(money);
 	}
     #endregion
+    #region Mail rewards: coinType is Ruby, FriendCoin or Heart, as ProcessReceivePresent passes it
+    public static void WakeUpEventGetFree(string coinType, string amount) {
+		if (coinType == "Ruby") MoneyLogCombackRuby(amount, LPCommon.instance.ruby.ToString());
+		else if (coinType == "FriendCoin") MoneyLogCombackCoin(amount, LPCommon.instance.friendCoin.ToString());
+		else MoneyLogCombackHeart(amount, LPCommon.instance.heartCount.ToString());
+	}
+
+    public static void NewPlayerEventGetFree(string coinType, string amount) {
+		if (coinType == "Ruby") MoneyLogNewbieRuby(amount, LPCommon.instance.ruby.ToString());
+		else if (coinType == "FriendCoin") MoneyLogNewbieCoin(amount, LPCommon.instance.friendCoin.ToString());
+		else MoneyLogNewbieHeart(amount, LPCommon.instance.heartCount.ToString());
+	}
+
+    /// <summary>
+    /// The evolution reward mail; its code names the mail and is not part of the money log.
+    /// </summary>
+    public static void MinimonCodeRewardItemEvent(string code, string coinType, string amount) {
+		if (coinType == "Ruby") MoneyLogEvolutionCompleteRuby(amount, LPCommon.instance.ruby.ToString());
+		else if (coinType == "FriendCoin") MoneyLogEvolutionCompleteCoin(amount, LPCommon.instance.friendCoin.ToString());
+		else MoneyLogEvolutionCompleteHeart(amount, LPCommon.instance.heartCount.ToString());
+	}
+
+    public static void GetToNPCRankRewardEvent(string coinType, string amount) {
+		if (coinType == "Ruby") MoneyLogOvertakeNPCRuby(amount, LPCommon.instance.ruby.ToString());
+		else if (coinType == "FriendCoin") MoneyLogOvertakeNPCCoin(amount, LPCommon.instance.friendCoin.ToString());
+		else MoneyLogOvertakeNPCHeart(amount, LPCommon.instance.heartCount.ToString());
+	}
+
+    public static void EventLevelClearRewardEvent(string coinType, string amount) {
+		if (coinType == "Ruby") MoneyLogEventLevelClearRuby(amount, LPCommon.instance.ruby.ToString());
+		else if (coinType == "FriendCoin") MoneyLogEventLevelClearCoin(amount, LPCommon.instance.friendCoin.ToString());
+		else MoneyLogEventLevelClearHeart(amount, LPCommon.instance.heartCount.ToString());
+	}
+    #endregion
     #region Play Log, Collection Log
 
     /// <summary>
     /// Logs the end of a play. Pass playLevel -1 when no level is known, and userLevel is used for
-    /// both level fields.
+    /// both level fields. The give-ups in PausePopup pass no medal (mended: medal had no default).
     /// </summary>
-    public static void PlayGameEvent(bool giveUp, bool clear, int score, int turn, int playLevel, int medal) {
+    public static void PlayGameEvent(bool giveUp, bool clear, int score, int turn, int playLevel, int medal = 0) {
 		PlayLog log = new PlayLog();
 		// A given-up play is tagged "2". Any other end, cleared or failed, is tagged "1".
 		log.L_TAG = giveUp ? "2" : "1";
