@@ -173,7 +173,7 @@ public class PurchaseMovePopup : LPCommonPopup
 					if(cnt == 3)
 						break;
 				}
-			} else if(type == MissionType.Score) {
+			} else if(type == MissionType.GoalScore) {
 				this._labelScore.gameObject.SetActive(true);
 				this._labelDest.gameObject.SetActive(true);
 				this._labelScore.text = Scoreboard.instance.score.ToString();
