@@ -1,8 +1,7 @@
 using System;
-using System.Aim.Io.SharedObj;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using XDR;
 
 public partial class LPPopupController : MonoBehaviour
 {

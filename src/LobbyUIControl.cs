@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using XDR;
 
 /// <summary>
 /// Lobby screen controller, reached through the static instance. It shows hearts, rubies, mail and
@@ -1129,7 +1130,7 @@ public class LobbyUIControl : MonoBehaviour
             REQ_FriendRanking msg   = new REQ_FriendRanking();
             msg.nUserNo             = LPCommon.instance.user._number;
             msg.rankingOffset       = 0;
-            msg.nRankingType        = (int)LPGameData.eLPFRType.FR_STAGE_SCORE;
+            msg.nRankingType        = (byte)RankingType.RT_LEVEL;
             NetworkController.instance.HttpAsyncCall(msg);
         }
         else

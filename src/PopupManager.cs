@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using XDR;
 
 /// <summary>
 /// Holds one lazily created instance of each popup. Each instance is placed under _popupTrs and
@@ -2107,6 +2108,12 @@ public class PopupManager : MonoBehaviour {
 		LobbyUIControl.instance._topPanel.depth = messagePopup._panel.depth + 1;
 	}
 	
+	public void HideMessagePopup() {
+		if (isMessagePopupShown) {
+			messagePopup.OnCloseButtonClicked();
+		}
+	}
+	
 	public void ShowSettingPopup() {
 		SetPopupDelegate(()=> 
 		                 { 
@@ -2656,6 +2663,17 @@ public class PopupManager : MonoBehaviour {
 		jamesGiftPopup.SetDelegate(next);
 	}
 
+	public void ShowJamesGiftPopupWithoutCheck(string itemKey, string message, Action okay, Action closed) {
+		jamesGiftPopup.transform.parent = LobbyUIControl.instance._anchor;
+		jamesGiftPopup.ShowPopup(null);
+		jamesGiftPopup.SetInfo(itemKey, message, okay);
+		jamesGiftPopup.SetDelegate(closed);
+	}
+
+	public void OnHideNewPlayerEventPopup() {
+		LobbyUIControl.instance.UpdateUIState();
+	}
+
 	//팝업 다음 작업 지정
 	public void SetWeeklyMissionPopupDelegate(Action next = null) {
 		// Goes through the getter, so this can create the popup before it is shown. It passes null
@@ -3069,7 +3087,7 @@ public class PopupManager : MonoBehaviour {
 		});
 	}
 
-	public void ShowTreasureBoxPopup(Action next) {
+	public void ShowTreasureBoxPopup(Action next = null) {
 		treasureBoxPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureBoxPopup.ShowPopup();
 		treasureBoxPopup.SetInfo();
@@ -3092,7 +3110,7 @@ public class PopupManager : MonoBehaviour {
 		treasureBoxInfoPopup.SetDelegate(next);
 	}
 
-	public void ShowTreasureIslandPopup(Action next) {
+	public void ShowTreasureIslandPopup(Action next = null) {
 		treasureIslandPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureIslandPopup.ShowPopup(()=> {
 				// In the ShowPopup callback the lobby switches to ShipUI and the top bar goes
@@ -3115,7 +3133,7 @@ public class PopupManager : MonoBehaviour {
 		treasureIslandPopup.SetDelegate(next);
 	}
 
-	public void ShowTreasureIslandPopup(int type, Action next) {
+	public void ShowTreasureIslandPopup(int type, Action next = null) {
 		treasureIslandPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureIslandPopup.ShowPopup(()=> {
 				LobbyUIControl.instance.uiState = UIState.ShipUI;
@@ -3160,7 +3178,7 @@ public class PopupManager : MonoBehaviour {
 		treasureJoinPopup.SetDelegate(next);
 	}
 
-	public void ShowTreasureMainPopup(RES_TreasureIslandDetailInfo msg, Action next) {
+	public void ShowTreasureMainPopup(RES_TreasureIslandDetailInfo msg, Action next = null) {
 		treasureMainPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureMainPopup.ShowPopup(()=>
 		                            {
@@ -3181,7 +3199,7 @@ public class PopupManager : MonoBehaviour {
 		treasureMainPopup.SetInfo(msg);
 		treasureMainPopup.SetDelegate(next);
 	}
-	public void ShowTreasureMainPopup(RES_TreasureIslandCreate msg, Action next) {
+	public void ShowTreasureMainPopup(RES_TreasureIslandCreate msg, Action next = null) {
 		treasureMainPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureMainPopup.ShowPopup(()=>
 		                            {
@@ -3200,7 +3218,7 @@ public class PopupManager : MonoBehaviour {
 		treasureMainPopup.SetInfo(msg);
 		treasureMainPopup.SetDelegate(next);
 	}
-	public void ShowTreasureMainPopup(RES_TreasureIslandJoin msg, Action next) {
+	public void ShowTreasureMainPopup(RES_TreasureIslandJoin msg, Action next = null) {
 		// ShowPopup runs only on a fresh open. Init, SetInfo and SetDelegate always run, so a join
 		// result refreshes an open main popup in place.
 		if (!isTreasureMainPopupShown) {
@@ -3223,7 +3241,7 @@ public class PopupManager : MonoBehaviour {
 		treasureMainPopup.SetInfo(msg);
 		treasureMainPopup.SetDelegate(next);
 	}
-	public void ShowTreasureMainPopup(RES_RandomTreasureIslandsByType msg, Action next) {
+	public void ShowTreasureMainPopup(RES_RandomTreasureIslandsByType msg, Action next = null) {
 		// Runs either as the ShowPopup callback on a fresh open or at once when the popup is
 		// already open, so the choice dialog appears in both cases.
 		Action actionPopupShow = 
@@ -3278,7 +3296,7 @@ public class PopupManager : MonoBehaviour {
 		// Two below the result panel, so the result covers the top bar.
 		LobbyUIControl.instance._topPanel.depth = treasureResultPopup._panel.depth - 2;
 	}
-	public void ShowTreasureRewardInfoPopup(int islandType, Action next) {
+	public void ShowTreasureRewardInfoPopup(int islandType, Action next = null) {
 		treasureRewardInfoPopup.transform.parent = LobbyUIControl.instance._anchor;
 		treasureRewardInfoPopup.ShowPopup(null);
 		treasureRewardInfoPopup.SetInfo(islandType);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using paytable;
 
 public class TreasureJoinListItem : LPUIListItem
 {
@@ -650,7 +649,7 @@ public class TreasureJoinPopup : LPCommonPopup
     public void OnInfoButtonClicked()
     {
         Logger.Log("OnInfoButtonClicked");
-        LobbyUIControl.instance._popupMgr.ShowTreasureBoxInfoPopup();
+        LobbyUIControl.instance._popupMgr.ShowTreasureBoxInfoPopup(null);
     }
 
     public void OnCloseButtonClicked()
