@@ -68,37 +68,30 @@ public class LineSDKController : MonoBehaviour
 		_loadGameFriendInfo = false;
 		_userRequests[LGUnityPlugin.RequestFriends(false)] = (users) =>
 		{
-			LPGameData.instance._lstInviteFriends.Clear();
-			foreach (LPUser user in users)
-			{
-				LPGameData.instance._dicFriendsInfo[user._mid] = user;
-				LPGameData.instance._lstInviteFriends.Add(user._mid);
-			}
 			_loadAllFriendInfo = true;
-			OnFriendsLoaded();
+			OnFriendsLoaded(LPGameData.instance._lstInviteFriends, users);
 		};
 		_userRequests[LGUnityPlugin.RequestFriends(true)] = (users) =>
 		{
-			LPGameData.instance._lstGameFriends.Clear();
-			foreach (LPUser user in users)
-			{
-				LPGameData.instance._dicFriendsInfo[user._mid] = user;
-				LPGameData.instance._lstGameFriends.Add(user._mid);
-			}
 			_loadGameFriendInfo = true;
-			OnFriendsLoaded();
+			OnFriendsLoaded(LPGameData.instance._lstGameFriends, users);
 		};
 	}
 
-	void OnFriendsLoaded()
+	void OnFriendsLoaded(List<string> lstMid, List<LPUser> users)
 	{
-		if (!_loadAllFriendInfo || !_loadGameFriendInfo)
+		lstMid.Clear();
+		foreach (LPUser user in users)
 		{
-			return;
+			LPGameData.instance._dicFriendsInfo[user._mid] = user;
+			lstMid.Add(user._mid);
 		}
-		// Friends who do not play yet are the ones to invite.
-		LPGameData.instance._lstInviteFriends.RemoveAll(LPGameData.instance._lstGameFriends.Contains);
-		LPPopupController.instance.DownloadResources();
+		if (_loadAllFriendInfo && _loadGameFriendInfo)
+		{
+			// Friends who do not play yet are the ones to invite.
+			LPGameData.instance._lstInviteFriends.RemoveAll(LPGameData.instance._lstGameFriends.Contains);
+			LPPopupController.instance.DownloadResources();
+		}
 	}
 
 	/// <summary>

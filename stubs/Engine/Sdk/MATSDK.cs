@@ -7,9 +7,8 @@ namespace MATSDK
 {
 	public static class MATBinding
 	{
-		// Every call, as "method: arguments", and each event measured.
+		// Every call, as "method: arguments".
 		public static readonly List<string> calls = new List<string>();
-		public static readonly List<MATEvent> events = new List<MATEvent>();
 
 		public static void Init(string advertiserId, string conversionKey) { calls.Add("Init: " + advertiserId); }
 
@@ -17,11 +16,7 @@ namespace MATSDK
 
 		public static void MeasureEvent(string eventName) { MeasureEvent(new MATEvent(eventName)); }
 
-		public static void MeasureEvent(MATEvent ev)
-		{
-			events.Add(ev);
-			calls.Add("MeasureEvent: " + ev.name + (ev.revenue != null ? " " + ev.revenue + " " + ev.currencyCode : ""));
-		}
+		public static void MeasureEvent(MATEvent ev) { calls.Add("MeasureEvent: " + ev.name + (ev.revenue != null ? " " + ev.revenue + " " + ev.currencyCode : "")); }
 	}
 
 	public class MATEvent
