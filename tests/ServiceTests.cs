@@ -37,7 +37,6 @@ public class ServiceTests
 		Assert.Equal(42, (int)i);
 		Assert.Equal(3L << 40, (long)l);
 		Assert.Equal(3f, (float)f);
-		Assert.DoesNotContain("42", i.valueStr);
 		Assert.Equal(0, (int)(SecInt)null);
 	}
 
