@@ -1164,6 +1164,52 @@ public partial class Stage : MonoBehaviour
     }
     #endregion item
 
+    #region links
+    /// <summary>
+    /// The wormhole entrance of that index, which the exit of the same index links to.
+    /// </summary>
+    public BaseHold GetWormHoleEntrance(int index)
+    {
+        for (int x = 0; x < _baseholds.Length; x++)
+        {
+            for (int y = 0; y < _baseholds[x].Length; y++)
+            {
+                if (_baseholds[x][y].isWormHoleEntrance && _baseholds[x][y].entranceIndex == index)
+                {
+                    return _baseholds[x][y];
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The other end of a conveyor's loop: for a head (nothing feeds it) the tail of the same
+    /// index, for a tail the head.
+    /// </summary>
+    public Conveyor GetOppositeCoveyor(Conveyor conveyor)
+    {
+        bool head = conveyor.prev == LPDirection.None;
+        for (int x = 0; x < _baseholds.Length; x++)
+        {
+            for (int y = 0; y < _baseholds[x].Length; y++)
+            {
+                if (!_baseholds[x][y].ContainObject(Fly.Indexer.Conveyor))
+                {
+                    continue;
+                }
+                Conveyor c = _baseholds[x][y].GetObject<Conveyor>(Fly.Indexer.Conveyor);
+                if (c != conveyor && c.index == conveyor.index &&
+                    (head ? (c.next == LPDirection.None && c.prev != LPDirection.None) : (c.prev == LPDirection.None && c.next != LPDirection.None)))
+                {
+                    return c;
+                }
+            }
+        }
+        return null;
+    }
+    #endregion links
+
     #region map data
     /// <summary>
     /// The edited cells as BaseHold.Write gives them, for the level's "baseHolds".
