@@ -634,10 +634,7 @@ public partial class Stage : MonoBehaviour
         isFinished = true;
         if (!isPartyTime)
         {
-            if (ResultNotification.canNotify(Notification.MissionClear))
-            {
-                AddFirst(new ResultNotification(this, Notification.MissionClear));
-            }
+            AddFirst(new ResultNotification(this, Notification.MissionClear));
         }
         else if (HasHyper())
         {
@@ -657,10 +654,7 @@ public partial class Stage : MonoBehaviour
     public void MissionFail()
     {
         isFinished = true;
-        if (ResultNotification.canNotify(Notification.MissionFail))
-        {
-            AddFirst(new ResultNotification(this, Notification.MissionFail));
-        }
+        AddFirst(new ResultNotification(this, Notification.MissionFail));
     }
 
     /// <summary>

@@ -265,6 +265,24 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void ABoardWithNoMoveLeftIsShuffledIntoOneWithAMove()
+	{
+		// No single swap lines up three here; the stage shuffles the same pieces until one does.
+		string[] column0 = { Y, B, G, Y, U };
+		string[] column1 = { W, Y, U, G, Y };
+		Stage stage = LoadStage(ScoreLevel(column0, column1));
+
+		List<Jewel> hints;
+		Assert.True(stage.FindHint(out hints));
+		List<string> given = new List<string>(column0);
+		given.AddRange(column1);
+		List<string> now = stage.CollectJewels().ConvertAll(j => j.category.ToString());
+		given.Sort();
+		now.Sort();
+		Assert.Equal(given, now);
+	}
+
+	[Fact]
 	public void AHintIsASwapThatMakesAMatch()
 	{
 		Stage stage = LoadStage(ScoreLevel(new[] { Y, Y, B, G, W }, new[] { G, B, Y, W, G }));
