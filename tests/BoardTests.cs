@@ -93,6 +93,11 @@ public class BoardTests
 			GameObject block = new GameObject("MissionBlock");
 			block.transform.parent = go.transform;
 			block.AddComponent<MissionBlock>()._blockItem = (GameObject)Resources.Load("Board/BlockItem");
+			// The turn and coin counters play their hurry-up clip below four.
+			GameObject counter = new GameObject("Turn");
+			counter.transform.parent = go.transform;
+			counter.AddComponent<SpriteText>();
+			counter.AddComponent<Animation>();
 			return go;
 		});
 		Runtime.RegisterScene("Stage", () =>
@@ -280,6 +285,27 @@ public class BoardTests
 		given.Sort();
 		now.Sort();
 		Assert.Equal(given, now);
+	}
+
+	[Fact]
+	public void TurnsLeftAfterTheMissionBecomeHypersThatGoOff()
+	{
+		List<object> blocks = new List<object> { new Dictionary<string, object> { { "category", Y }, { "threshold", 3 } } };
+		Dictionary<string, object> level = Level(new[] { Y, Y, B, G, W }, new[] { G, B, Y, W, G }, "BlockClear", blocks);
+		level["turn"] = 3;
+		Stage stage = LoadStage(level);
+
+		Tap(stage, 0, 3);
+		Tap(stage, 1, 3);
+
+		// The clear banner, then party time: the two turns left become hypers and go off, and
+		// with neither left the clear is sent.
+		Assert.True(RunUntil(() => stage.isPartyTime, 10f));
+		Assert.True(RunUntil(() => StageControl.instance.turn == 0 && !stage.HasHyper() && Settled(stage) && !stage.HasEvent(), 20f));
+		Assert.True(stage.cleared);
+		Assert.False(stage.inputEnabled);
+		// More than the three yellows (60, and 100 each for the mission) scored.
+		Assert.True(Scoreboard.instance.score > 360);
 	}
 
 	[Fact]
