@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Item-use popup with no behaviour of its own beyond LPCommonPopup.
 /// </summary>
-public class UsingMagicWandPopup : LPCommonPopup
+public class UsingMagicWandPopup : UsingItemPopup
 {
 
 }

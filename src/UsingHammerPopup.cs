@@ -1,9 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// Item-use popup with no behaviour of its own beyond LPCommonPopup.
-/// </summary>
-public class UsingHammerPopup : LPCommonPopup
-{
-	
-}
