@@ -220,7 +220,7 @@ public partial class LPPopupController : MonoBehaviour
 
         // The stored action gets a continuation to run after the result popup, so callers can
         // chain further steps.
-        LPCommon.instance.islandResultNotification = (System.Action<System.Action> next)=> {
+        LPCommon.instance.islandResultNotification = (System.Action next)=> {
             _lobbyUIControl._popupMgr.ShowTreasureResultPopup(msg, next);
         };
 

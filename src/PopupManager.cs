@@ -2955,7 +2955,7 @@ public class PopupManager : MonoBehaviour {
 		});
 	}
 
-	public void ShowLuckyBagRewardPopup(int type, string desc, Action next) {
+	public void ShowLuckyBagRewardPopup(int type, string desc, Action next = null) {
 		luckybagRewardPopup.transform.parent = LobbyUIControl.instance._anchor;
 		luckybagRewardPopup.ShowPopup();
 		luckybagRewardPopup.SetInfo(type, desc);
