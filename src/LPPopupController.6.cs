@@ -229,7 +229,7 @@ public partial class LPPopupController : MonoBehaviour
 
     void OnExchangeTreasureCoinInfo(RES_ExchangeTreasureCoinInfo msg)
     {
-        _lobbyUIControl._popupMgr.ShowTreasureExchangePopup(msg);
+        _lobbyUIControl._popupMgr.ShowTreasureExchangePopup(msg, null);
     }
     void OnTreasureIslandVirtualMid(RES_TreasureIslandVirtualMid msg)
     {

@@ -282,7 +282,7 @@ public partial class LPPopupController : MonoBehaviour {
         if(msg.levelClearRewardType == 1){
           // The popup is deferred through gotLevelClearReward and gets next to continue the chain.
           LPCommon.instance.gotLevelClearReward = (next) => {
-            _lobbyUIControl.ShowLevelClearRewardPopup((int)r.rewardType, (int)r.rewardAmount, next);
+            _lobbyUIControl.ShowLevelClearRewardPopup((uint)r.rewardType, (uint)r.rewardAmount, next);
           };
         }
       }
@@ -290,7 +290,7 @@ public partial class LPPopupController : MonoBehaviour {
   }
   private void OnNPCOvertakeNotify(RES_NPCOvertakeNotify msg) {
     LPCommon.instance.gotCompetitionReward = (next) => {
-      _lobbyUIControl.ShowLevelClearRewardPopup(msg.npcId, (int)msg.rewardType, (int)msg.rewardAmount, next);
+      _lobbyUIControl.ShowLevelClearRewardPopup(msg.npcId, (uint)msg.rewardType, (uint)msg.rewardAmount, next);
     };
   }
 

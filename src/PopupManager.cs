@@ -3041,7 +3041,7 @@ public class PopupManager : MonoBehaviour {
 		});
 	}
 
-	public void ShowRewardPackagePopup(RES_WelcomeNewbieRewardNotify msg, Action next) {
+	public void ShowRewardPackagePopup(RES_WelcomeNewbieRewardNotify msg, Action next = null) {
 		rewardPackagePopup.transform.parent = LobbyUIControl.instance._anchor;
 		rewardPackagePopup.ShowPopup();
 		rewardPackagePopup.SetInfo(msg);
@@ -3051,7 +3051,7 @@ public class PopupManager : MonoBehaviour {
 		});
 	}
 
-	public void ShowRewardPackagePopup(RES_V170_NotifyWakeUpReward msg, Action next) {
+	public void ShowRewardPackagePopup(RES_V170_NotifyWakeUpReward msg, Action next = null) {
 		rewardPackagePopup.transform.parent = LobbyUIControl.instance._anchor;
 		rewardPackagePopup.ShowPopup();
 		rewardPackagePopup.SetInfo(msg);
