@@ -197,6 +197,33 @@ internal enum MailType
     // 트레져아일랜드 2016.12.01 추가
     MT_TREASURE_ISLAND_MAP,     // 트레져 아일랜드 맵 완성 보상
     MT_TREASURE_ISLAND_REWARD,  // 트레져 아일랜드 최종 보상
+
+    // Event mails listed by MessageListItem.
+    MT_RUBY_PROMOTION,
+    MT_EVENT_ATTEND,
+    MT_EVENT_STAMP,
+    MT_EVENT_FRIENDS,
+    MT_EVENT_INVITE_FRIEND_REWARD,
+    MT_EVENT_CLEAR_REWARD,
+    MT_EVENT_ATTENDANCE_REWARD_LINE,
+    MT_EVENT_WELCOME_STAMP,
+    MT_EVENT_COME_BACK,
+    MT_EVENT_WAKEUP,
+    MT_EVENT_JAMES_RELAY,
+    MT_EVENT_LEVEL_CLEAR_SPE_REWARD,
+    MT_EVENT_MISSION_DAY_CLEAR,
+    MT_EVENT_MISSION_WEEKLY_CLEAR,
+    EMT_EVENT_LUCKYCHAIN_SUCCESS,
+    MT_EVENT_SALLY_MSG_GACHA,
+    MT_EVENT_COLLECT_MINIMON,
+    MT_EVENT_CHRISTMAS,
+    MT_EVENT_LUCKYBAG,
+    MT_EVENT_BLOSSOM_16,
+    MT_EVENT_ADDRUBY,
+    MT_EVENT_BIGWIN,
+    MT_EVENT_MAXREWARD,
+    MT_EVENT_TREASURE,
+    MT_EVENT_TREASURE_OPEN,
 }
 
 /**
@@ -265,6 +292,8 @@ internal enum ItemType
     IT_FAILMOVE_PKG_07,	// 실패후 75젤리 수집 추가
     IT_FAILMOVE_PKG_08,	// 실패후 75초콜릿 수집 추가
     IT_FAILMOVE_PKG_09,	// 실패후 75조각 수집 추가
+    IT_ADD_HEART,
+    IT_SLINGSHOT,
 }
 
 /**
@@ -348,6 +377,9 @@ public enum Notification
   MissionClear = 1,  // 게임 미션 클리어 - 무슨 행위였더라..
   MissionFail = 2,  // 게임 미션 실패시 중 캔디 던지기 행위에서 딜레이 후 발생
   PartyTime = 3,  // 이벤트 시작시 - 플레쉬카드 밖에서는 생기지 않아요. 플레쉬카드에서 그 효과를 확장시킬때 응용하기
+  Purchase_Continue_by_turn = 4,
+  Purchase_Continue_by_bomb = 5,
+  Purchase_Continue_by_bomb_and_turn = 6,
 }
 
 /**
@@ -369,7 +401,8 @@ public enum Equipment
   Baram,       // 바람 장비
   CupCake1,     // 1*1 컵케잌 장비
   CupCake2,     // 2*1 쭉파이 장비
-  CupCake3     // 3*3 확장 컵케익 장비
+  CupCake3,     // 3*3 확장 컵케익 장비
+  Gift
 }
 
 /**
@@ -436,7 +469,9 @@ public enum ClippingState
  */
 public enum BaseHoldState
 {
-  None = -1,
+  // Mended: None was -1, which made every "(state & filter) != None" test true (every cell read as
+  // an entrance). The plain cell is 0 under both names, as the cell code uses them.
+  None = 0,
   Normal = 0,
   /// <summary>
   /// Bits 0–7 are entrance kinds, masked by EntranceFilter (0xff). Bits 8–11 are exit kinds, masked
@@ -532,6 +567,7 @@ public enum RoadCategory
   NISO = 0x84,
   NIWO = 0x82,
   NIEO = 0x81,
+  DIRECTION = 0x0F,	// mask of the OUT bits
 };
 
 /**
@@ -968,6 +1004,11 @@ internal enum TALRIREX_ERROR_CODE
     // 트레져 아이랜드 Gold
     ERR_EXCEED_MAX_TREASURE_COIN,                       // 보물섬 골드 보유 최대량 초과
     ERR_NOT_ENOUGH_TREASURE_COIN,                       // 보물섬 골드 부족
+
+    ERR_REDLIST_IS_ALREADY_CLOSED,
+    ERR_EMPTY_RUBY_ITEM,
+    ERR_SLINGSHOT_GET_RETRY,
+    ERR_COLLECT_EVENT_REWARD_PIECE_NOT_ENOUGH,
 }
 
 
