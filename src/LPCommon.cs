@@ -35,6 +35,7 @@ public class LPCommon : MonoBehaviour
 		public bool gotoNextLevel;
 		public bool isLastLevel;
 		public bool isLevelGiftsReceived;
+		public bool canShowGoldMedal;
 
 		/// <summary>
 		/// Moves lastLevel onto a newly unlocked level and clears the marker.
