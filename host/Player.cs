@@ -1,0 +1,172 @@
+// The player's commands: show, tap, touch, drag, type, key, wait, quit.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+public class Player
+{
+	readonly TextWriter _out;
+
+	public Player(TextWriter output) { _out = output; }
+
+	// Carries out one line; false on quit.
+	public bool Do(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		switch (words[0])
+		{
+			case "show":
+				Show();
+				break;
+			case "tap":
+				if (words.Length > 2) TapMethod(words[1], words[2]);
+				else Report(UICamera.Tap(Find(words[1])), "tapped " + words[1]);
+				break;
+			case "touch":
+				Touch(Number(words[1]), Number(words[2]));
+				break;
+			case "drag":
+				Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
+				break;
+			case "type":
+				Type(words[1], line.Substring(line.IndexOf(words[1], StringComparison.Ordinal) + words[1].Length).Trim());
+				break;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+				Runtime.Frame();
+				break;
+			case "wait":
+				Runtime.Run(Number(words[1]));
+				break;
+			case "quit":
+				return false;
+			default:
+				_out.WriteLine("unknown command: " + words[0]);
+				break;
+		}
+		return true;
+	}
+
+	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	void Report(bool done, string what) { _out.WriteLine(done ? what : "nothing to " + what.Split(' ')[0].Replace("tapped", "tap") + " at " + what.Substring(what.IndexOf(' ') + 1)); }
+
+	// An object by its path of names from a root; the first match among the active roots wins.
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+		foreach (GameObject root in Runtime.Roots)
+		{
+			if (root.name != parts[0]) continue;
+			Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+			if (t != null) return t.gameObject;
+		}
+		return null;
+	}
+
+	public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+	// Runs what a button wired by the editor to the method of the object's script would run.
+	void TapMethod(string path, string method)
+	{
+		GameObject go = Find(path);
+		MonoBehaviour target = null;
+		if (go != null && go.activeInHierarchy)
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+				if (mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) { target = mb; break; }
+		if (target == null || !UICameraOn()) { Report(false, "tapped " + path + " " + method); return; }
+		UIButton button = go.GetComponent<UIButton>();
+		UIButton.current = button;
+		new EventDelegate(target, method).Execute();
+		UIButton.current = null;
+		Report(true, "tapped " + path + " " + method);
+	}
+
+	static bool UICameraOn()
+	{
+		foreach (GameObject root in Runtime.Roots)
+			foreach (UICamera c in root.GetComponentsInChildren<UICamera>())
+				if (c.enabled) return true;
+		return false;
+	}
+
+	void Touch(float x, float y)
+	{
+		Input.MovePointer(x, y);
+		Input.SetButton(0, true);
+		GameObject tapped = UICamera.TapAt(new Vector2(x, y));
+		Runtime.Frame();
+		Input.SetButton(0, false);
+		Runtime.Frame();
+		_out.WriteLine("touched " + x + " " + y + (tapped != null ? " (" + PathOf(tapped.transform) + ")" : ""));
+	}
+
+	void Drag(float x1, float y1, float x2, float y2)
+	{
+		Input.MovePointer(x1, y1);
+		Input.SetButton(0, true);
+		Runtime.Frame();
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.MovePointer(x1 + (x2 - x1) * i / 10f, y1 + (y2 - y1) * i / 10f);
+			Runtime.Run(1f / 60f);
+		}
+		Input.SetButton(0, false);
+		Runtime.Frame();
+		_out.WriteLine("dragged " + x1 + " " + y1 + " to " + x2 + " " + y2);
+	}
+
+	void Type(string path, string text)
+	{
+		GameObject go = Find(path);
+		UIInput input = go == null ? null : go.GetComponent<UIInput>();
+		if (input == null) { Report(false, "typed " + path); return; }
+		input.value = text;
+		input.Submit();
+		_out.WriteLine("typed " + path);
+	}
+
+	// Each active object that shows something: its path, text or sprite, and screen position.
+	public void Show()
+	{
+		foreach (string line in Screen()) _out.WriteLine(line);
+	}
+
+	public static List<string> Screen()
+	{
+		List<string> lines = new List<string>();
+		foreach (GameObject root in Runtime.Roots) Collect(root, lines);
+		return lines;
+	}
+
+	static void Collect(GameObject go, List<string> lines)
+	{
+		if (!go.activeSelf) return;
+		string shown = Shown(go);
+		if (shown != null)
+		{
+			Camera cam = Camera.main;
+			Vector3 at = cam == null ? go.transform.position : cam.WorldToScreenPoint(go.transform.position);
+			lines.Add(PathOf(go.transform) + " " + shown + " @" + (int)at.x + "," + (int)at.y);
+		}
+		foreach (Transform child in go.transform) Collect(child.gameObject, lines);
+	}
+
+	static string Shown(GameObject go)
+	{
+		UILabel label = go.GetComponent<UILabel>();
+		if (label != null && label.enabled) return "\"" + label.text + "\"";
+		UISprite sprite = go.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled) return "[" + sprite.spriteName + "]";
+		SpriteText text = go.GetComponent<SpriteText>();
+		if (text != null) return "\"" + text.Text + "\"";
+		UITexture texture = go.GetComponent<UITexture>();
+		if (texture != null && texture.enabled) return "<" + (texture.mainTexture == null ? "" : texture.mainTexture.name) + ">";
+		if (go.GetComponent<UIButton>() != null) return "(button)";
+		return null;
+	}
+}
