@@ -11,6 +11,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		Logger.Level = int.Parse(StandIns.Settings.Get("LOG_LEVEL", "1"));
 		GameServer server = StartServer();
 		Scenes.Register();
 		Runtime.LoadScene(args.Length > 0 ? args[0] : Scenes.First);

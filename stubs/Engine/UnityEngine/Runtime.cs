@@ -38,7 +38,16 @@ namespace UnityEngine
 
 		public static void RegisterPrefab(string path, Func<GameObject> build) { _prefabs[path] = build; }
 
+		// Stand-in component types that a scene holds one of for all (a camera, say): a field of such
+		// a type gets the scene's one rather than a placeholder of its own.
+		public static readonly List<Type> sceneWideTypes = new List<Type>();
+
+		// The rest of the prefab table as a rule: gives the builder of a path not registered, or null.
+		public static Func<string, Func<GameObject>> prefabRule;
+
 		public static bool HasScene(string name) { return _scenes.ContainsKey(name); }
+
+		public static bool HasPrefab(string path) { return _prefabs.ContainsKey(path); }
 
 		// Names reference fields that the scene leaves empty, so they get no placeholder.
 		public static void KeepEmpty(Type type, params string[] fields)
@@ -84,6 +93,7 @@ namespace UnityEngine
 			_scenes.Clear();
 			_prefabs.Clear();
 			_prefabCache.Clear();
+			prefabRule = null;
 			_coroutines.Clear();
 			_invokes.Clear();
 			_toDestroy.Clear();
@@ -536,7 +546,7 @@ namespace UnityEngine
 			GameObject template;
 			if (_prefabCache.TryGetValue(path, out template)) return template;
 			Func<GameObject> build;
-			if (!_prefabs.TryGetValue(path, out build)) return null;
+			if (!_prefabs.TryGetValue(path, out build) && (prefabRule == null || (build = prefabRule(path)) == null)) return null;
 			Build(() => template = build(), true);
 			_prefabCache[path] = template;
 			return template;
@@ -649,9 +659,12 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
+				// The game's own scripts and the scene-wide parts are looked for in the scene; other
+				// parts (widgets, colliders...) each get their own placeholder.
+				bool sceneWide = !IsStandIn(type) || sceneWideTypes.Contains(type);
 				foreach (Component c in scope)
-					if (type.IsInstanceOfType(c) && !c._destroyed && (!c._gameObject._isPlaceholder || depth > 1)) return c;
-				if (!owner._isAsset)
+					if (type.IsInstanceOfType(c) && !c._destroyed && ((sceneWide && !c._gameObject._isPlaceholder) || depth > 1)) return c;
+				if (sceneWide)
 					foreach (GameObject root in _roots)
 					{
 						Component live = FindRegistered(root, type);
