@@ -40,7 +40,7 @@ public static class Program
 	{
 		int port = int.Parse(StandIns.Settings.Get("SERVER_PORT", "8490"));
 		string home = AppContext.BaseDirectory;
-		GameServer server = new GameServer(port, Path.Combine(home, "data.json"), StandIns.Settings.Get("PACKS", Path.Combine(home, "Packs")));
+		GameServer server = new GameServer(port, Path.Combine(home, "data"), StandIns.Settings.Get("PACKS", Path.Combine(home, "Packs")));
 		server.Start();
 		return server;
 	}

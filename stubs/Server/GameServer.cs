@@ -1,6 +1,6 @@
 // Stand-in for the game server. It answers each request with the response of the same name: the
-// request's fields copied into same-named response fields, the rest from data.json, plus any
-// notices data.json lists; it has no game rules. It also serves the data packs, built from the
+// request's fields copied into same-named response fields, the rest from the data folder
+// (data/*.json), plus any notices the data lists; it has no game rules. It also serves the data packs, built from the
 // pack sources that ship in src/Packs, and plain files (profile pictures) from src/Packs/www.
 using System;
 using System.Collections;
@@ -28,9 +28,13 @@ public class GameServer
 	// The name of each request received, in order.
 	public readonly List<string> received = new List<string>();
 
-	public GameServer(int port, string dataFile, string packs)
+	// The data is every .json file of the data folder, one object of response types each.
+	public GameServer(int port, string dataFolder, string packs)
 	{
-		data = (Dictionary<string, object>)Json.Deserialize(System.IO.File.ReadAllText(dataFile));
+		data = new Dictionary<string, object>();
+		foreach (string file in Directory.GetFiles(dataFolder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
+			foreach (KeyValuePair<string, object> pair in (Dictionary<string, object>)Json.Deserialize(System.IO.File.ReadAllText(file)))
+				data[pair.Key] = pair.Value;
 		_packs = packs;
 		foreach (Type t in typeof(IMessage).Assembly.GetTypes())
 		{

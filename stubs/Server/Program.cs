@@ -9,7 +9,7 @@ static class Program
 	{
 		int port = int.Parse(StandIns.Settings.Get("SERVER_PORT", "8490"));
 		string packs = StandIns.Settings.Get("PACKS", Path.Combine(AppContext.BaseDirectory, "Packs"));
-		GameServer server = new GameServer(port, Path.Combine(AppContext.BaseDirectory, "data.json"), packs);
+		GameServer server = new GameServer(port, Path.Combine(AppContext.BaseDirectory, "data"), packs);
 		server.Start();
 		Console.WriteLine("game server on http://127.0.0.1:" + port + "/");
 		Thread.Sleep(Timeout.Infinite);
