@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+
+// The game as the README starts it: the host's scene and prefab tables, the stand-in game server on
+// a free port of 127.0.0.1, and a fresh data folder; the player acts through the host's commands.
+public class GameSession : IDisposable
+{
+	public readonly GameServer server;
+	public readonly StringWriter output = new StringWriter();
+	public readonly Player player;
+	readonly string _folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	public GameSession(string language = null, string firstScene = Scenes.First)
+	{
+		Runtime.Reset();
+		LGUnity.LGUnityPlugin.Reset();
+		StandIns.Settings.DataFolder = _folder;
+		PlayerPrefs.Reload();
+		if (language != null) PlayerPrefs.SetString("LPLanguage", language);
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string port = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
+		probe.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port);
+		Environment.SetEnvironmentVariable("GAME_CDN", "http://127.0.0.1:" + port + "/cdn");
+		server = Program.StartServer();
+		player = new Player(output);
+		Scenes.Register();
+		Runtime.LoadScene(firstScene);
+	}
+
+	public void Do(params string[] lines)
+	{
+		foreach (string line in lines) player.Do(line);
+	}
+
+	public List<string> Screen { get { return Player.Screen(); } }
+
+	public bool Shows(string text) { return Screen.Any(line => line.Contains(text)); }
+
+	// Runs frames until the condition holds or the time is up.
+	public bool RunUntil(Func<bool> done, float seconds = 20f)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!done() && DateTime.Now < end) Runtime.Run(0.05f);
+		return done();
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+		Runtime.Reset();
+		try { Directory.Delete(_folder, true); } catch (IOException) { }
+	}
+}
