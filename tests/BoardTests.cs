@@ -94,10 +94,13 @@ public class BoardTests
 			block.transform.parent = go.transform;
 			block.AddComponent<MissionBlock>()._blockItem = (GameObject)Resources.Load("Board/BlockItem");
 			// The turn and coin counters play their hurry-up clip below four.
-			GameObject counter = new GameObject("Turn");
-			counter.transform.parent = go.transform;
-			counter.AddComponent<SpriteText>();
-			counter.AddComponent<Animation>();
+			foreach (string field in new[] { "_turn", "_coin" })
+			{
+				GameObject counter = new GameObject(field);
+				counter.transform.parent = go.transform;
+				Set(go.GetComponent<Background>(), field, counter.AddComponent<SpriteText>());
+				counter.AddComponent<Animation>();
+			}
 			return go;
 		});
 		Runtime.RegisterScene("Stage", () =>
