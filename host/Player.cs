@@ -24,7 +24,7 @@ public class Player
 				break;
 			case "tap":
 				if (words.Length > 2) TapMethod(words[1], words[2]);
-				else Report(UICamera.Tap(Find(words[1])), "tapped " + words[1]);
+				else _out.WriteLine(UICamera.Tap(Find(words[1])) ? "tapped " + words[1] : "cannot tap " + words[1]);
 				break;
 			case "touch":
 				Touch(Number(words[1]), Number(words[2]));
@@ -53,8 +53,6 @@ public class Player
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	void Report(bool done, string what) { _out.WriteLine(done ? what : "nothing to " + what.Split(' ')[0].Replace("tapped", "tap") + " at " + what.Substring(what.IndexOf(' ') + 1)); }
-
 	// An object by its path of names from a root; the first match among the active roots wins.
 	public static GameObject Find(string path)
 	{
@@ -78,12 +76,15 @@ public class Player
 		if (go != null && go.activeInHierarchy)
 			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 				if (mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) { target = mb; break; }
-		if (target == null || !UICameraOn()) { Report(false, "tapped " + path + " " + method); return; }
-		UIButton button = go.GetComponent<UIButton>();
-		UIButton.current = button;
+		if (target == null || !UICameraOn())
+		{
+			_out.WriteLine("cannot tap " + path + " " + method);
+			return;
+		}
+		UIButton.current = go.GetComponent<UIButton>();
 		new EventDelegate(target, method).Execute();
 		UIButton.current = null;
-		Report(true, "tapped " + path + " " + method);
+		_out.WriteLine("tapped " + path + " " + method);
 	}
 
 	static bool UICameraOn()
@@ -124,7 +125,11 @@ public class Player
 	{
 		GameObject go = Find(path);
 		UIInput input = go == null ? null : go.GetComponent<UIInput>();
-		if (input == null) { Report(false, "typed " + path); return; }
+		if (input == null)
+		{
+			_out.WriteLine("cannot type into " + path);
+			return;
+		}
 		input.value = text;
 		input.Submit();
 		_out.WriteLine("typed " + path);
