@@ -67,8 +67,6 @@ namespace UnityEngine
 		public static float time { get { return Runtime._time; } }
 
 		public static float deltaTime { get { return Runtime._deltaTime; } }
-
-		public static int frameCount { get { return Runtime._frameCount; } }
 	}
 
 	public static class Screen

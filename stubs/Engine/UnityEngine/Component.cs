@@ -85,7 +85,5 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
 
 		public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static Vector3 _mousePosition;
-		static readonly bool[] _held = new bool[3], _down = new bool[3], _up = new bool[3];
+		static readonly bool[] _held = new bool[3], _down = new bool[3];
 		static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
 
 		public static bool multiTouchEnabled { get; set; }
@@ -20,8 +20,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return _down[button]; }
 
-		public static bool GetMouseButtonUp(int button) { return _up[button]; }
-
 		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
 
 		// ---- the host's side -------------------------------------------------------------------
@@ -31,7 +29,6 @@ namespace UnityEngine
 		public static void SetButton(int button, bool held)
 		{
 			if (held && !_held[button]) _down[button] = true;
-			if (!held && _held[button]) _up[button] = true;
 			_held[button] = held;
 		}
 
@@ -39,7 +36,7 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			for (int i = 0; i < 3; i++) _down[i] = _up[i] = false;
+			for (int i = 0; i < 3; i++) _down[i] = false;
 			_keysDown.Clear();
 		}
 

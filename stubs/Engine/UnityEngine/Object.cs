@@ -13,8 +13,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return _name; } set { _name = value ?? ""; } }
 
-		public int GetInstanceID() { return _id; }
-
 		internal Object Copy()
 		{
 			Object copy = (Object)MemberwiseClone();

@@ -45,8 +45,6 @@ namespace UnityEngine
 		// The rest of the prefab table as a rule: gives the builder of a path not registered, or null.
 		public static Func<string, Func<GameObject>> prefabRule;
 
-		public static bool HasScene(string name) { return _scenes.ContainsKey(name); }
-
 		public static bool HasPrefab(string path) { return _prefabs.ContainsKey(path); }
 
 		// Names reference fields that the scene leaves empty, so they get no placeholder.

@@ -118,13 +118,6 @@ namespace UnityEngine
 
 		public Transform FindChild(string path) { return Find(path); }
 
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (t == other) return true;
-			return false;
-		}
-
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 	}
 }
