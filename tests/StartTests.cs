@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The start (A1-A7, H4): logo, language, login, download, lobby.
+// The start (A1-A7): logo, language, login, download, lobby.
 public class StartTests
 {
 	[Fact]
@@ -16,6 +16,30 @@ public class StartTests
 			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
 			Assert.NotNull(GameObject.Find("UI_Popup"));
 			Assert.NotNull(GameObject.Find("UI_HLobby"));
+		}
+	}
+}
+
+// Common dialogs (H4).
+public class DialogTests
+{
+	[Fact]
+	public void CommonDialogsCloseOnEitherButtonAndRunItsAction()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
+			string answer = null;
+			LPCommonDialog.ShowYesNo("Really?", () => answer = "yes", () => answer = "no");
+			Assert.True(game.Shows("UI_Popup/Dialog/_message \"Really?\""));
+			game.Do("tap UI_Popup/Dialog/YesNoStyle/No");
+			Assert.Equal("no", answer);
+			Assert.False(game.Shows("UI_Popup/Dialog/_message"));
+
+			LPCommonDialog.ShowOkay("Done", () => answer = "okay");
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.Equal("okay", answer);
+			Assert.False(GameObject.Find("UI_Popup/Dialog"));
 		}
 	}
 }
