@@ -4,22 +4,12 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The match rules of the puzzle board, played through the real Stage with the pointer. The
+// The match rules of the puzzle board, played through the host's Stage scene with the pointer. The
 // levels are two columns wide (x 0 and 1, rows 1 to 5), so only the column is a line of three or
 // more; the other cells are not used and nothing refills.
 public class BoardTests
 {
 	const string Y = "Yellow", B = "Brown", G = "Green", U = "Blue", W = "White";
-
-	static void Set(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new ArgumentException(field);
-	}
 
 	// A level dictionary as a map file holds it: column 0 and 1 from row 1 up, the mission given.
 	static Dictionary<string, object> Level(string[] column0, string[] column1, string condition, object mission)
@@ -52,85 +42,17 @@ public class BoardTests
 		return Level(column0, column1, "GoalScore", new Dictionary<string, object> { { "score", 1000 } });
 	}
 
-	// The Stage scene as the board needs it: camera, sound, session and game data, HUD, scoreboard,
-	// the pool with one template per Fly.Indexer (the jewel, and a plain effect for the rest), the
-	// stage and its control. The control is left disabled so it does not load a level of its own.
-	static Stage LoadStage(Dictionary<string, object> level)
+	// The host's Common and Stage scenes, the control left off before its Start so that it loads
+	// the given level rather than one of the map pack.
+	internal static Stage LoadStage(Dictionary<string, object> level)
 	{
 		Runtime.Reset();
-		Runtime.KeepEmpty(typeof(Jewel), "_basehold");
-		Runtime.KeepEmpty(typeof(BaseHold), "_jewel", "_oppositeEntrance", "_oppositeExit");
-		Runtime.KeepEmpty(typeof(Stage), "_bujang");
-		Runtime.KeepEmpty(typeof(Stage).GetNestedType("PickedJewels", BindingFlags.NonPublic), "_lhs", "_rhs");
-		foreach (Fly.Indexer index in Enum.GetValues(typeof(Fly.Indexer)))
-		{
-			string name = index.ToString();
-			Runtime.RegisterPrefab("Board/" + name, () =>
-			{
-				GameObject go = new GameObject(name);
-				go.AddComponent<Animation>();
-				if (name == "Jewel") go.AddComponent<Jewel>();
-				else { go.AddComponent<PackedSprite>(); go.AddComponent<TrailAnimation>(); }
-				return go;
-			});
-		}
-		Runtime.RegisterPrefab("Board/BaseHold", () =>
-		{
-			GameObject go = new GameObject("BaseHold");
-			go.AddComponent<BaseHold>();
-			return go;
-		});
-		Runtime.RegisterPrefab("Board/BlockItem", () =>
-		{
-			GameObject go = new GameObject("BlockItem");
-			go.AddComponent<BlockItem>();
-			return go;
-		});
-		Runtime.RegisterPrefab("Prefabs/Background/Bg_2", () =>
-		{
-			GameObject go = new GameObject("Bg_2");
-			go.AddComponent<Background>();
-			GameObject block = new GameObject("MissionBlock");
-			block.transform.parent = go.transform;
-			block.AddComponent<MissionBlock>()._blockItem = (GameObject)Resources.Load("Board/BlockItem");
-			// The turn and coin counters play their hurry-up clip below four.
-			foreach (string field in new[] { "_turn", "_coin" })
-			{
-				GameObject counter = new GameObject(field);
-				counter.transform.parent = go.transform;
-				Set(go.GetComponent<Background>(), field, counter.AddComponent<SpriteText>());
-				counter.AddComponent<Animation>();
-			}
-			return go;
-		});
-		Runtime.RegisterScene("Stage", () =>
-		{
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>().orthographicSize = 480f;
-			camera.transform.position = new Vector3(34f, 240f, -1000f);
-			new GameObject("Speaker").AddComponent<Speaker>();
-			new GameObject("LPCommon").AddComponent<LPCommon>();
-			new GameObject("LPGameData").AddComponent<LPGameData>();
-			new GameObject("SineGenerator").AddComponent<SineGenerator>();
-			new GameObject("GameNGUIControl").AddComponent<GameNGUIControl>();
-			GameUIControl gameUI = new GameObject("GameUIControl").AddComponent<GameUIControl>();
-			GameObject background = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Background/Bg_2"));
-			background.transform.parent = gameUI.transform;
-			Set(gameUI, "_background", background.GetComponent<Background>());
-			new GameObject("Scoreboard").AddComponent<Scoreboard>();
-			Flyweights flyweights = new GameObject("Flyweights").AddComponent<Flyweights>();
-			List<Flyweights.Template> templates = new List<Flyweights.Template>();
-			foreach (Fly.Indexer index in Enum.GetValues(typeof(Fly.Indexer)))
-				templates.Add(new Flyweights.Template { prefab = (GameObject)Resources.Load("Board/" + index), initialSize = 0 });
-			Set(flyweights, "_templates", templates);
-			Stage stage = new GameObject("Stage").AddComponent<Stage>();
-			stage._baseholdPrefab = ((GameObject)Resources.Load("Board/BaseHold")).GetComponent<BaseHold>();
-			new GameObject("StageControl").AddComponent<StageControl>().enabled = false;
-		});
+		Scenes.Register();
+		Runtime.LoadScene("Common");
 		Runtime.LoadScene("Stage");
+		StageControl.instance.enabled = false;
 
-		Stage s = (Stage)UnityEngine.Object.FindObjectOfType(typeof(Stage));
+		Stage s = StageControl.instance._stage;
 		Assert.True(RunUntil(() => s.started, 10f));
 		StageControl.instance.LoadMapData(level);
 		// As the mission popup's close does in StageControl.StartGameUI.

@@ -150,9 +150,14 @@ public class GameServer
 		foreach (FieldInfo f in from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
 			FieldInfo g = to.GetType().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public);
-			if (g != null && g.FieldType == f.FieldType && !g.IsInitOnly) g.SetValue(to, f.GetValue(from));
+			if (g == null || g.IsInitOnly) continue;
+			if (g.FieldType == f.FieldType) g.SetValue(to, f.GetValue(from));
+			// A number goes into a number field of another width (a ushort level id into a uint one).
+			else if (Number(f.FieldType) && Number(g.FieldType)) g.SetValue(to, Convert.ChangeType(f.GetValue(from), g.FieldType));
 		}
 	}
+
+	static bool Number(Type t) { return t.IsPrimitive && t != typeof(bool) && t != typeof(char); }
 
 	// Sets the fields named in the values: numbers, strings and booleans as they are, nested
 	// messages from objects, lists and arrays from arrays, dictionaries from objects.

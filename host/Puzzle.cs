@@ -1,0 +1,137 @@
+// The puzzle's part of the tables: the Stage scene's HUD and the popups play opens.
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void RegisterPuzzle()
+	{
+		// Popups that need no more than their script and panel.
+		foreach (Type type in new[] { typeof(FreeEquipmentPopup) })
+		{
+			Type popup = type;
+			Runtime.RegisterPrefab("Prefabs/Popup/" + popup.Name, () => Popup(popup).gameObject);
+		}
+		// The item popups shown while an item waits for its target.
+		foreach (string name in new[] { "UsingHammerPopup", "UsingMagicWandPopup", "UsingMagicSwapPopup", "UsingBombTriggerPopup" })
+		{
+			string item = name;
+			Runtime.RegisterPrefab("Prefabs/Popup/" + item, () =>
+			{
+				GameObject go = Popup(typeof(UsingItemPopup)).gameObject;
+				go.name = item;
+				return go;
+			});
+		}
+
+		Runtime.RegisterPrefab("Prefabs/Popup/MissionPopup", () =>
+		{
+			MissionPopup popup = (MissionPopup)Popup(typeof(MissionPopup));
+			popup._missionItem = (GameObject)Resources.Load("Prefabs/Popup/MissionItem");
+			return popup.gameObject;
+		});
+
+		// The ruby sale offered before a stop: its packages, and the close that goes on to the fail.
+		Runtime.RegisterPrefab("Prefabs/Popup/RubySalePopup", () =>
+		{
+			RubySalePopup popup = (RubySalePopup)Popup(typeof(RubySalePopup));
+			popup._rubyListItem = (GameObject)Resources.Load("Prefabs/Popup/RubyListItem");
+			Button(popup.gameObject, "Close", popup, "OnCloseButtonClicked");
+			return popup.gameObject;
+		});
+
+		Runtime.RegisterPrefab("Prefabs/Popup/PausePopup", () =>
+		{
+			LPCommonPopup popup = Popup(typeof(PausePopup));
+			Button(popup.gameObject, "Continue", popup, "OnButtonClickedContinue");
+			Button(popup.gameObject, "Restart", popup, "OnButtonClickedRestart");
+			Button(popup.gameObject, "Exit", popup, "OnButtonClickedExit");
+			return popup.gameObject;
+		});
+
+		Runtime.RegisterPrefab("Prefabs/Popup/ContinuePopup", () =>
+		{
+			LPCommonPopup popup = Popup(typeof(ContinuePopup));
+			Wire(popup, "_buttonContinue", "OnButtonClickedPurchaseMove");
+			Wire(popup, "_buttonStop", "OnButtonClickedStop");
+			Set(popup, "_missionItem", Resources.Load("Prefabs/Popup/MissionItem"));
+			Set(popup, "_items", new[] { Child(popup.gameObject, "Item0"), Child(popup.gameObject, "Item1"), Child(popup.gameObject, "Item2") });
+			return popup.gameObject;
+		});
+
+		Runtime.RegisterPrefab("Prefabs/Popup/LevelResultPopup", () =>
+		{
+			LevelResultPopup popup = (LevelResultPopup)Popup(typeof(LevelResultPopup));
+			// The buttons, each with the clip it plays when it shows.
+			string[] buttons = { "_closeButton", "OnLevelMainButtonClicked", "_nextLevelButton", "OnNextLevelButtonClicked",
+				"_retryLevelButton", "OnRetryLevelButtonClicked", "_restartLevelButton", "OnRestartLevelButtonClicked",
+				"_jumpButton", "OnJumpLevelButtonClicked", "_menualButton", "OnMenualButtonClicked", "_eventOKButton", "OnEventOKButtonClicked" };
+			for (int i = 0; i < buttons.Length; i += 2)
+			{
+				Wire(popup, buttons[i], buttons[i + 1]);
+				popup.transform.Find(buttons[i]).gameObject.AddComponent<Animation>();
+			}
+			popup._bonusMedalAni = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				popup._bonusMedalAni[i] = Child(popup.gameObject, "BonusMedal" + i);
+				popup._bonusMedalAni[i].AddComponent<Animation>();
+			}
+			return popup.gameObject;
+		});
+
+		// The ranking popup with its two notices: the ranking-up, and the beaten friends (three slots).
+		Runtime.RegisterPrefab("Prefabs/Popup/PlayRankingPopup", () =>
+		{
+			PlayRankingPopup popup = (PlayRankingPopup)Popup(typeof(PlayRankingPopup));
+			Set(popup, "_closeButton", Button(popup.gameObject, "_closeButton", popup, "OnCloseButtonClicked").AddComponent<LPButton>());
+			Set(popup, "_shareButton", Button(popup.gameObject, "_shareButton", popup, "OnShareButtonClicked").AddComponent<LPButton>());
+			popup._rankingUpPopup = Child(popup.gameObject, "RankingUp").AddComponent<ResultRankingUpPopup>();
+			popup._beatLevelPopup = Child(popup.gameObject, "BeatLevel").AddComponent<ResultBeatLevelPopup>();
+			popup._beatLevelPopup._others = new ResultBeatLevelUser[3];
+			for (int i = 0; i < 3; i++)
+				popup._beatLevelPopup._others[i] = Child(Child(popup._beatLevelPopup.gameObject, "Friend" + i), "User").AddComponent<ResultBeatLevelUser>();
+			return popup.gameObject;
+		});
+	}
+
+	// The HUD: the background with its counters, and the pause, item and minimon buttons that call
+	// their GameUIControl handlers.
+	static partial void StageHud(GameUIControl gameUI)
+	{
+		GameObject ui = gameUI.gameObject;
+		GameObject background = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Background/Bg_2"));
+		background.transform.parent = ui.transform;
+		Set(gameUI, "_background", background.GetComponent<Background>());
+		gameUI._pauseButton = HudButton(ui, "_pauseButton", gameUI, "OnButtonSetting");
+		gameUI._itemHammerButton = HudButton(ui, "_itemHammerButton", gameUI, "OnButtonItemA");
+		gameUI._itemRainbowButton = HudButton(ui, "_itemRainbowButton", gameUI, "OnButtonItemB");
+		gameUI._itemMovePlusButton = HudButton(ui, "_itemMovePlusButton", gameUI, "OnButtonItemC");
+		gameUI._itemRefreshButton = HudButton(ui, "_itemRefreshButton", gameUI, "OnButtonItemD");
+		gameUI._itemMagicSwapButton = HudButton(ui, "_itemMagicSwapButton", gameUI, "OnButtonItemE");
+		gameUI._itemBombTriggerButton = HudButton(ui, "_itemBombTriggerButton", gameUI, "OnButtonItemF");
+		gameUI._minimonButton = HudButton(ui, "_minimonButton", gameUI, "OnButtonMinimon");
+	}
+
+	static EZUIButton HudButton(GameObject parent, string name, MonoBehaviour target, string method)
+	{
+		EZUIButton button = Child(parent, name).AddComponent<EZUIButton>();
+		button.scriptWithMethodToInvoke = target;
+		button.methodToInvoke = method;
+		return button;
+	}
+
+	// A popup: its script on a panel of its own.
+	static LPCommonPopup Popup(Type type)
+	{
+		GameObject go = new GameObject(type.Name);
+		go.AddComponent<UIPanel>();
+		return (LPCommonPopup)go.AddComponent(type);
+	}
+
+	// A button of the popup, kept in its field, wired to one of its methods.
+	static void Wire(MonoBehaviour popup, string field, string method)
+	{
+		Set(popup, field, Button(popup.gameObject, field, popup, method).GetComponent<UIButton>());
+	}
+}
