@@ -26,5 +26,6 @@ public static class Localization
 
 	public static string Format(string key, params object[] parameters) { return string.Format(Get(key), parameters); }
 
-	public static List<string> GetKeys() { return new List<string>(_dictionary.Keys); }
+	// The keys of the loaded table; null while no table is loaded.
+	public static List<string> GetKeys() { return language == "" ? null : new List<string>(_dictionary.Keys); }
 }

@@ -90,10 +90,11 @@ public class UIToggle : MonoBehaviour
 		set
 		{
 			if (_value == value) return;
-			_value = value;
+			// The others of the group go off (and tell so) before this one is on, as in NGUI.
 			if (value && group != 0)
 				foreach (UIToggle other in list.ToArray())
 					if (other != this && other.group == group) other.value = false;
+			_value = value;
 			UIToggle previous = current;
 			current = this;
 			EventDelegate.Execute(onChange);
