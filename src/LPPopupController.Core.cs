@@ -85,6 +85,38 @@ public partial class LPPopupController : MonoBehaviour
 		_nextOnRes.Remove(res.GetName());
 	}
 
+	/// <summary>
+	/// Each running event's plan: the seasonal ones show their lobby button.
+	/// </summary>
+	private void OnEventDataSync(RES_V170_EventDataSync msg)
+	{
+		foreach (KeyValuePair<string, string> pair in msg.eventStatus)
+		{
+			switch (pair.Key)
+			{
+			case "CHRISTMAS":
+				NewLobbyControl.instance.AddChristmasButton(pair.Key, pair.Value);
+				break;
+			case "LUCKY_BAG":
+				NewLobbyControl.instance.AddLuckyBagButton(pair.Key, pair.Value);
+				break;
+			case "COLLECT_MINIMON":
+				NewLobbyControl.instance.AddCollectMinimonButton(pair.Key, pair.Value);
+				break;
+			case "COLLECTION_EVENT":
+				NewLobbyControl.instance.AddCollectionEventButton(pair.Key, pair.Value);
+				break;
+			case "VALENTAIN":
+				NewLobbyControl.instance.AddValentainButton(pair.Key, pair.Value);
+				break;
+			default:
+				LPGameData.instance.AddEventPlan(pair.Key, pair.Value);
+				break;
+			}
+		}
+		NewLobbyControl.instance.isEventDataSyncReady = true;
+	}
+
 	public void DownloadResources()
 	{
 		Intro.instance.DownloadResources();

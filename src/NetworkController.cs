@@ -88,9 +88,18 @@ public class NetworkController : MonoBehaviour
 		foreach (byte[] stream in response.arrStream)
 		{
 			IMessage res = ReadMessage(stream);
-			if (res != null && LPPopupController.instance)
+			if (res == null || !LPPopupController.instance)
+			{
+				continue;
+			}
+			// A handler that fails doesn't keep the other messages from theirs.
+			try
 			{
 				LPPopupController.instance.OnResponse(res);
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
 			}
 		}
 	}

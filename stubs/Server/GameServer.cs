@@ -19,6 +19,7 @@ public class GameServer
 {
 	readonly HttpListener _listener = new HttpListener();
 	readonly string _packs;
+	readonly string _address;
 	readonly Dictionary<int, Type> _types = new Dictionary<int, Type>();
 	readonly Dictionary<string, Type> _byName = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
@@ -42,7 +43,8 @@ public class GameServer
 			_types[((IMessage)Activator.CreateInstance(t)).GetID()] = t;
 			_byName[t.Name] = t;
 		}
-		_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		_address = "http://127.0.0.1:" + port;
+		_listener.Prefixes.Add(_address + "/");
 	}
 
 	public void Start()
@@ -154,9 +156,10 @@ public class GameServer
 		}
 	}
 
-	// Sets the fields named in the values: numbers, strings and booleans as they are, nested
-	// messages from objects, lists and arrays from arrays, dictionaries from objects.
-	static void Fill(object target, Dictionary<string, object> values)
+	// Sets the fields named in the values: numbers, strings and booleans as they are ("$SERVER" in a
+	// string is this server's address), nested messages from objects, lists and arrays from arrays,
+	// dictionaries from objects.
+	void Fill(object target, Dictionary<string, object> values)
 	{
 		foreach (KeyValuePair<string, object> pair in values)
 		{
@@ -166,9 +169,10 @@ public class GameServer
 		}
 	}
 
-	static object Value(Type type, object json, object current)
+	object Value(Type type, object json, object current)
 	{
 		if (json == null) return null;
+		if (json is string) json = ((string)json).Replace("$SERVER", _address);
 		if (type.IsEnum) return json is string ? Enum.Parse(type, (string)json) : Enum.ToObject(type, Convert.ToInt64(json));
 		if (type.IsPrimitive || type == typeof(string) || type == typeof(decimal)) return Convert.ChangeType(json, type, System.Globalization.CultureInfo.InvariantCulture);
 		if (type.IsArray)

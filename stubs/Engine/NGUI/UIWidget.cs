@@ -119,7 +119,12 @@ public class UISprite : UIWidget
 
 	public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
 
-	public UISpriteData GetAtlasSprite() { return atlas == null ? null : atlas.GetSprite(spriteName); }
+	// The art is missing: a sprite that no atlas holds is a blank one of the widget's size.
+	public UISpriteData GetAtlasSprite()
+	{
+		UISpriteData sprite = atlas == null ? null : atlas.GetSprite(spriteName);
+		return sprite ?? new UISpriteData { name = spriteName, width = width, height = height };
+	}
 
 	public override void MakePixelPerfect()
 	{

@@ -42,6 +42,10 @@ namespace UnityEngine
 		// a type gets the scene's one rather than a placeholder of its own.
 		public static readonly List<Type> sceneWideTypes = new List<Type>();
 
+		// Runs for each part of a scene or prefab being built, before its empty fields are filled: the
+		// host sets there what the editor would have.
+		public static Action<Component> beforeFill;
+
 		// The rest of the prefab table as a rule: gives the builder of a path not registered, or null.
 		public static Func<string, Func<GameObject>> prefabRule;
 
@@ -92,6 +96,7 @@ namespace UnityEngine
 			_prefabs.Clear();
 			_prefabCache.Clear();
 			prefabRule = null;
+			beforeFill = null;
 			_coroutines.Clear();
 			_invokes.Clear();
 			_toDestroy.Clear();
@@ -566,7 +571,10 @@ namespace UnityEngine
 				build();
 				List<Component> scope = new List<Component>(built);
 				for (int i = 0; i < built.Count; i++)
+				{
+					if (beforeFill != null) beforeFill(built[i]);
 					Fill(built[i], built[i]._gameObject, true, scope, 0);
+				}
 			}
 			finally
 			{
@@ -673,6 +681,7 @@ namespace UnityEngine
 				holder.transform.SetParent(owner.transform, false);
 				Component made = holder.AddComponent(type);
 				scope.Add(made);
+				if (beforeFill != null) beforeFill(made);
 				Fill(made, holder, true, scope, depth + 1);
 				return made;
 			}
