@@ -11,6 +11,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		Logger.Level = int.Parse(StandIns.Settings.Get("LOG_LEVEL", "1"));
 		GameServer server = StartServer();
 		Scenes.Register();
 		Runtime.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
@@ -39,7 +40,7 @@ public static class Program
 	{
 		int port = int.Parse(StandIns.Settings.Get("SERVER_PORT", "8490"));
 		string home = AppContext.BaseDirectory;
-		GameServer server = new GameServer(port, Path.Combine(home, "data.json"), StandIns.Settings.Get("PACKS", Path.Combine(home, "Packs")));
+		GameServer server = new GameServer(port, Path.Combine(home, "data"), StandIns.Settings.Get("PACKS", Path.Combine(home, "Packs")));
 		server.Start();
 		return server;
 	}
