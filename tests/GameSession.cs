@@ -51,6 +51,21 @@ public class GameSession : IDisposable
 		return done();
 	}
 
+	// Taps the login button once it shows.
+	public void Login()
+	{
+		if (!RunUntil(() => Shows("UI_Intro/StartButton"))) throw new TimeoutException("no login button");
+		Do("tap UI_Intro/StartButton");
+	}
+
+	// Logs in and waits until the lobby is ready and the intro gone.
+	public void EnterLobby()
+	{
+		Login();
+		if (!RunUntil(() => NewLobbyControl.instance != null && NewLobbyControl.instance.isAllReady && Intro.instance == null, 30f))
+			throw new TimeoutException("the lobby did not get ready");
+	}
+
 	public void Dispose()
 	{
 		server.Stop();
