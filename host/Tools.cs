@@ -12,29 +12,21 @@ public static partial class Scenes
 		Runtime.RegisterScene("MapInfoTool", MapTools);
 		Runtime.RegisterScene("SkillInfoTool", MapTools);
 
-		// The chapter layout tool edits the lobby's chapter list with the lobby's controller, whose
-		// cards take their roads, buttons and gates from the lobby's pool.
+		// The chapter layout tool edits the lobby's chapter list with the lobby's controller (its
+		// cards take their roads, buttons and gates from the lobby's pool).
 		Runtime.RegisterScene("NewStageLevelTool", () =>
 		{
 			Runtime.LoadScene("Common");
-			GameObject ui = UiRoot("UI_StageTool");
-			GameObject go = Child(ui, "NewStageLevelTool");
+			Runtime.LoadScene("NewLobby");
+			GameObject go = Child(UiRoot("UI_StageTool"), "NewStageLevelTool");
 			NewStageLevelTool tool = go.AddComponent<NewStageLevelTool>();
-			NewLobbyControl lobby = Child(ui, "Lobby").AddComponent<NewLobbyControl>();
-			Set(lobby, "_flyweights", Pool(Child(lobby.gameObject, "Flyweights"), typeof(NewLobbyControl.indexer)));
-			tool._stageController = lobby._stageController = Child(ui, "StageController").AddComponent<HorizontalStageController>();
-			// A chapter a page wide.
-			UIDraggablePanel2 chapters = List(tool._stageController.gameObject, "Chapters", "Prefabs/Tool/HorizontalStage");
-			chapters.movement = UIScrollView.Movement.Horizontal;
-			chapters.cellSize = 640f;
-			tool._stageController._scroll = chapters;
 			foreach (string button in new[] { "Load", "Save", "AddStage", "DeleteStage", "MoveLeft", "MoveRight", "Swap", "ShowRoad",
 				"BG", "Bonus", "Deco", "Gate", "Level", "Road", "Sprite", "Ani", "Balloon", "Intro" })
 				Button(go, button, tool, "OnButtonClicked" + button);
 			Button(go, "AdjustRoad", tool, "OnButtonClockedAdjustRoad");
 			// The palette of the pictures the editor gave the tool.
 			tool._imageBox = Child(go, "ImageBox");
-			Set(tool, "_panelImageBox", List(tool._imageBox, "Images", "Prefabs/Tool/Ingredient"));
+			Set(tool, "_panelImageBox", List(tool._imageBox, "Images", "Prefabs/Tool/Ingredient", typeof(Ingredient)));
 			Button(tool._imageBox, "Close", tool, "OnButtonClickedClose");
 			tool._imageBox.SetActive(false);
 		});
@@ -55,7 +47,7 @@ public static partial class Scenes
 			tool._AlignmentOn = Button(go, "AlignmentOn", tool, "OnButtonCenterAlignment").GetComponent<UIButton>();
 			tool._AlignmentOff = Button(go, "AlignmentOff", tool, "OnButtonLeftAlignment").GetComponent<UIButton>();
 			Button(go, "Default", tool, "OnPushDefault");
-			tool._dragPanel = List(go, "Keys", "Prefabs/Tool/KeyListItem");
+			tool._dragPanel = List(go, "Keys", "Prefabs/Tool/KeyListItem", typeof(KeyListItem));
 		});
 
 		// The play test's mission popup, unless the puzzle's table has it: a popup's root carries its panel.
@@ -148,7 +140,7 @@ public static partial class Scenes
 		Button(go, "ToolTipTab", tool, "OnShowToolTipTapClicked");
 
 		tool._viewSelectStage = Child(go, "SelectStage");
-		tool._dragPanelForStage = List(tool._viewSelectStage, "Maps", "Prefabs/Tool/GameMapListItem");
+		tool._dragPanelForStage = List(tool._viewSelectStage, "Maps", "Prefabs/Tool/GameMapListItem", typeof(GameMapListItem));
 
 		// The options, with their choice toggles: 2 cupcakes, 3 chameleons, 4 turn jewels, 5 coin
 		// jewels, 6 bomb turn jewels.
@@ -194,7 +186,7 @@ public static partial class Scenes
 		GameObject skills = Child(ui, "SkillInfoTool");
 		SkillInfoTool skill = skills.AddComponent<SkillInfoTool>();
 		skill._goSelectSkill = Child(skills, "SelectSkill");
-		skill._dragPanelForSkill = List(skill._goSelectSkill, "Skills", "Prefabs/Tool/GameSkillListItem");
+		skill._dragPanelForSkill = List(skill._goSelectSkill, "Skills", "Prefabs/Tool/GameSkillListItem", typeof(GameSkillListItem));
 		skill._goLoad = Button(skills, "Load", skill, "OnLoadButtonClicked");
 		skill._goSave = Button(skills, "Save", skill, "OnSaveButtonClicked");
 		skill._goSet = Button(skills, "Set", skill, "OnSetButtonClicked");
@@ -210,16 +202,8 @@ public static partial class Scenes
 		skill._goValue = Child(skill._goSetSkill, "Value");
 		skill._goTime = Child(skill._goSetSkill, "Time");
 		skill._goTextBox = Child(skills, "TextBox");
-		skill._dragPanelForParameter = List(skill._goTextBox, "Parameters", "Prefabs/Tool/SkillParameterItem");
+		skill._dragPanelForParameter = List(skill._goTextBox, "Parameters", "Prefabs/Tool/SkillParameterItem", typeof(SkillParameterItem));
 		Button(skill._goTextBox, "Close", skill, "OnCloseButtonClicked");
-	}
-
-	// A list that makes its rows from a template.
-	static UIDraggablePanel2 List(GameObject parent, string name, string template)
-	{
-		UIDraggablePanel2 list = Child(parent, name).AddComponent<UIDraggablePanel2>();
-		list.TemplatePrefab = (GameObject)Resources.Load(template);
-		return list;
 	}
 
 	// An input field whose submit the editor wired to a method of a script.
