@@ -50,7 +50,8 @@ public static partial class Scenes
 			tool._dragPanel = List(go, "Keys", "Prefabs/Tool/KeyListItem", typeof(KeyListItem));
 		});
 
-		// The play test's mission popup, unless the puzzle's table has it: a popup's root carries its panel.
+		// The play test's mission popup, unless the puzzle's table has it, with the template of its
+		// goal rows.
 		if (!Runtime.HasPrefab("Prefabs/Popup/MissionPopup"))
 			Runtime.RegisterPrefab("Prefabs/Popup/MissionPopup", () =>
 			{
