@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -53,20 +54,43 @@ public class Player
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	// An object by its path of names from a root; the first match among the active roots wins.
+	// An object by its path of names from a root. Among children of one name, "Name#2" is the
+	// third (as `show` writes it); a plain name is the first.
 	public static GameObject Find(string path)
 	{
-		string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
-		foreach (GameObject root in Runtime.Roots)
+		string[] parts = path.Trim('/').Split('/');
+		List<Transform> level = new List<Transform>();
+		foreach (GameObject root in Runtime.Roots) level.Add(root.transform);
+		Transform found = null;
+		foreach (string part in parts)
 		{
-			if (root.name != parts[0]) continue;
-			Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-			if (t != null) return t.gameObject;
+			found = Pick(level, part);
+			if (found == null) return null;
+			level = new List<Transform>();
+			foreach (Transform child in found) level.Add(child);
 		}
+		return found.gameObject;
+	}
+
+	static Transform Pick(List<Transform> siblings, string part)
+	{
+		int hash = part.LastIndexOf('#');
+		string name = hash < 0 ? part : part.Substring(0, hash);
+		int index = hash < 0 ? 0 : int.Parse(part.Substring(hash + 1));
+		foreach (Transform t in siblings)
+			if (t.name == name && index-- == 0) return t;
 		return null;
 	}
 
-	public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+	public static string PathOf(Transform t)
+	{
+		List<Transform> siblings = new List<Transform>();
+		if (t.parent == null) siblings.AddRange(Runtime.Roots.Select(r => r.transform));
+		else foreach (Transform s in t.parent) siblings.Add(s);
+		int index = siblings.Where(s => s.name == t.name).ToList().IndexOf(t);
+		string name = index > 0 ? t.name + "#" + index : t.name;
+		return t.parent == null ? name : PathOf(t.parent) + "/" + name;
+	}
 
 	// Runs what a button wired by the editor to the method of the object's script would run.
 	void TapMethod(string path, string method)
