@@ -48,7 +48,11 @@ namespace UnityEngine
 			get { return (SystemLanguage)Enum.Parse(typeof(SystemLanguage), Settings.Get("LANGUAGE", "English")); }
 		}
 
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		// GAME_OFFLINE=1 stands for a phone without a connection.
+		public static NetworkReachability internetReachability
+		{
+			get { return Settings.Get("OFFLINE", "") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
+		}
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return Runtime.LoadSceneAsync(levelName); }
 
@@ -101,7 +105,18 @@ namespace UnityEngine
 		public static void LogException(Exception e)
 		{
 			Console.Error.WriteLine("Exception: " + e);
-			if (Application._logCallback != null) Application._logCallback(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception);
+			if (Application._logCallback != null) Application._logCallback(e.GetType().Name + ": " + e.Message, ScriptFrames(e.StackTrace), LogType.Exception);
+		}
+
+		// The frames of the game's code, without the reflection that calls it here (the engine's
+		// calls leave none, so the same fault gives the same trace each time).
+		static string ScriptFrames(string stackTrace)
+		{
+			if (stackTrace == null) return "";
+			List<string> frames = new List<string>();
+			foreach (string line in stackTrace.Split('\n'))
+				if (!line.TrimStart().StartsWith("at System.Reflection.") && !line.TrimStart().StartsWith("at InvokeStub_")) frames.Add(line);
+			return string.Join("\n", frames);
 		}
 	}
 
@@ -168,13 +183,13 @@ namespace UnityEngine
 		static readonly string[] _textExtensions = { ".txt", ".bytes", ".json", ".csv", ".xml" };
 		static readonly string[] _imageExtensions = { ".png", ".jpg" };
 
-		// Prefabs from the host's table; text and images from the tool-written Assets/Resources folder
+		// Prefabs and other assets from the host's table; text and images from the tool-written Assets/Resources folder
 		// under the data folder, then from the data that ships with the game; else a blank placeholder.
 		public static Object Load(string path)
 		{
 			GameObject prefab = Runtime.LoadPrefab(path);
 			if (prefab != null) return prefab;
-			Object asset = LoadFile(path);
+			Object asset = Runtime.LoadAsset(path) ?? LoadFile(path);
 			if (asset != null) return asset;
 			GameObject blank = null;
 			Runtime.BuildAsset(() => blank = new GameObject(Path.GetFileName(path)));

@@ -15,6 +15,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<GameObject>> _prefabs = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> _prefabCache = new Dictionary<string, GameObject>();
+		static readonly Dictionary<string, Func<Object>> _assets = new Dictionary<string, Func<Object>>();
+		static readonly Dictionary<string, Object> _assetCache = new Dictionary<string, Object>();
 		static readonly List<Coroutine> _coroutines = new List<Coroutine>();
 		static readonly List<Invocation> _invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, float>> _toDestroy = new List<KeyValuePair<Object, float>>();
@@ -37,6 +39,9 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { _scenes[name] = build; }
 
 		public static void RegisterPrefab(string path, Func<GameObject> build) { _prefabs[path] = build; }
+
+		// Other assets of the resources (settings objects), built once on their first load.
+		public static void RegisterAsset(string path, Func<Object> build) { _assets[path] = build; }
 
 		// Stand-in component types that a scene holds one of for all (a camera, say): a field of such
 		// a type gets the scene's one rather than a placeholder of its own.
@@ -91,6 +96,8 @@ namespace UnityEngine
 			_scenes.Clear();
 			_prefabs.Clear();
 			_prefabCache.Clear();
+			_assets.Clear();
+			_assetCache.Clear();
 			prefabRule = null;
 			_coroutines.Clear();
 			_invokes.Clear();
@@ -538,6 +545,14 @@ namespace UnityEngine
 		}
 
 		internal static void BuildAsset(Action build) { Build(build, true); }
+
+		internal static Object LoadAsset(string path)
+		{
+			Object asset;
+			Func<Object> build;
+			if (!_assetCache.TryGetValue(path, out asset) && _assets.TryGetValue(path, out build)) _assetCache[path] = asset = build();
+			return asset;
+		}
 
 		internal static GameObject LoadPrefab(string path)
 		{

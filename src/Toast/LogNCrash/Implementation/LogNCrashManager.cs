@@ -65,7 +65,9 @@ namespace Toast.LogNCrash.Implementation
 				UnityEngine.Debug.Log("LogNCrash Initialize Failed. (Application.internetReachability == NetworkReachability.NotReachable)");
 				return false;
 			}
-			PerformanceURL = "http://api-perf.cloud.toast.com/v2/perf/" + LogNCrashSettings.GetterAppKey + 
+			// The performance list comes from the settings' performance server; the address was
+			// written here, where no setting reached it.
+			PerformanceURL = LogNCrashSettings.GetterPerformance + "/v2/perf/" + LogNCrashSettings.GetterAppKey + 
 				"/urls";
 			StartCoroutine(Instance.getPerformanceList (PerformanceURL));
 			
@@ -449,7 +451,9 @@ namespace Toast.LogNCrash.Implementation
 			
 			if (Application.internetReachability == NetworkReachability.NotReachable)
 			{
-				LogNCrashQueue.Instance.Enqueue(type, condition, stackTrace);
+				// The queued record keeps the body, which Dequeue sends again as the body; the
+				// condition it kept is null for a plain message, which then went out empty.
+				LogNCrashQueue.Instance.Enqueue(type, body, stackTrace);
 			}
 			else
 			{

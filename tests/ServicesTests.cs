@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Toast.LogNCrash;
+using UnityEngine;
+using Xunit;
+
+// The crash-log service (J6), as a caller starts it: nothing in the game calls LogNCrash.Initialize.
+// Its collector is a receiver on this machine, named by the setting GAME_LOGNCRASH before the
+// settings asset is first loaded (the asset is loaded once per run).
+public class LogNCrashTests
+{
+	static readonly List<string> _received = new List<string>();
+
+	static LogNCrashTests()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		HttpListener listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		new Thread(() =>
+		{
+			while (true)
+			{
+				HttpListenerContext context = listener.GetContext();
+				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+				lock (_received) _received.Add(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + body);
+				byte[] answer = Encoding.UTF8.GetBytes("{\"header\":{\"isSuccessful\":true}}");
+				context.Response.OutputStream.Write(answer, 0, answer.Length);
+				context.Response.Close();
+			}
+		}) { IsBackground = true }.Start();
+		Environment.SetEnvironmentVariable("GAME_LOGNCRASH", "http://127.0.0.1:" + port + "/collector");
+	}
+
+	// The logs the collector received, as JSON objects.
+	static List<SimpleLog> Logs()
+	{
+		lock (_received)
+			return _received.Where(r => r.StartsWith("POST /collector/v2/log ")).Select(r => new SimpleLog(r.Substring(r.IndexOf('{')))).ToList();
+	}
+
+	class SimpleLog
+	{
+		readonly JSONNode _node;
+		public SimpleLog(string json) { _node = JSON.Parse(json); }
+		public string this[string key] { get { return _node[key]; } }
+	}
+
+	static void Clear() { lock (_received) _received.Clear(); }
+
+	[Fact]
+	public void LogsReachTheCollectorAndAnUnhandledExceptionIsReportedOnce()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Clear();
+			LogNCrash.Destroy();
+			try
+			{
+				Assert.True(LogNCrash.Initialize().IsSuccessful);
+				// Init asks the performance server for its probe list.
+				Assert.True(game.RunUntil(() => { lock (_received) return _received.Any(r => r.StartsWith("GET /collector/v2/perf/")); }, 5f));
+
+				LogNCrash.SetUserID("u-test");
+				LogNCrash.SendInfo("level 3 cleared");
+				LogNCrash.SendWarn("slow frame");
+				LogNCrash.SendError("no reward");
+				Assert.True(game.RunUntil(() => Logs().Count == 3, 5f));
+				Assert.Equal(new[] { "ERROR no reward", "INFO level 3 cleared", "WARN slow frame" }, Logs().Select(l => l["logLevel"] + " " + l["body"]).OrderBy(s => s));
+				Assert.All(Logs(), l => Assert.Equal("u-test", l["UserID"]));
+
+				// A script whose Update throws: the engine hands the exception to the log callback,
+				// which reports it once as a crash with its stack, then starts a new session.
+				Clear();
+				new GameObject("Broken").AddComponent<BrokenScript>();
+				Assert.True(game.RunUntil(() => Logs().Count >= 2, 5f));
+				game.Do("wait 0.3");
+				List<SimpleLog> logs = Logs();
+				SimpleLog crash = logs.Single(l => l["logType"] == "CRASH");
+				Assert.Equal("FATAL", crash["logLevel"]);
+				Assert.Equal("InvalidOperationException: gauge is gone", crash["body"]);
+				Assert.Contains("BrokenScript.Update", Encoding.UTF8.GetString(Convert.FromBase64String(crash["DmpData"])));
+				SimpleLog session = logs.Single(l => l["logType"] == "SESSION");
+				Assert.NotEqual(crash["SessionID"], session["SessionID"]);
+				Assert.Equal(2, logs.Count);
+			}
+			finally
+			{
+				Application.RegisterLogCallback(null);
+				LogNCrash.Destroy();
+			}
+		}
+	}
+
+	[Fact]
+	public void LogsMadeOfflineAreQueuedInOrderAndSentOnceAtTheNextInitialize()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Clear();
+			LogNCrash.Destroy();
+			string queue = Path.Combine(Application.persistentDataPath, "exception.txt");
+			try
+			{
+				Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+				Assert.False(LogNCrash.Initialize().IsSuccessful);
+				LogNCrash.SendInfo("first");
+				LogNCrash.SendWarn("second");
+				game.Do("wait 0.2");
+				Assert.Empty(Logs());
+				Assert.Equal(new[] { "{\"type\":\"INFO\",\"condition\":\"first\",\"stacktrace\":\"\"}", "{\"type\":\"WARN\",\"condition\":\"second\",\"stacktrace\":\"\"}" }, File.ReadAllLines(queue));
+
+				Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+				Assert.True(LogNCrash.Initialize().IsSuccessful);
+				Assert.True(game.RunUntil(() => Logs().Count == 2, 5f));
+				Assert.Equal(new[] { "INFO first", "WARN second" }, Logs().Select(l => l["logLevel"] + " " + l["body"]).OrderBy(s => s));
+				Assert.False(File.Exists(queue));
+				Assert.Equal(0, PlayerPrefs.GetInt("LogNCrashFileSeek", -1));
+
+				// Sent records are not sent again.
+				LogNCrash.Initialize();
+				game.Do("wait 0.3");
+				Assert.Equal(2, Logs().Count);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+				Application.RegisterLogCallback(null);
+				LogNCrash.Destroy();
+			}
+		}
+	}
+}
+
+// A script that fails every frame.
+public class BrokenScript : MonoBehaviour
+{
+	void Update() { throw new InvalidOperationException("gauge is gone"); }
+}
