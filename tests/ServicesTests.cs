@@ -146,3 +146,82 @@ public class BrokenScript : MonoBehaviour
 {
 	void Update() { throw new InvalidOperationException("gauge is gone"); }
 }
+
+// The other services that the game's code calls (J2-J10).
+public class ServicesTests
+{
+	// Logging (J5): a caller that turns the file on gets the lines its level lets through in the
+	// hour's file under the data folder.
+	[Fact]
+	public void LogFileTakesTheLevelsLinesInTheHoursFile()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			string[] names = { WriteLog.GetFileName(), null };
+			try
+			{
+				Logger.Level = 2;
+				Logger.WriteLogFile = true;
+				Logger.Log("debug");
+				Logger.LogWarning("slow frame");
+				Logger.LogError("no reward");
+			}
+			finally
+			{
+				WriteLog.OnDestroy();
+				Logger.Level = 0;
+				Logger.WriteLogFile = false;
+			}
+			names[1] = WriteLog.GetFileName();
+			string file = Directory.GetFiles(StandIns.Settings.DataFolder, "*.log").Single();
+			Assert.Contains(Path.GetFileName(file), names);
+			string[] lines = File.ReadAllLines(file);
+			Assert.Equal(2, lines.Length);
+			Assert.Matches(@"^\d\d:\d\d:\d\d : warning : slow frame$", lines[0]);
+			Assert.Matches(@"^\d\d:\d\d:\d\d : error : no reward$", lines[1]);
+		}
+	}
+
+	// Server error log (J7): a handler's error branch sends the response's name and error code.
+	[Fact]
+	public void AHandlersErrorBranchSendsTheServerErrorLog()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
+			game.server.data["RES_V310_MessageList"] = new Dictionary<string, object> { { "resultCode", 10003 } };
+			Nelo.logs.Clear();
+			game.Do("tap UI_Popup OnMessageButtonClicked");
+			Assert.True(game.RunUntil(() => Nelo.logs.Count > 0, 5f));
+			Assert.Equal(new[] { "level 2 RES_V310_MessageList: ERR_INVALID_USERNO (10003)" }, Nelo.logs);
+			Assert.True(game.Shows("UI_Popup/Dialog/_message \"" + Localization.Get("lobby_request_fail") + "\""));
+		}
+	}
+
+	// Formatter (J10) as the lobby's notice step reads the event info popup's hide-for-today stamp:
+	// Base64 of the UTC+9 date's 64-bit binary form. No stamp or one of another day asks for the
+	// event info list; today's goes on to the daily popup.
+	[Fact]
+	public void TheHideForTodayStampIsReadInFormattersFormat()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
+			DateTime today = DateTime.UtcNow.AddHours(9);
+			foreach (KeyValuePair<DateTime?, string> step in new[]
+			{
+				new KeyValuePair<DateTime?, string>(null, "REQ_NoticeInfoList"),
+				new KeyValuePair<DateTime?, string>(today, "REQ_DailyPopType"),
+				new KeyValuePair<DateTime?, string>(today.AddDays(-1), "REQ_NoticeInfoList"),
+			})
+			{
+				if (step.Key != null) PlayerPrefs.SetString("EventInfoExpiredNotice", Convert.ToBase64String(BitConverter.GetBytes(step.Key.Value.ToBinary())));
+				lock (game.server.received) game.server.received.Clear();
+				LPPopupController.instance.RequestNoticeInfo();
+				// What follows the answer to the notice list, once the chain it starts has settled.
+				game.Do("wait 1");
+				lock (game.server.received) Assert.Equal(new[] { "REQ_NoticeList", step.Value }, game.server.received.Take(2));
+			}
+		}
+	}
+}
