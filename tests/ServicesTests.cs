@@ -207,6 +207,7 @@ public class ServicesTests
 		using (GameSession game = new GameSession("English"))
 		{
 			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
+			game.server.data["RES_NoticeList"] = new Dictionary<string, object> { { "noticeList", new List<object>() } };
 			DateTime today = DateTime.UtcNow.AddHours(9);
 			foreach (KeyValuePair<DateTime?, string> step in new[]
 			{
