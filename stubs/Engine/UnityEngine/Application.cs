@@ -183,8 +183,9 @@ namespace UnityEngine
 		static readonly string[] _textExtensions = { ".txt", ".bytes", ".json", ".csv", ".xml" };
 		static readonly string[] _imageExtensions = { ".png", ".jpg" };
 
-		// Prefabs and other assets from the host's table; text and images from the tool-written Assets/Resources folder
-		// under the data folder, then from the data that ships with the game; else a blank placeholder.
+		// Prefabs and other assets from the host's table; text and images from the tool-written
+		// Assets/Resources folder under the data folder, then from the data that ships with the game;
+		// else a blank placeholder.
 		public static Object Load(string path)
 		{
 			GameObject prefab = Runtime.LoadPrefab(path);
