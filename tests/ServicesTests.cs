@@ -74,24 +74,25 @@ public class LogNCrashTests
 				LogNCrash.SendInfo("level 3 cleared");
 				LogNCrash.SendWarn("slow frame");
 				LogNCrash.SendError("no reward");
-				Assert.True(game.RunUntil(() => Logs().Count == 3, 5f));
-				Assert.Equal(new[] { "ERROR no reward", "INFO level 3 cleared", "WARN slow frame" }, Logs().Select(l => l["logLevel"] + " " + l["body"]).OrderBy(s => s));
-				Assert.All(Logs(), l => Assert.Equal("u-test", l["UserID"]));
+				// (Errors the game logs meanwhile are sent too.)
+				string[] sent = { "level 3 cleared", "slow frame", "no reward" };
+				Assert.True(game.RunUntil(() => Logs().Count(l => sent.Contains(l["body"])) == 3, 5f));
+				List<SimpleLog> logs = Logs().Where(l => sent.Contains(l["body"])).ToList();
+				Assert.Equal(new[] { "ERROR no reward", "INFO level 3 cleared", "WARN slow frame" }, logs.Select(l => l["logLevel"] + " " + l["body"]).OrderBy(s => s));
+				Assert.All(logs, l => Assert.Equal("u-test", l["UserID"]));
 
 				// A script whose Update throws: the engine hands the exception to the log callback,
 				// which reports it once as a crash with its stack, then starts a new session.
 				Clear();
 				new GameObject("Broken").AddComponent<BrokenScript>();
-				Assert.True(game.RunUntil(() => Logs().Count >= 2, 5f));
+				Assert.True(game.RunUntil(() => Logs().Any(l => l["body"] == "LogNCrash Init-r"), 5f));
 				game.Do("wait 0.3");
-				List<SimpleLog> logs = Logs();
-				SimpleLog crash = logs.Single(l => l["logType"] == "CRASH");
+				logs = Logs();
+				SimpleLog crash = logs.Single(l => l["body"] == "InvalidOperationException: gauge is gone");
 				Assert.Equal("FATAL", crash["logLevel"]);
-				Assert.Equal("InvalidOperationException: gauge is gone", crash["body"]);
+				Assert.Equal("CRASH", crash["logType"]);
 				Assert.Contains("BrokenScript.Update", Encoding.UTF8.GetString(Convert.FromBase64String(crash["DmpData"])));
-				SimpleLog session = logs.Single(l => l["logType"] == "SESSION");
-				Assert.NotEqual(crash["SessionID"], session["SessionID"]);
-				Assert.Equal(2, logs.Count);
+				Assert.Contains(logs, l => l["logType"] == "SESSION" && l["body"] == "LogNCrash Init-r" && l["SessionID"] != crash["SessionID"]);
 			}
 			finally
 			{

@@ -108,14 +108,18 @@ namespace UnityEngine
 			if (Application._logCallback != null) Application._logCallback(e.GetType().Name + ": " + e.Message, ScriptFrames(e.StackTrace), LogType.Exception);
 		}
 
-		// The frames of the game's code, without the reflection that calls it here (the engine's
-		// calls leave none, so the same fault gives the same trace each time).
+		// The frames of the game's code, up to the reflection that calls it here (the engine's calls
+		// leave none, so the same fault gives the same trace each time).
 		static string ScriptFrames(string stackTrace)
 		{
 			if (stackTrace == null) return "";
 			List<string> frames = new List<string>();
 			foreach (string line in stackTrace.Split('\n'))
-				if (!line.TrimStart().StartsWith("at System.Reflection.") && !line.TrimStart().StartsWith("at InvokeStub_")) frames.Add(line);
+			{
+				string frame = line.TrimStart();
+				if (frame.StartsWith("at System.Reflection.") || frame.StartsWith("at System.RuntimeMethodHandle.") || frame.StartsWith("at InvokeStub_")) break;
+				frames.Add(line);
+			}
 			return string.Join("\n", frames);
 		}
 	}
