@@ -226,4 +226,151 @@ public class ServicesTests
 			}
 		}
 	}
+
+	// Data packs (J2): the packs the download opened serve the screens' loads by type and name (the
+	// chapter image from a bundle of its own), the minimon index check and the event pack's clearing
+	// (both called as the map tool and the lobby's event button call them); deleting all from the
+	// version popup returns to login with no pack left.
+	[Fact]
+	public void PacksOpenedByTheDownloadServeTheirAssetsUntilDeleted()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			LPDownload packs = LPDownload.instance;
+			Assert.Equal("Item_Ruby_S", packs.Load(LPDownload.eResourceType.ICONDATA, "Item_Ruby_S").name);
+			Assert.Equal("New_Minimon_Bg_full", packs.Load(LPDownload.eResourceType.IMAGEDATA, "New_Minimon_Bg_full").name);
+			Assert.IsType<Texture2D>(packs.Load(LPDownload.eResourceType.EVENTDATA, "Event_Thumnail"));
+			Assert.IsType<TextAsset>(packs.Load(LPDownload.eResourceType.MAPDATA, "mapdata_1"));
+			Assert.IsType<TextAsset>(packs.Load(LPDownload.eResourceType.TEXTDATA, "textdata"));
+			Assert.IsType<Texture2D>(packs.Load(LPDownload.eResourceType.MINIMON_IMAGEDATA, "m_003_Normal"));
+			Assert.Null(packs.Load(LPDownload.eResourceType.ICONDATA, "Item_None"));
+			Assert.IsType<Texture2D>(packs.Load(LPDownload.eResourceType.CHAPTER, "Chapter_ComingSoon"));
+			packs.Unload(LPDownload.eResourceType.CHAPTER, "Chapter_ComingSoon");
+
+			// Minimon indexes run from 3 to the number of minimon images plus 2.
+			int images = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Packs", "minimon.mul", "AssetBundles", "MinimonData", "LPMinimonImageFiles.prefab", "_images")).Length;
+			Assert.Equal(new[] { 3, 5, images + 2 }, new[] { 1, 5, 99 }.Select(packs.CheckMinimonIndex));
+
+			string cache = Path.Combine(Application.temporaryCachePath, "packs", "AssetBundles");
+			Assert.True(File.Exists(Path.Combine(cache, "EventData", "LPEventFiles.prefab")));
+			packs.ClearEventFiles();
+			Assert.Null(packs.Load(LPDownload.eResourceType.EVENTDATA, "Event_Thumnail"));
+			Assert.False(File.Exists(Path.Combine(cache, "EventData", "LPEventFiles.prefab")));
+			Assert.NotNull(packs.Load(LPDownload.eResourceType.ICONDATA, "Item_Ruby_S"));
+
+			// Settings, the user number, ten quick taps on the version, then the version popup's delete.
+			game.Do("tap UI_Popup OnSettingButtonClicked", "tap UI_Popup/_anchor/SettingPopup/UserNo");
+			for (int i = 0; i < 10; i++) game.Do("tap UI_Popup/_anchor/SettingPopup/Version");
+			Assert.True(game.RunUntil(() => game.Shows("VersionPopup/versions \"")));
+			game.Do("tap UI_Popup/_anchor/VersionPopup OnButtonDeleteAll");
+			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
+			Assert.Null(packs.Load(LPDownload.eResourceType.ICONDATA, "Item_Ruby_S"));
+			Assert.False(Directory.Exists(cache));
+			Assert.Empty(packs.GetCacheInfo());
+		}
+	}
+
+	// Game data (J3): the master tables that the lobby loads from the text pack, with what the
+	// lobby's answers add (the minimon deck, what can be got, the event plans), looked up as the
+	// screens do.
+	[Fact]
+	public void TheScreensLookupsComeFromTheMasterDataAndTheServersAnswers()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			// Two event plans by the server's clock: one playing, one past its playable date.
+			long now = Convert.ToInt64(((Dictionary<string, object>)game.server.data["RES_V310_AssetSync"])["serverTimeStamp"]), hour = 3600000;
+			foreach (Dictionary<string, object> notice in (List<object>)((Dictionary<string, object>)game.server.data["RES_V210_LobbyInfo"])["notify"])
+				if ((string)notice["type"] == "RES_V170_EventDataSync")
+					notice["eventStatus"] = new Dictionary<string, object>
+					{
+						{ "LUCKY_BAG", "{\"event_type\":5,\"begin\":" + (now - hour) + ",\"playable_date\":" + (now + hour) + ",\"end\":" + (now + 2 * hour) + "}" },
+						{ "RANKING", "{\"event_type\":6,\"begin\":" + (now - 2 * hour) + ",\"playable_date\":" + (now - hour) + ",\"end\":" + (now + hour) + "}" },
+					};
+			game.EnterLobby();
+			LPGameData data = LPGameData.instance;
+
+			Assert.True(data.GetMinimon(3).bEquip);
+			Assert.True(data.GetMinimon(1).bGet);
+			Assert.False(data.GetMinimon(4).bGet);
+			Assert.True(data.GetMinimon(4).bCanGet);
+			Assert.Equal(2, data.GetMinimon(4).grade);
+			LPGameData.EvolutionInfo evolution = data.GetEvolutionInfo(3);
+			Assert.Equal(4, evolution.nextMinimonID);
+			Assert.Equal(2, evolution.dictIngredient[1]);
+
+			// Goods of a category by rubies, at the English store's price.
+			Assert.Equal(new[] { "ruby_10 10 0.99", "ruby_60 60 4.99" },
+				data.GetRubyListByCategory("ruby").Select(r => r.strProductID + " " + r.ruby + " " + r.price.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+
+			// Reward icons from the icon pack, grades from the minimon and ingredient tables.
+			UITexture icon = new GameObject("Icon").AddComponent<UITexture>();
+			UISprite grade = new GameObject("Grade").AddComponent<UISprite>();
+			Assert.True(data.SetRewardTexture(1, icon, true));
+			Assert.Equal("Item_Ruby_S", icon.mainTexture.name);
+			Assert.True(data.SetRewardTexture(6, icon, true));
+			Assert.Equal("Ingredient_001_S", icon.mainTexture.name);
+			Assert.True(data.SetRewardGrade(5, grade, LPGameData.GradeSize.Small));
+			Assert.Equal("Minimon_GradeStar_1_S", grade.spriteName);
+			Assert.False(data.SetRewardGrade(1, grade));
+			Assert.False(grade.gameObject.activeSelf);
+
+			LPGameData.IslandInfo island = data.GetIslandInfoByType(1);
+			Assert.Equal(3000, island._goal);
+			Assert.Equal(1, island._requiredShip);
+
+			// An event plays from its begin to its playable date and runs on to its end; the lobby
+			// shows the button of one that runs.
+			Assert.True(game.Shows("UI_HLobby/_luckybagButton"));
+			Assert.True(data.isEventPlayable("LUCKY_BAG"));
+			Assert.True(data.isEventOngoing(5));
+			Assert.False(data.isEventPlayable(6));
+			Assert.True(data.isEventOngoing("RANKING"));
+		}
+	}
+
+	// Analytics and attribution (J8): the lobby's connect log carries the player's level and
+	// balances; a paid ruby purchase is logged with the server's count and balance and the reserved
+	// product, and measured with the goods' price; a clear of the player's current level is measured
+	// at its milestone, a replay of an older one is not. (The shop's rows and a played level are
+	// not up yet: the row's tap and the result's check are called as they call them.)
+	[Fact]
+	public void PurchasesAndMilestoneClearsReachAnalyticsAndAttribution()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			// Levels 1 to 4 played: the player is at level 5.
+			Dictionary<string, object> played = new Dictionary<string, object>();
+			for (int level = 1; level <= 4; level++) played[level.ToString()] = new Dictionary<string, object> { { "nLevel", level }, { "nMedals", 1 } };
+			((Dictionary<string, object>)game.server.data["RES_V210_LobbyInfo"])["levelPlayInfo"] = played;
+			game.server.data["RES_PurchaseReserve"] = new Dictionary<string, object> { { "orderId", "order-7" }, { "price", "4.99" }, { "currency", "USD" } };
+			game.server.data["RES_V280_PurchaseResult"] = new Dictionary<string, object> { { "purchasedCount", 66 }, { "currentRuby", 91 } };
+			Growthy.Growthy.calls.Clear();
+			game.EnterLobby();
+			Assert.Equal(new object[] { "5", 25L, 150L, 4L }, new[] { "L_ULV", "L_PCASH", "L_FPNT", "L_APNT" }.Select(k => Logged("CONNECT")[k]));
+
+			// What the ruby row's tap sends for the goods (RubyListItem.RubyItemButtonClickedSound).
+			MATSDK.MATBinding.calls.Clear();
+			LPGameData.RubyInfo goods = LPGameData.instance._dicRubyInfo[2];
+			MATController.instance.MATPurchaseRubyShopInfo("Ruby_", goods.ruby + goods.bonus, Convert.ToDouble(goods.price.ToString()), "USD");
+			LGUnity.LGUnityPlugin.billingStatus = 0;
+			LineSDKController.instance.PurchaseReserve(goods.strProductID);
+			Assert.True(game.RunUntil(() => MATSDK.MATBinding.calls.Contains("MeasureEvent: Pay_User"), 5f));
+			Assert.Equal(new object[] { "5", "G001", "ruby_60", "66", "91" }, new[] { "L_ULV", "L_MRSN", "L_MRSN_DTL", "L_PMONEY_C", "L_PMONEY_A" }.Select(k => Logged("MONEY")[k]));
+			Assert.Equal(new[] { "MeasureEvent: purchase 4.99 USD", "MeasureEvent: Pay_User" }, MATSDK.MATBinding.calls);
+
+			MATSDK.MATBinding.calls.Clear();
+			MATController.instance.CheckLevelClear(4);
+			MATController.instance.CheckLevelClear(5);
+			Assert.Equal(new[] { "MeasureEvent: level5_clear" }, MATSDK.MATBinding.calls);
+		}
+	}
+
+	// The last log of the type that the analytics stand-in received.
+	static Dictionary<string, object> Logged(string type)
+	{
+		string prefix = "trackCustomEvent " + type + ": ";
+		return (Dictionary<string, object>)MiniJSON.Json.Deserialize(Growthy.Growthy.calls.Last(c => c.StartsWith(prefix)).Substring(prefix.Length));
+	}
 }
