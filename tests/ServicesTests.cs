@@ -183,13 +183,14 @@ public class ServicesTests
 		}
 	}
 
-	// Server error log (J7): a handler's error branch sends the response's name and error code.
+	// Server error log (J7): a handler's error branch (the lobby's mailbox answered with an error)
+	// sends the response's name and error code.
 	[Fact]
 	public void AHandlersErrorBranchSendsTheServerErrorLog()
 	{
 		using (GameSession game = new GameSession("English"))
 		{
-			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
+			game.EnterLobby();
 			game.server.data["RES_V310_MessageList"] = new Dictionary<string, object> { { "resultCode", 10003 } };
 			Nelo.logs.Clear();
 			game.Do("tap UI_Popup OnMessageButtonClicked");
