@@ -193,6 +193,8 @@ public class Player
 		if (sprite != null && sprite.enabled) return "[" + sprite.spriteName + "]";
 		SpriteText text = go.GetComponent<SpriteText>();
 		if (text != null) return "\"" + text.Text + "\"";
+		PackedSprite packed = go.GetComponent<PackedSprite>();
+		if (packed != null && packed.enabled && !packed.IsHidden() && packed.GetCurAnim() != null) return "{" + packed.GetCurAnim().name + "}";
 		UITexture texture = go.GetComponent<UITexture>();
 		if (texture != null && texture.enabled) return "<" + (texture.mainTexture == null ? "" : texture.mainTexture.name) + ">";
 		if (go.GetComponent<UIButton>() != null) return "(button)";

@@ -6,6 +6,16 @@ public static partial class Scenes
 {
 	static partial void RegisterPuzzle()
 	{
+		// A minimon of the minimon pack (m_NNN), as the stage shows it beside the board: its
+		// animated sprite and the mesh that draws it.
+		Func<string, Func<GameObject>> rule = Runtime.prefabRule;
+		Runtime.prefabRule = path => !System.Text.RegularExpressions.Regex.IsMatch(path, "^m_[0-9]+$") ? rule(path) : () =>
+		{
+			GameObject go = new GameObject(path);
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<PackedSprite>();
+			return go;
+		};
 		// Popups that need no more than their script and panel.
 		foreach (Type type in new[] { typeof(FreeEquipmentPopup) })
 		{
@@ -23,6 +33,61 @@ public static partial class Scenes
 				return go;
 			});
 		}
+
+		// The level start popup (B3, B4): three item slots, each a toggle over the item's sprite that
+		// equips or puts back its item; the play and close buttons.
+		Runtime.RegisterPrefab("Prefabs/Popup/LevelStartPopup", () =>
+		{
+			LevelStartPopup popup = (LevelStartPopup)Popup(typeof(LevelStartPopup));
+			popup._items = new UISprite[3];
+			popup._itemToggle = new UIToggle[3];
+			popup._itemButton = new UIButton[3];
+			popup._selectItemAni = new Animation[3];
+			popup._selectItemLight = new Animation[3];
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject slot = Child(popup.gameObject, "Item" + i);
+				slot.AddComponent<BoxCollider>();
+				popup._itemButton[i] = slot.AddComponent<UIButton>();
+				popup._itemToggle[i] = slot.AddComponent<UIToggle>();
+				popup._itemToggle[i].onChange.Add(new EventDelegate(popup, "SelectItem0" + (i + 1)));
+				popup._items[i] = Child(slot, "Sprite").AddComponent<UISprite>();
+				popup._selectItemAni[i] = slot.AddComponent<Animation>();
+				popup._selectItemLight[i] = Child(slot, "Light").AddComponent<Animation>();
+			}
+			// The level's goal: for each mission type a label or sprite with the parts it fills.
+			GameObject go = popup.gameObject;
+			popup._goalScore = Holder<UILabel>(go, "_goalScore", "score_label", typeof(UILabel));
+			popup._clearJelly = Holder<UILabel>(go, "_clearJelly", "icon", typeof(UISprite));
+			popup._moveCake = Holder<UILabel>(go, "_moveCake", "icon", typeof(UISprite));
+			popup._clearBoss = Holder<UILabel>(go, "_clearBoss", "image", typeof(UISprite));
+			popup._clearThief = Holder<UILabel>(go, "_clearThief", "image", typeof(UISprite));
+			popup._clearThiefEvent = Holder<UILabel>(go, "_clearThiefEvent", "image", typeof(UISprite));
+			popup._clearChainman = Holder<UILabel>(go, "_clearChainman", "icon", typeof(UISprite));
+			popup._friends = new UISprite[3];
+			popup._normalBlock = new UISprite[4];
+			for (int i = 0; i < popup._normalBlock.Length; i++)
+			{
+				if (i < popup._friends.Length) popup._friends[i] = Holder<UISprite>(go, "_friends" + i, "count", typeof(UILabel));
+				popup._normalBlock[i] = Holder<UISprite>(go, "_normalBlock" + i, "count", typeof(UILabel));
+			}
+			popup._hyper = (GameObject)Resources.Load("Prefabs/Popup/LevelStartHyper");
+			popup._hyperCombi = (GameObject)Resources.Load("Prefabs/Popup/LevelStartHyperCombi");
+			Button(go, "Play", popup, "OnPlayButtonClicked");
+			Button(go, "Close", popup, "OnCloseButtonClicked");
+			return go;
+		});
+
+		// A hyper the goal asks for, and a combination of two, with their counts.
+		Runtime.RegisterPrefab("Prefabs/Popup/LevelStartHyper", () => Holder<UISprite>(new GameObject("LevelStartHyper"), "hyper", "count", typeof(UILabel)).transform.parent.gameObject);
+		Runtime.RegisterPrefab("Prefabs/Popup/LevelStartHyperCombi", () =>
+		{
+			GameObject go = new GameObject("LevelStartHyperCombi");
+			Child(go, "hyper_01").AddComponent<UISprite>();
+			Child(go, "hyper_02").AddComponent<UISprite>();
+			Child(go, "count").AddComponent<UILabel>();
+			return go;
+		});
 
 		Runtime.RegisterPrefab("Prefabs/Popup/MissionPopup", () =>
 		{
@@ -95,10 +160,13 @@ public static partial class Scenes
 		});
 	}
 
-	// The HUD: the background with its counters, and the pause, item and minimon buttons that call
-	// their GameUIControl handlers.
-	static partial void StageHud(GameUIControl gameUI)
+	// The board, its middle in the camera's middle; the HUD: the background with its counters, and
+	// the pause, item and minimon buttons that call their GameUIControl handlers.
+	static partial void StageParts(GameUIControl gameUI, Stage stage)
 	{
+		Transform anchor = Child(stage.gameObject, "_anchor").transform;
+		anchor.localPosition = new Vector3(34f - 4f * Stage.BASE_DIS_X, 240f - 5f * Stage.BASE_DIS_Y, 0f);
+		Set(stage, "_anchor", anchor);
 		GameObject ui = gameUI.gameObject;
 		GameObject background = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Background/Bg_2"));
 		background.transform.parent = ui.transform;
@@ -127,6 +195,14 @@ public static partial class Scenes
 		GameObject go = new GameObject(type.Name);
 		go.AddComponent<UIPanel>();
 		return (LPCommonPopup)go.AddComponent(type);
+	}
+
+	// A widget with a part under it that the code looks up by name.
+	static T Holder<T>(GameObject parent, string name, string part, Type type) where T : Component
+	{
+		GameObject go = Child(parent, name);
+		Child(go, part).AddComponent(type);
+		return go.AddComponent<T>();
 	}
 
 	// A button of the popup, kept in its field, wired to one of its methods.
