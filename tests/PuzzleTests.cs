@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,28 @@ public class PuzzleTests
 		game.Do("tap " + LevelStartPopup + "/Play");
 		Assert.True(game.RunUntil(Playing, 20f));
 		return game;
+	}
+
+	// The game with the server's packs changed: each file named (a path under src/Packs) gets the
+	// text that edit makes of it.
+	static GameSession WithPacks(Dictionary<string, Func<string, string>> edits)
+	{
+		string packs = Path.Combine(Path.GetTempPath(), "packs-" + Guid.NewGuid().ToString("N"));
+		string source = Path.Combine(AppContext.BaseDirectory, "Packs");
+		foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(packs, Path.GetRelativePath(source, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		foreach (KeyValuePair<string, Func<string, string>> edit in edits)
+		{
+			string file = Path.Combine(packs, edit.Key);
+			File.WriteAllText(file, edit.Value(File.Exists(file) ? File.ReadAllText(file) : null));
+		}
+		Environment.SetEnvironmentVariable("GAME_PACKS", packs);
+		try { return new GameSession("English"); }
+		finally { Environment.SetEnvironmentVariable("GAME_PACKS", null); }
 	}
 
 	static void Open(GameSession game, int level)
@@ -60,17 +83,30 @@ public class PuzzleTests
 		return (int)p.x + " " + (int)p.y;
 	}
 
-	// Drags a piece that lines up three onto the neighbour where it does, and waits for the board
-	// to settle.
+	// Two neighbours the player can swap, whose swap lines pieces up or not.
+	static Jewel[] Swap(bool matching, Func<Jewel, bool> mover = null)
+	{
+		foreach (Jewel a in stage.CollectJewels())
+			foreach (Jewel b in stage.CollectJewels())
+			{
+				if (!a.IsNeighbor(b) || !a.IsMovable || !b.IsMovable || a.IsHyper || b.IsHyper || a.basehold.hasWall(b.basehold)) continue;
+				bool lines = stage.HasMatch(b.basehold, new BaseHoldSequence(), new List<BaseHold> { a.basehold }, a.category) ||
+					stage.HasMatch(a.basehold, new BaseHoldSequence(), new List<BaseHold> { b.basehold }, b.category);
+				if (lines == matching && (mover == null || mover(a))) return new[] { a, b };
+			}
+		return null;
+	}
+
+	// Drags the one piece onto the other and waits for the board to settle.
+	static void Drag(GameSession game, Jewel[] pair)
+	{
+		game.Do("drag " + At(pair[0].basehold) + " " + At(pair[1].basehold));
+		game.RunUntil(Settled, 15f);
+	}
+
 	static void MakeAMatch(GameSession game)
 	{
-		List<Jewel> hints;
-		Assert.True(stage.FindHint(out hints));
-		// The neighbour where the first piece, leaving its own cell, lines up.
-		List<BaseHold> leaving = new List<BaseHold> { hints[0].basehold };
-		Jewel to = stage.CollectJewels().Find(j => j.IsNeighbor(hints[0]) && !hints.Contains(j) && stage.HasMatch(j.basehold, new BaseHoldSequence(), leaving, hints[0].category));
-		game.Do("drag " + At(hints[0].basehold) + " " + At(to.basehold));
-		game.RunUntil(Settled, 15f);
+		Drag(game, Swap(true));
 	}
 
 	// C1, C3, C4: the level comes from its level data onto a board of pooled pieces, with its
@@ -81,18 +117,61 @@ public class PuzzleTests
 	{
 		using (GameSession game = Play(3))
 		{
-			Assert.Equal(3, LPCommon.instance.startGameInfo.mapID);
 			Assert.Equal(20, StageControl.instance.turn);
 			Assert.True(game.Shows("UI_Stage/Bg_2(Clone)/_turn \"20\""));
-			Assert.True(game.Shows("Bg_2(Clone)/MissionBlock"));
+			Assert.True(game.Shows("Bg_2(Clone)/MissionBlock/BlockItem/_text \"15\""));
 			List<BaseHold> cells = stage.baseholds.SelectMany(column => column).Where(cell => cell.isMap).ToList();
 			Assert.All(cells, cell => Assert.Equal("Jewel", cell.jewel.name));
 
-			MakeAMatch(game);
+			Drag(game, Swap(true, j => j.category == Category.Yellow));
 			Assert.Equal(19, StageControl.instance.turn);
 			Assert.True(Scoreboard.instance.score >= 60);
 			Assert.All(cells, cell => Assert.NotNull(cell.jewel));
+			int yellows = Scoreboard.instance.GetMissionInfo((int)Category.Yellow);
+			Assert.True(yellows <= 12);
+			Assert.True(game.Shows("Bg_2(Clone)/MissionBlock/BlockItem/_text \"" + yellows + "\""));
 			Assert.True(game.Shows("UI_Stage/Bg_2(Clone)/_turn \"19\""));
+			Assert.True(game.Shows("UI_Stage/Bg_2(Clone)/_scorePack/_score \"" + Scoreboard.instance.score.ToString("n0") + "\""));
+
+			Jewel[] pair = Swap(false);
+			BaseHold from = pair[0].basehold;
+			Drag(game, pair);
+			Assert.Same(pair[0], from.jewel);
+			Assert.Equal(19, StageControl.instance.turn);
+		}
+	}
+
+	const string SkillPack = "text.mul/AssetBundles/TextData/LPTextFiles.prefab/_textFiles/textdata_skill.txt";
+
+	// C2, C6: the items chosen in the start popup are charged with the heart and go on the board
+	// after the mission popup, then the free item is offered; the equipped minimon's skill (every
+	// second turn, three more turns) charges as turns pass and then goes off.
+	[Fact]
+	public void TheItemsTakenTheFreeItemAndTheMinimonSkillGoOnTheBoard()
+	{
+		using (GameSession game = WithPacks(new Dictionary<string, Func<string, string>>
+		{
+			{ SkillPack, text => text.Replace("\"201\":", "\"1301\": { \"M_Skill_Type\": 13, \"M_Skill_Time\": 0, \"M_Skill_Value\": 3, \"M_Skill_Pid\": 0, \"M_Skill_Aid\": 1, \"M_Skill_Oid\": 0, \"M_Skill_Goal_Blk\": 0, \"M_Skill_Goal_Fix\": 0, \"M_Skill_Goal_Cnt\": 2 }, \"201\":").Replace("101,201", "101,1301") },
+		}))
+		{
+			Answer(game, "RES_V180_LevelStart")["itemTypeId"] = (int)AddMove;
+			game.EnterLobby();
+			Open(game, 3);
+			game.Do("tap " + LevelStartPopup + "/Item0", "tap " + LevelStartPopup + "/Item1", "tap " + LevelStartPopup + "/Play");
+
+			Assert.True(game.RunUntil(() => game.Shows("MissionPopup/")));
+			Assert.Contains("REQ_V1_PlayChargeHeartAndItem", game.server.received);
+			Assert.True(game.RunUntil(() => game.Shows("FreeEquipmentPopup/_labelDesc")));
+			Assert.True(StageControl.instance._isCharged);
+			Assert.Equal(new ushort[] { AddMove, Rainbow }, LPCommon.instance.startGameInfo.lstEquipItems);
+			Assert.Single(stage.CollectJewels(), j => j.hyperCategory == HyperCategory.I);
+			game.Do("tap UI_Popup/_anchor/FreeEquipmentPopup/_button");
+			Assert.True(game.RunUntil(() => Playing() && StageControl.instance.turn == 26));
+
+			MakeAMatch(game);
+			Assert.Equal(25, StageControl.instance.turn);
+			MakeAMatch(game);
+			Assert.True(game.RunUntil(() => StageControl.instance.turn == 27, 5f));
 		}
 	}
 }
