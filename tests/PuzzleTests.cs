@@ -10,7 +10,7 @@ using Xunit;
 public class PuzzleTests
 {
 	// Item types (ItemType): two taken into a level, and the in-game ones.
-	const ushort AddMove = 1, Rainbow = 3, Hammer = 5, Refresh = 6;
+	const ushort AddMove = 1, Rainbow = 3, Hammer = 5, Refresh = 6, FailMove = 8;
 
 	const string LevelStartPopup = "UI_Popup/_anchor/LevelStartPopup";
 
@@ -172,6 +172,90 @@ public class PuzzleTests
 			Assert.Equal(25, StageControl.instance.turn);
 			MakeAMatch(game);
 			Assert.True(game.RunUntil(() => StageControl.instance.turn == 27, 5f));
+		}
+	}
+
+	const string ContinuePopup = "UI_Popup/_anchor/ContinuePopup";
+
+	// The last request of that kind the server got.
+	static T Sent<T>(GameSession game) where T : XDR.IMessage
+	{
+		lock (game.server.received) return game.server.requests.OfType<T>().Last();
+	}
+
+	// The button takes taps (its popup's effects are over).
+	static bool Ready(string path)
+	{
+		GameObject button = Player.Find(path);
+		return button != null && button.GetComponent<UIButton>().isEnabled;
+	}
+
+	static bool InTheLobby()
+	{
+		return LPCommon._curScene == "NewLobby" && StageControl.instance == null && NewLobbyControl.instance != null && NewLobbyControl.instance.isAllReady;
+	}
+
+	// C7, C9: out of moves the continue popup offers five more for rubies; stopping offers the ruby
+	// sale first, and closing that fails the level: the result goes to the server with the score,
+	// the result popup shows the fail, and its close goes back to the lobby.
+	[Fact]
+	public void OutOfMovesStoppingAfterTheRubySaleFailsTheLevel()
+	{
+		using (GameSession game = Play(3, g => Answer(g, "RES_V180_LevelStart")["turnCount"] = 1))
+		{
+			MakeAMatch(game);
+			Assert.True(game.RunUntil(() => game.Shows(ContinuePopup + "/_itemPrice \"9\"")));
+			Assert.True(game.Shows(ContinuePopup + "/_rubyCnt \"25\""));
+			game.Do("tap " + ContinuePopup + "/_buttonStop");
+			Assert.True(game.RunUntil(() => game.Shows("UI_Popup/_anchor/RubySalePopup/Close")));
+			Assert.Contains("REQ_RubyPromotionPopup", game.server.received);
+			game.Do("wait 1", "tap UI_Popup/_anchor/RubySalePopup/Close", "tap UI_Popup/Dialog/OkStyle/OK");
+
+			Assert.True(game.RunUntil(() => game.Shows("LevelResultPopup/_heartBreak [failheart00]")));
+			REQ_V250_PlayLevelResult sent = Sent<REQ_V250_PlayLevelResult>(game);
+			Assert.False(sent.isComplete);
+			Assert.Equal((uint)Scoreboard.instance.score, sent.score);
+			Assert.Equal(3u, sent.levelId);
+			Assert.True(game.RunUntil(() => Ready("UI_Popup/_anchor/LevelResultPopup/_closeButton")));
+			game.Do("tap UI_Popup/_anchor/LevelResultPopup/_closeButton");
+			Assert.True(game.RunUntil(InTheLobby));
+		}
+	}
+
+	const string PausePopup = "UI_Popup/_anchor/PausePopup";
+
+	// C7, C8: out of moves, five more moves bought with rubies through the server; then the pause
+	// popup: play resumes, a retry gives up and opens the level's start popup again, and giving up
+	// goes back to the lobby.
+	[Fact]
+	public void RubiesBuyMoreMovesAndThePausePopupResumesRetriesAndGivesUp()
+	{
+		using (GameSession game = Play(3, g => Answer(g, "RES_V180_LevelStart")["turnCount"] = 1))
+		{
+			MakeAMatch(game);
+			Assert.True(game.RunUntil(() => game.Shows(ContinuePopup + "/_itemPrice \"9\"")));
+			game.Do("wait 1", "tap " + ContinuePopup + "/_buttonContinue", "tap UI_Popup/Dialog/YesNoStyle/Yes");
+			Assert.True(game.RunUntil(() => Playing() && StageControl.instance.turn == 5));
+			Assert.Equal(FailMove, Sent<REQ_V130_GetGameGoodsListByItemType>(game).itemType);
+			Assert.Equal(801u, Sent<REQ_V130_BuyGameItemGoods>(game).goodsNo);
+			Assert.Equal(16, LPCommon.instance.ruby);
+			Assert.True(game.RunUntil(() => !game.Shows(ContinuePopup) && Playing()));
+
+			game.Do("tap UI_Stage/_pauseButton");
+			Assert.True(game.RunUntil(() => game.Shows(PausePopup + "/Continue")));
+			game.Do("wait 1", "tap " + PausePopup + "/Continue");
+			Assert.True(game.RunUntil(() => !game.Shows(PausePopup) && Playing()));
+
+			game.Do("tap UI_Stage/_pauseButton", "wait 1", "tap " + PausePopup + "/Restart");
+			Assert.True(game.RunUntil(() => game.Shows(LevelStartPopup + "/_level \"3\"")));
+			Assert.Contains("REQ_V200_GiveUp", game.server.received);
+			Assert.Equal(3, Sent<REQ_V200_GiveUp>(game).levelNo);
+			game.Do("wait 1", "tap " + LevelStartPopup + "/Play");
+			Assert.True(game.RunUntil(() => Playing() && StageControl.instance.turn == 1 && Scoreboard.instance.score == 0, 20f));
+
+			game.Do("tap UI_Stage/_pauseButton", "wait 1", "tap " + PausePopup + "/Exit");
+			Assert.True(game.RunUntil(InTheLobby));
+			Assert.Equal(2, game.server.received.Count(name => name == "REQ_V200_GiveUp"));
 		}
 	}
 }

@@ -29,6 +29,9 @@ public class GameServer
 	// The name of each request received, in order.
 	public readonly List<string> received = new List<string>();
 
+	// Each request received, as loaded.
+	public readonly List<IMessage> requests = new List<IMessage>();
+
 	// The data is every .json file of the data folder, one object of response types each.
 	public GameServer(int port, string dataFolder, string packs)
 	{
@@ -92,7 +95,11 @@ public class GameServer
 		byte[] stream = Convert.FromBase64String((string)request["streams"]);
 		IMessage req = Load(stream);
 		List<object> answers = new List<object>();
-		lock (received) received.Add(req.GetName());
+		lock (received)
+		{
+			received.Add(req.GetName());
+			requests.Add(req);
+		}
 		Type resType;
 		if (_byName.TryGetValue("RES_" + req.GetName().Substring(4), out resType))
 		{
