@@ -125,6 +125,12 @@ public class Player
 	{
 		GameObject go = Find(path);
 		UIInput input = go == null ? null : go.GetComponent<UIInput>();
+		// A field without an input of its own takes the typing through the on-screen keyboard the game opened.
+		if (input == null && go != null && TouchScreenKeyboard.Type(text))
+		{
+			_out.WriteLine("typed " + path);
+			return;
+		}
 		if (input == null)
 		{
 			_out.WriteLine("cannot type into " + path);

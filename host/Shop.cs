@@ -41,14 +41,21 @@ public static partial class Scenes
 			return item.gameObject;
 		});
 
-		// The sale popup and the gift box's friend list come from other parts' tables; their row
-		// templates are set on whichever prefab makes them.
+		// The sale popup, the gift box's friend list and the lobby come from other parts' tables; what
+		// the shop needs of them is set on whichever prefab or scene makes them.
 		Action<Component> fill = Runtime.beforeFill;
 		Runtime.beforeFill = c =>
 		{
 			fill(c);
 			if (c is RubySalePopup && ((RubySalePopup)c)._rubyListItem == null)
 				((RubySalePopup)c)._rubyListItem = (GameObject)Resources.Load("Prefabs/Popup/RubyListItem");
+			// The seasonal package's lobby button, hidden until the code shows it for the event.
+			NewLobbyControl lobby = c as NewLobbyControl;
+			if (lobby != null && lobby._christmasButton == null)
+			{
+				lobby._christmasButton = Button(c.gameObject, "_christmasButton", lobby, "OnChristmasButtonClicked").GetComponent<UIButton>();
+				lobby._christmasButton.gameObject.SetActive(false);
+			}
 			FriendListPopup friends = c as FriendListPopup;
 			if (friends != null)
 			{

@@ -90,4 +90,133 @@ public class ShopTests
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 		}
 	}
+
+	[Fact]
+	public void HeartShopSellsHeartsForRuby()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnHeartShopButtonClicked");
+			Assert.True(Waits(game, "UI_Popup/_anchor/HeartShopPopup/_nosaleHeartPrice \"4\""));
+			game.Do("tap UI_Popup/_anchor/HeartShopPopup OnBuyHeartButtonClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, Dialog + Localization.Get("lobby_fill_up_heart")));
+			Assert.Equal(9, LPCommon.instance.heartCount);
+			Assert.Equal(21, LPCommon.instance.ruby);
+			Assert.True(game.Shows("UI_Popup/_heartCnt \"9\""));
+			// Its OK closes the shop.
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isHeartShopPopupShown));
+		}
+	}
+
+	[Fact]
+	public void HeartSubscriptionIsSoldThenRefillsHeartsOnceADay()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			AtLogin(game, "RES_V310_AssetSync", "heart", 0);
+			game.EnterLobby();
+			game.Do("tap UI_HLobby OnBrownButtonClick");
+			string row = "UI_Popup/_anchor/ContentsScrollPopup/_dragPanel/ContentsScrollItem";
+			Assert.True(Waits(game, row + "/_newCost \"20\""));
+			Assert.True(game.Shows(row + "/_prevCost \"30\""));
+			game.Do("tap " + row + " OnButtonClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, Dialog + Localization.Get("lb_brown_purchase_success")));
+			Assert.Contains("REQ_V180_BuyHeartSubscription", game.server.received);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isContentsScrollPopupShown));
+
+			// With days left and no refill today, the heart shop offers the refill.
+			game.server.data["RES_V190_HeartGoodsList"] = Answer("heartSubscriptionRemainDays", 30, "isExchangedToday", false,
+				"heartGoodsList", new List<object> { Answer("id", 1, "salePrice", 4) });
+			game.Do("tap UI_Popup OnHeartShopButtonClicked");
+			Assert.True(game.RunUntil(() => game.Shows("UI_Popup/_anchor/HeartShopPopup") && LobbyUIControl.instance._popupMgr.heartShopPopup._heartRefill.activeSelf));
+			game.Do("tap UI_Popup/_anchor/HeartShopPopup OnRefillButtonClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, Dialog + Localization.Get("lb_brown_refill_success")));
+			Assert.Contains("REQ_V180_HeartExchangeUsingSubscription", game.server.received);
+		}
+	}
+
+	[Fact]
+	public void GiftBoxIsBoughtForAFriendAndTheMessageGoesThroughTheSdk()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_HLobby OnJamesButtonClick");
+			string row = "UI_Popup/_anchor/ContentsScrollPopup/_dragPanel/ContentsScrollItem";
+			Assert.True(Waits(game, row + "/_newCost \"10\""));
+			game.Do("tap " + row + " OnButtonClicked");
+			// The friends who play: Brown already got one, so only Cony's row may send.
+			FriendListPopup friends = LobbyUIControl.instance._popupMgr.friendListPopup;
+			Assert.True(game.RunUntil(() => friends._dragPanel.mList.Count == 2));
+			Assert.True(((JamesListItem)friends._dragPanel.mList[0])._sendButton.isEnabled);
+			Assert.False(((JamesListItem)friends._dragPanel.mList[1])._sendButton.isEnabled);
+
+			game.Do("tap UI_Popup/_anchor/FriendListPopup/_dragPanel/JamesListItem OnSendJamesGiftButtonClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => LPCommonDialog.instance._sysMessage.text == string.Format(Localization.Get("lb_james_send_success"), "Cony")));
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.Contains("SendMessage james_lglp2 to u00000000000000000000000000cony (Tester)", LGUnity.LGUnityPlugin.printed);
+			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isFriendListPopupShown && !LobbyUIControl.instance._popupMgr.isContentsScrollPopupShown));
+		}
+	}
+
+	[Fact]
+	public void SeasonalPackageOpensFromItsLobbyButtonAndAsksTheServer()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			AtLogin(game, "RES_V170_EventDataSync", "eventStatus", Answer("CHRISTMAS",
+				"{\"begin\": 1704067200000, \"end\": 4102444800000, \"cony\": {\"price\": 30, \"goods_id\": 11}, \"edward\": {\"price\": 50, \"goods_id\": 12}, \"brown\": {\"price\": 80, \"goods_id\": 13}}"));
+			game.EnterLobby();
+			game.Do("tap UI_HLobby/_christmasButton");
+			Assert.True(Waits(game, "UI_Popup/_anchor/ChristmasPopup/_labelEdwardPrice \"50\""));
+			game.Do("tap UI_Popup/_anchor/ChristmasPopup OnEdwardButtonClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, Dialog + Localization.Get("lb_christmas_resultpopup")));
+			Assert.Contains("REQ_V250_BuyChristmasPackage", game.server.received);
+			Assert.Contains(Growthy.Growthy.calls, call => call.Contains("ITEM_56"));
+		}
+	}
+
+	[Fact]
+	public void PurchaseInfoFromTheSettingsShowsThePaidAndFreeRubies()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnSettingButtonClicked");
+			Assert.True(game.RunUntil(() => LobbyUIControl.instance._popupMgr.isSettingPopupShown));
+			game.Do("tap UI_Popup/_anchor/SettingPopup OnPurchaseInfoButtonClicked");
+			Assert.True(Waits(game, "UI_Popup/_anchor/PurchaseInfoPopup/_payRuby \"10\""));
+			Assert.True(game.Shows("UI_Popup/_anchor/PurchaseInfoPopup/_freeRuby \"15\""));
+		}
+	}
+
+	[Fact]
+	public void CouponTypedInItsPopupIsUsedAndAnEmptyOneIsRefused()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnSettingButtonClicked");
+			Assert.True(game.RunUntil(() => LobbyUIControl.instance._popupMgr.isSettingPopupShown));
+			game.Do("tap UI_Popup/_anchor/SettingPopup OnCouponButtonClicked");
+			string popup = "UI_Popup/_anchor/CouponInputPopup";
+			Assert.True(game.RunUntil(() => LobbyUIControl.instance._popupMgr.isCouponInputPopupShown));
+
+			game.Do("tap " + popup + " CouponOkButtonClicked");
+			Assert.True(game.Shows(Dialog + Localization.Get("lb_coupon_notfill")));
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.DoesNotContain("REQ_UseCoupon", game.server.received);
+
+			game.Do("tap " + popup + " popupKeyBoard", "wait 0.3", "type " + popup + "/_couponNumber AB12CD34EF56", "wait 0.3");
+			Assert.True(game.Shows(popup + "/_couponNumber \"AB12CD34EF56\""));
+			game.Do("tap " + popup + " CouponOkButtonClicked");
+			Assert.True(Waits(game, Dialog + string.Format(Localization.Get("lobby_coupon_success"), Localization.Get("reward_ruby"), 5)));
+			Assert.Contains(Growthy.Growthy.calls, call => call.Contains("AB12CD34EF56"));
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isCouponInputPopupShown));
+		}
+	}
 }

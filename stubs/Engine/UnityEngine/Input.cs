@@ -45,6 +45,7 @@ namespace UnityEngine
 			EndFrame();
 			for (int i = 0; i < 3; i++) _held[i] = false;
 			_mousePosition = Vector3.zero;
+			TouchScreenKeyboard.Close();
 		}
 	}
 
@@ -129,12 +130,27 @@ namespace UnityEngine
 		}
 	}
 
+	// The on-screen keyboard: the one the game opened shows until the player types into it and is
+	// done.
 	public class TouchScreenKeyboard
 	{
-		public static bool visible { get { return false; } }
+		static TouchScreenKeyboard _open;
+
+		public static bool visible { get { return _open != null; } }
 
 		public string text { get; set; }
 
-		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text }; }
+		public static TouchScreenKeyboard Open(string text) { return _open = new TouchScreenKeyboard { text = text }; }
+
+		// The player's typing, fed by the host: the text goes into the open keyboard, which closes.
+		public static bool Type(string text)
+		{
+			if (_open == null) return false;
+			_open.text = text;
+			_open = null;
+			return true;
+		}
+
+		internal static void Close() { _open = null; }
 	}
 }
