@@ -41,11 +41,36 @@ public static partial class Scenes
 			return item.gameObject;
 		});
 
+		// The coupon input's OK button, which the popup turns off while the server answers.
+		Runtime.RegisterPrefab("Prefabs/Popup/CouponInputPopup", () =>
+		{
+			CouponInputPopup popup = (CouponInputPopup)ShopPopup(typeof(CouponInputPopup));
+			popup._okButton = Button(popup.gameObject, "_okButton", popup, "CouponOkButtonClicked").GetComponent<UIButton>();
+			return popup.gameObject;
+		});
+
 		// The sale popup, the gift box's friend list and the lobby come from other parts' tables; what
 		// the shop needs of them is set on whichever prefab or scene makes them.
 		Action<Component> fill = Runtime.beforeFill;
 		Runtime.beforeFill = c =>
 		{
+			// The level start popup's item icons sit on toggles wired to its item choices (an item
+			// with none left is bought from there).
+			LevelStartPopup start = c as LevelStartPopup;
+			if (start != null && (start._items == null || start._items.Length == 0))
+			{
+				string[] choices = { "SelectItem01", "SelectItem02", "SelectItem03" };
+				start._items = new UISprite[choices.Length];
+				start._itemToggle = new UIToggle[choices.Length];
+				for (int i = 0; i < choices.Length; i++)
+				{
+					GameObject toggle = Child(c.gameObject, "Item" + (i + 1));
+					toggle.AddComponent<BoxCollider>();
+					start._itemToggle[i] = toggle.AddComponent<UIToggle>();
+					start._itemToggle[i].onChange.Add(new EventDelegate(start, choices[i]));
+					start._items[i] = Child(toggle, "_items" + i).AddComponent<UISprite>();
+				}
+			}
 			fill(c);
 			if (c is RubySalePopup && ((RubySalePopup)c)._rubyListItem == null)
 				((RubySalePopup)c)._rubyListItem = (GameObject)Resources.Load("Prefabs/Popup/RubyListItem");

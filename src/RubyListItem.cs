@@ -134,8 +134,9 @@ public class RubyListItem : UIDragScrollView
 
 			// Yen is shown without decimals (1200 becomes "1,200"). Other languages get two
 			// decimals (9.99 stays "9.99").
-			_strPrice = LPLocalization.LPLanguage == SystemLanguage.Japanese ? info.price.ToString("N0") : info.price.ToString("#,###.00");
-			_price.text = LPLocalization.LPLanguage == SystemLanguage.Japanese ? "&" + info.price.ToString ("N0") : "$" + info.price.ToString ("#,###.00");
+			// Mended: "#,###.00" dropped the units digit below one dollar (0.99 showed as "$.99").
+			_strPrice = LPLocalization.LPLanguage == SystemLanguage.Japanese ? info.price.ToString("N0") : info.price.ToString("#,##0.00");
+			_price.text = LPLocalization.LPLanguage == SystemLanguage.Japanese ? "&" + info.price.ToString ("N0") : "$" + info.price.ToString ("#,##0.00");
 
 			_strPrice	= Localization.Get( "lb_purchase_language_mark" ) + _strPrice;
 

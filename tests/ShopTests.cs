@@ -33,11 +33,12 @@ public class ShopTests
 			game.EnterLobby();
 			game.Do("tap UI_Popup OnRubyShopButtonClicked");
 			Assert.True(Waits(game, RubyShop + "/_grid/rubyListItem/_price \"$4.99\""));
+			Assert.True(game.Shows(RubyShop + "/_grid/rubyListItem/_price \"$0.99\""));
 			Assert.True(game.Shows(RubyShop + "/_grid/rubyListItem/_curCount0 \"66\""));
 
 			// The billing stand-in answers unpaid: the failure shows, nothing is credited and another purchase may start.
 			game.Do("tap " + RubyShop + "/_grid/rubyListItem RubyItemButtonClickedSound");
-			Assert.True(game.Shows(Dialog + string.Format(Localization.Get("lb_rubyshop_purchase"), "10", "$.99")));
+			Assert.True(game.Shows(Dialog + string.Format(Localization.Get("lb_rubyshop_purchase"), "10", "$0.99")));
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.True(Waits(game, Dialog + Localization.Get("lobby_request_fail")));
 			Assert.Contains("Purchase ruby_10 order order-1 0.99 USD: unpaid, error 302", LGUnity.LGUnityPlugin.printed);
@@ -205,18 +206,117 @@ public class ShopTests
 			string popup = "UI_Popup/_anchor/CouponInputPopup";
 			Assert.True(game.RunUntil(() => LobbyUIControl.instance._popupMgr.isCouponInputPopupShown));
 
-			game.Do("tap " + popup + " CouponOkButtonClicked");
+			game.Do("tap " + popup + "/_okButton");
 			Assert.True(game.Shows(Dialog + Localization.Get("lb_coupon_notfill")));
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.DoesNotContain("REQ_UseCoupon", game.server.received);
 
 			game.Do("tap " + popup + " popupKeyBoard", "wait 0.3", "type " + popup + "/_couponNumber AB12CD34EF56", "wait 0.3");
 			Assert.True(game.Shows(popup + "/_couponNumber \"AB12CD34EF56\""));
-			game.Do("tap " + popup + " CouponOkButtonClicked");
+			game.Do("tap " + popup + "/_okButton");
 			Assert.True(Waits(game, Dialog + string.Format(Localization.Get("lobby_coupon_success"), Localization.Get("reward_ruby"), 5)));
 			Assert.Contains(Growthy.Growthy.calls, call => call.Contains("AB12CD34EF56"));
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isCouponInputPopupShown));
+
+			// The server's error code shows its dialog, and the OK button waits before it takes another tap.
+			game.server.data["RES_UseCoupon"] = Answer("nErrCode", (long)TALRIREX_ERROR_CODE.ERR_COUPON_IS_EXPIRED);
+			game.Do("tap UI_Popup/_anchor/SettingPopup OnCouponButtonClicked", "wait 0.5", "tap " + popup + "/_okButton");
+			Assert.True(Waits(game, Dialog + Localization.Get("lobby_coupon_end")));
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK", "tap " + popup + "/_okButton", "wait 0.5");
+			Assert.Equal(2, game.server.received.Count(name => name == "REQ_UseCoupon"));
+		}
+	}
+
+	[Fact]
+	public void AnItemWithNoneLeftIsBoughtAtLevelStartAndFillsTheInventory()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.server.data["RES_PlayLevelMain"] = Answer("lstUserItem", Answer("3", Answer("nItemCode", 1002, "nItemType", 3, "nItemSeq", 1, "nRemainCount", 0)));
+			game.EnterLobby();
+			game.Do("tap UI_HLobby/StageController/Chapters/HorizontalStage/_buttonTrans/HorizontalLevel OnButtonClickedLevel");
+			string start = "UI_Popup/_anchor/LevelStartPopup";
+			Assert.True(Waits(game, start + "/_InventoryCnt1 \"0\""));
+
+			// Choosing the rainbow ball with none left offers it for ruby.
+			game.Do("tap " + start + "/Item2");
+			string popup = "UI_Popup/_anchor/PurchaseItemPopup";
+			Assert.True(Waits(game, popup + "/_itemSinglePrice \"5\""));
+			Assert.True(game.Shows(popup + "/_rubyCnt \"25\""));
+			game.Do("tap " + popup + " OnPurchaseItemClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, Dialog + string.Format(Localization.Get("lobby_fill_up_item"), Localization.Get("lobby_item_rainbow_ball"), 1)));
+			Assert.Equal(2u, LPGameData.instance._dicInventory[3].nRemainCount);
+			Assert.Equal(20, LPCommon.instance.ruby);
+			// Its OK equips the ball bought and closes the purchase.
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isPurchaseItemPopupShown));
+			Assert.True(game.Shows(start + "/_InventoryCnt1 \"2\""));
+			Assert.True(LobbyUIControl.instance._popupMgr.levelStartPopup._itemToggle[1].value);
+		}
+	}
+
+	[Fact]
+	public void TooLittleRubyShowsTheShortageAndOffersTheRubyShop()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.server.data["RES_V130_BuyHeartGoods"] = Answer("resultCode", (long)TALRIREX_ERROR_CODE.ERR_NOT_ENOUGH_RUBY);
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnHeartShopButtonClicked");
+			Assert.True(Waits(game, "UI_Popup/_anchor/HeartShopPopup/_nosaleHeartPrice"));
+			game.Do("tap UI_Popup/_anchor/HeartShopPopup OnBuyHeartButtonClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, Dialog + Localization.Get("lobby_shortage_of_ruby")));
+			Assert.Equal(4, LPCommon.instance.heartCount);
+			Assert.Equal(25, LPCommon.instance.ruby);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, RubyShop + "/_grid/rubyListItem"));
+		}
+	}
+
+	[Fact]
+	public void AlreadyBoughtAndExpiredAnswersShowTheirDialogsAndUnlockInput()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			string row = "UI_Popup/_anchor/ContentsScrollPopup/_dragPanel/ContentsScrollItem";
+			game.server.data["RES_V180_BuyHeartSubscription"] = Answer("resultCode", (long)TALRIREX_ERROR_CODE.ERR_IS_ALREADY_PURCHASED);
+			game.Do("tap UI_HLobby OnBrownButtonClick");
+			Assert.True(Waits(game, row + "/_newCost"));
+			game.Do("tap " + row + " OnButtonClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, Dialog + Localization.Get("lb_brown_already_purchased")));
+			Assert.True(LobbyUIControl.instance._uicamera.enabled);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK", "tap UI_Popup/_anchor/ContentsScrollPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isContentsScrollPopupShown));
+
+			// The gift box's event is over: the server says so before the box opens.
+			game.server.data["RES_V180_GiftBoxInfo"] = Answer("resultCode", (long)TALRIREX_ERROR_CODE.ERR_IS_ALREADY_EXPIRED_EVENT);
+			game.Do("tap UI_HLobby OnJamesButtonClick");
+			Assert.True(Waits(game, Dialog + Localization.Get("lb_event_end")));
+			Assert.True(LobbyUIControl.instance._uicamera.enabled);
+			Assert.False(LobbyUIControl.instance._popupMgr.isContentsScrollPopupShown);
+		}
+	}
+
+	[Fact]
+	public void AnExpiredSaleRefusesTheReserveAndClosesTheOffer()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.server.data["RES_PurchaseReserve"] = Answer("nErrCode", (long)TALRIREX_ERROR_CODE.ERR_SALLY_PACKAGE_EXPIRED);
+			game.EnterLobby();
+			PlayerPrefs.SetInt("heartShopClose", 29);
+			game.Do("tap UI_Popup OnHeartShopButtonClicked");
+			Assert.True(Waits(game, "UI_Popup/_anchor/HeartShopPopup"));
+			game.Do("tap UI_Popup/_anchor/HeartShopPopup OnCloseButtonClicked");
+			Assert.True(Waits(game, "UI_Popup/_anchor/RubySalePopup/_scroll/rubyListItem"));
+			game.Do("tap UI_Popup/_anchor/RubySalePopup/_scroll/rubyListItem RubyItemButtonClickedSound", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(Waits(game, Dialog + Localization.Get("lb_sally_period_alert")));
+			Assert.DoesNotContain(LGUnity.LGUnityPlugin.printed, line => line.StartsWith("Purchase "));
+			Assert.False(LineSDKController.instance._lockPurchaseInput);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isRubySalePopupShown));
 		}
 	}
 }
