@@ -1,5 +1,6 @@
-// The shop's part of the tables: the ruby, heart and subscription popups with the rows their lists
-// are made of, and the row templates that the sale popup and the gift box's friend list take.
+// The shop's part of the tables: the ruby, heart, subscription and coupon popups with the rows their
+// lists are made of, and what the shop needs of other parts' popups and lobby (the sale popup's and
+// the gift box friend list's rows, the level start's item toggles, the seasonal package's button).
 using System;
 using UnityEngine;
 
