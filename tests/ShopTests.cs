@@ -32,9 +32,9 @@ public class ShopTests
 		{
 			game.EnterLobby();
 			game.Do("tap UI_Popup OnRubyShopButtonClicked");
-			Assert.True(Waits(game, RubyShop + "/_grid/rubyListItem/_price \"$4.99\""));
-			Assert.True(game.Shows(RubyShop + "/_grid/rubyListItem/_price \"$0.99\""));
-			Assert.True(game.Shows(RubyShop + "/_grid/rubyListItem/_curCount0 \"66\""));
+			Assert.True(game.RunUntil(() => game.Screen.Exists(line => line.StartsWith(RubyShop + "/_grid/rubyListItem") && line.Contains("/_price \"$4.99\""))));
+			Assert.Contains(game.Screen, line => line.StartsWith(RubyShop + "/_grid/rubyListItem") && line.Contains("/_price \"$0.99\""));
+			Assert.Contains(game.Screen, line => line.StartsWith(RubyShop + "/_grid/rubyListItem") && line.Contains("/_curCount0 \"66\""));
 
 			// The billing stand-in answers unpaid: the failure shows, nothing is credited and another purchase may start.
 			game.Do("tap " + RubyShop + "/_grid/rubyListItem RubyItemButtonClickedSound");

@@ -612,6 +612,15 @@ namespace UnityEngine
 
 		static bool IsStandIn(Type t) { return t.Assembly == typeof(Runtime).Assembly; }
 
+		// A part is a plug-in's or the engine's component, or a game class made from one (a button or
+		// label of the game's own); the game's scripts come from MonoBehaviour through game classes.
+		static bool IsPart(Type t)
+		{
+			for (Type b = t; b != null && b != typeof(MonoBehaviour); b = b.BaseType)
+				if (IsStandIn(b)) return true;
+			return false;
+		}
+
 		static bool IsSerialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
@@ -682,7 +691,7 @@ namespace UnityEngine
 			{
 				// The game's own scripts and the scene-wide parts are looked for in the scene; other
 				// parts (widgets, colliders...) each get their own placeholder.
-				bool sceneWide = !IsStandIn(type) || sceneWideTypes.Contains(type);
+				bool sceneWide = !IsPart(type) || sceneWideTypes.Contains(type);
 				foreach (Component c in scope)
 					if (type.IsInstanceOfType(c) && !c._destroyed && ((sceneWide && !c._gameObject._isPlaceholder) || depth > 1)) return c;
 				if (sceneWide)
