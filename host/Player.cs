@@ -165,6 +165,8 @@ public class Player
 	{
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && label.enabled) return "\"" + label.text + "\"";
+		UISysFontLabel sysFontLabel = go.GetComponent<UISysFontLabel>();
+		if (sysFontLabel != null && sysFontLabel.enabled) return "\"" + sysFontLabel.text + "\"";
 		UISprite sprite = go.GetComponent<UISprite>();
 		if (sprite != null && sprite.enabled) return "[" + sprite.spriteName + "]";
 		SpriteText text = go.GetComponent<SpriteText>();

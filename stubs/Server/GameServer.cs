@@ -153,6 +153,8 @@ public class GameServer
 		{
 			FieldInfo g = to.GetType().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public);
 			if (g != null && g.FieldType == f.FieldType && !g.IsInitOnly) g.SetValue(to, f.GetValue(from));
+			// A number comes back in a number field of another width (a row index sent as int, answered as uint).
+			else if (g != null && g.FieldType.IsPrimitive && f.FieldType.IsPrimitive && !g.IsInitOnly) g.SetValue(to, Convert.ChangeType(f.GetValue(from), g.FieldType));
 		}
 	}
 
