@@ -129,7 +129,9 @@ namespace LGUnity
 		static List<object> Users(string key)
 		{
 			string file = Settings.Get("SDK_FRIENDS", Path.Combine(AppContext.BaseDirectory, "Sdk", "friends.json"));
-			Dictionary<string, object> data = Json.Deserialize(File.ReadAllText(file)) as Dictionary<string, object>;
+			// "$SERVER" in a photo address is the stand-in game server, which serves the pictures.
+			string text = File.ReadAllText(file).Replace("$SERVER", "http://127.0.0.1:" + Settings.Get("SERVER_PORT", "8490"));
+			Dictionary<string, object> data = Json.Deserialize(text) as Dictionary<string, object>;
 			object users;
 			return data != null && data.TryGetValue(key, out users) ? (List<object>)users : new List<object>();
 		}
