@@ -25,6 +25,14 @@ public class FriendsTests
 		game.Do("touch " + at[0] + " " + at[1]);
 	}
 
+	// Enters the lobby and closes the day's notice, which lies over the middle of the screen.
+	static void EnterLobbyPastTheNotice(GameSession game)
+	{
+		game.EnterLobby();
+		Assert.True(game.RunUntil(() => game.Shows("UI_Popup/_anchor/NoticePopup")));
+		game.Do("tap UI_Popup/_anchor/NoticePopup OnClosePopupButtonClicked", "wait 0.5");
+	}
+
 	static bool Printed(string line) { return LGUnityPlugin.printed.Contains(line); }
 
 	// Taps the dialog's OK once it shows the text.
@@ -99,9 +107,7 @@ public class FriendsTests
 		{
 			// Today's start-up popup is the gift list; the server says Brown had his gift today.
 			game.server.data["RES_DailyPopType"] = Data("lstPopupType", new List<object> { 3L });
-			game.EnterLobby();
-			Assert.True(game.RunUntil(() => game.Shows("UI_Popup/_anchor/NoticePopup")));
-			game.Do("tap UI_Popup/_anchor/NoticePopup OnClosePopupButtonClicked");
+			EnterLobbyPastTheNotice(game);
 			string gift = Rows("FriendListPopup", "GiftListItem");
 			Assert.True(game.RunUntil(() => game.Shows(gift + "/_nick \"Brown\"")));
 			Assert.Equal(new[] { "icon_Send_move", "icon_Check_move" }, game.Screen.Where(l => l.StartsWith(gift + "/_buttonIcon ")).Select(l => l.Split('[', ']')[1]));
@@ -140,6 +146,143 @@ public class FriendsTests
 			Confirm(game, "Ask this friend for a heart?");
 			Assert.True(game.RunUntil(() => Printed("SendMessage heartwant_lglp2 to " + Cony + " (Cony)")));
 			Assert.False(asked[0]._requestButton.isEnabled);
+		}
+	}
+	[Fact]
+	public void TheRankingListsFriendsByLevelOrMedalsAndALevelCardByScore()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnRankingButtonClicked");
+			string rank = Rows("RankingPopup", "RankingListItem");
+			Assert.True(game.RunUntil(() => game.Shows(rank + "/_nick \"Brown\"")));
+			Func<string, IEnumerable<string>> shown = part => game.Screen.Where(l => l.StartsWith(rank + "/" + part + " ")).Select(l => l.Substring(rank.Length + part.Length + 2).Split(" @")[0]);
+			Assert.Equal(new[] { "\"Cony\"", "\"Tester\"", "\"Brown\"" }, shown("_nick"));
+			Assert.Equal(new[] { "[medal_1]", "[medal_2]", "[medal_3]" }, shown("_medal"));
+			Assert.Equal(new[] { "\"6\"", "\"3\"", "\"2\"" }, shown("_rankInfo"));
+			// The player's own row has no heart to send.
+			Assert.Equal(2, game.Screen.Count(l => l.StartsWith(rank + "/_sendButton ")));
+
+			game.Do("tap UI_Popup/_anchor/RankingPopup OnMedalRankingClicked");
+			Assert.True(game.RunUntil(() => game.Shows(rank + "/_rankIcon [medal_rankingboard]")));
+			Assert.Equal(new[] { "\"15\"", "\"5\"", "\"2\"" }, shown("_rankInfo"));
+			Assert.Equal(2, game.server.received.Count(r => r == "REQ_FriendRanking"));
+			game.Do("tap UI_Popup/_anchor/RankingPopup OnCloseButtonClicked");
+			Assert.True(game.RunUntil(() => !game.Shows(rank)));
+
+			// A level's card lists the friends' best scores on it, in ten places.
+			game.server.data["RES_PlayLevelMain"] = Data("lstFriendLevelScoreRanking", new List<object> {
+				Data("nRank", 1L, "nScore", 52000L, "strFriendMid", Cony),
+				Data("nRank", 2L, "nScore", 31000L, "strFriendMid", "u00000000000000000000000000test"),
+				Data("nRank", 3L, "nScore", 1200L, "strFriendMid", Brown) });
+			game.Do("tap UI_HLobby/StageController/Chapters/HorizontalStage/_buttonTrans/HorizontalLevel OnButtonClickedLevel");
+			LevelRankingListItem[] places = null;
+			Assert.True(game.RunUntil(() => At("UI_Popup/_anchor/LevelStartPopup") != null && (places = At("UI_Popup/_anchor/LevelStartPopup").GetComponentsInChildren<LevelRankingListItem>()).Length == 10));
+			Assert.Equal(new[] { "Cony", "Tester", "Brown", "" }, places.Take(4).Select(p => p._nick.text));
+			Assert.Equal(new[] { 52000.ToString("N0"), 31000.ToString("N0"), 1200.ToString("N0"), "" }, places.Take(4).Select(p => p._score.text));
+			Assert.Equal("medal_1", places[0]._medal.spriteName);
+			Assert.Equal("4", places[3]._rank.text);
+		}
+	}
+	static List<MessageListItem> MailRows() { return LobbyUIControl.instance._popupMgr.messagePopup._dragPanel.mList.Cast<MessageListItem>().ToList(); }
+
+	[Fact]
+	public void TheMailboxListsItsTabsAndAcceptingAPresentUpdatesTheBalances()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			EnterLobbyPastTheNotice(game);
+			game.Do("tap UI_Popup OnMessageButtonClicked");
+			string mail = Rows("MessagePopup", "MessageListItem");
+			Assert.True(game.RunUntil(() => game.Shows(mail + "/_message")));
+			// It opens on the messages: a friend's request, the game team's gifts, an event's reward.
+			Assert.True(game.Shows("MessagePopup/_giftCount \"2\""));
+			Assert.True(game.Shows("MessagePopup/_messageCount \"4\""));
+			Assert.True(game.Shows("MessagePopup/_treasureCount \"0\""));
+			Assert.True(game.Shows("UI_Popup/_mailCnt0 \"6\""));
+			Assert.Equal(new[] { "Brown says", "", "", "" }, MailRows().Select(m => m._nick.text));
+			Assert.Equal(new[] { "[B57119]Asks you for a heart.", "[B57119]A gift from the game team: Ruby x10",
+				"[B57119]A gift from the game team: Sticker x1", "[B57119]Wake-up call reward: Friend coin x20" }, MailRows().Select(m => m._message.text));
+			Assert.Equal(new[] { "Send", "Accept", "Accept", "Accept" }, MailRows().Select(m => m._buttonLabel.text));
+			Assert.Equal(new[] { "10m 0s", "2d 0h", "2d 0h", "1d 0h" }, MailRows().Select(m => m._remainTime.text));
+
+			// The sticker's mail opens its download page.
+			StringWriter console = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(console);
+			try
+			{
+				TouchNth(game, mail + "/_acceptBtn", 2);
+				Assert.True(game.RunUntil(() => console.ToString().Contains("OpenURL: http://127.0.0.1:" + Environment.GetEnvironmentVariable("GAME_SERVER_PORT") + "/sticker/9")));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			Assert.Contains("REQ_LineStickerDownload", game.server.received);
+
+			// The gifts: a heart from Cony accepted fills a heart and leaves the other gift.
+			game.Do("tap UI_Popup/_anchor/MessagePopup OnGiftBoxClicked", "wait 0.1");
+			Assert.True(game.Shows(mail + "/_nick \"Cony says\""));
+			Assert.Equal(new[] { "[B57119]Sent you a heart!", "[B57119]Sent you an item!" }, MailRows().Select(m => m._message.text));
+			game.Do("tap " + mail + "/_acceptBtn");
+			Assert.True(game.RunUntil(() => game.Shows("UI_Popup/Dialog/_message \"You got a heart! Close the mailbox and play?\"")));
+			Assert.True(game.Shows("UI_Popup/_heartCnt \"5\""));
+			Assert.True(game.Shows("MessagePopup/_giftCount \"1\""));
+			Assert.Equal(new[] { "Brown says" }, MailRows().Select(m => m._nick.text));
+			game.Do("tap UI_Popup/Dialog/YesNoStyle/Yes");
+			Assert.True(game.RunUntil(() => !game.Shows(mail)));
+		}
+	}
+	static Dictionary<string, object> Mail(long id, MailType type, long reward, long amount, string friend = "", long eventType = 0)
+	{
+		return Data("nMailID", id, "nMailType", (long)type, "nRewardType", reward, "nRewardAmount", amount, "strFriendMid", friend, "nEventType", eventType, "remainTime", 3600000L);
+	}
+
+	[Fact]
+	public void EachMailTypeShowsItsTextAndAcceptingItGivesItsReward()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.server.data["RES_V310_MessageList"] = Data("giftMessageList", new List<object>(), "islandMessageList", new List<object>(), "normalMessageList", new List<object> {
+				Mail(201, MailType.MT_ADMIN, 4, 2),
+				Mail(202, MailType.MT_HEART_REQ, 0, 0, Brown),
+				Mail(203, MailType.MT_HEART, 2, 1, "u000000000000000000000000nobody"),
+				Mail(204, MailType.MT_EVENT_ATTEND, 1, 3),
+				Mail(205, MailType.MT_EVENT_STAMP, 3, 50, "", (long)LPGameData.EventType.RetentionWakeup),
+				Mail(206, MailType.MT_EVENT_FRIENDS, 2, 1),
+				Mail(207, MailType.MT_RUBY_PROMOTION, 0, 0),
+				Mail(208, MailType.MT_EVENT_TREASURE, 7, 1),
+				Mail(209, MailType.MT_EVENT_JAMES_RELAY, 4, 1, Cony) });
+			EnterLobbyPastTheNotice(game);
+			game.Do("tap UI_Popup OnMessageButtonClicked");
+			string mail = Rows("MessagePopup", "MessageListItem");
+			Assert.True(game.RunUntil(() => MailRows().Count == 9));
+			Assert.Equal(new[] {
+				"A gift from the game team: Hammer x2", "Asks you for a heart.", "Sent you a heart!",
+				"Attendance reward: Ruby x3", "Wake-up call reward: Friend coin x50", "A heart from the friend oven!",
+				"A special ruby offer is here!", "Take your Island ticket to the treasure island!", "A relay gift from Cony has arrived!" },
+				MailRows().Select(m => m._message.text.Replace("[B57119]", "")));
+			// A friend's mail names the friend, or an unknown sender; the game's own show an icon.
+			Assert.Equal(new[] { "", "Brown says", "UNKNOWN", "", "", "", "", "", "" }, MailRows().Select(m => m._nick.text));
+			Assert.Equal(new[] { "Accept", "Send", "Accept", "Accept", "Accept", "Accept", "View", "View", "Accept" }, MailRows().Select(m => m._buttonLabel.text));
+			Assert.Equal("Item_Heart_M", MailRows()[5]._iconImage.mainTexture.name);
+
+			// The game team's item: the server's answer names it and its amount.
+			game.server.data["RES_V1_ReceivePresentInMailBox"] = Data("nMailType", (long)MailType.MT_ADMIN, "nRewardType", 4L, "nRewardAmount", 2L);
+			TouchNth(game, mail + "/_acceptBtn", 0);
+			Confirm(game, "You got Hammer x2.");
+			Assert.Equal(8, MailRows().Count);
+
+			// A friend's request for a heart: accepting sends him one, with a message. (The rows move
+			// up; the first row's button takes taps again after a second.)
+			game.server.data["RES_V1_ReceivePresentInMailBox"] = Data("nMailType", (long)MailType.MT_HEART_REQ, "strFriendMid", Brown);
+			game.Do("wait 1");
+			TouchNth(game, mail + "/_acceptBtn", 0);
+			Confirm(game, "Heart sent!");
+			Assert.True(Printed("SendMessage heartgift_lglp2 to " + Brown + " (Tester)"));
+			Assert.Equal("UNKNOWN", MailRows()[0]._nick.text);
 		}
 	}
 }
