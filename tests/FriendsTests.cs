@@ -285,4 +285,132 @@ public class FriendsTests
 			Assert.Equal("UNKNOWN", MailRows()[0]._nick.text);
 		}
 	}
+	[Fact]
+	public void TheWakeUpCallListsFriendsAwayAndEarnsItsRewards()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			// Friends woke the player up: the login brings the welcome-back rewards, shown at the start.
+			Dictionary<string, object> verify = (Dictionary<string, object>)game.server.data["RES_V120_UserVerify"];
+			((List<object>)verify["notify"]).Add(Data("type", "RES_V170_NotifyWakeUpReward", "rewards", new List<object> {
+				Data("type", 1L, "amount", 5L), Data("type", 3L, "amount", 30L) }));
+			EnterLobbyPastTheNotice(game);
+			Assert.True(game.RunUntil(() => game.Shows("RewardPackagePopup/_counts1 \"*30\"")));
+			Assert.True(game.Shows("RewardPackagePopup/_counts0 \"*5\""));
+			Assert.True(game.Shows("RewardPackagePopup/_textures0 <Item_Ruby_M>"));
+			game.Do("tap UI_Popup/_anchor/RewardPackagePopup OnOkayButtonClicked");
+			Assert.True(game.RunUntil(() => !game.Shows("RewardPackagePopup")));
+
+			// Cony played lately; Brown did not, and waking him up is worth ten coins.
+			game.Do("tap UI_HLobby OnWakeUpButtonClicked");
+			string row = Rows("FriendListPopup", "WakeupListItem");
+			Assert.True(game.RunUntil(() => game.Shows(row + "/_nick \"Brown\"")));
+			Assert.False(game.Shows(row + "/_nick \"Cony\""));
+			Assert.True(game.Shows(row + "/_rewardCount \"10\""));
+			Assert.True(game.Shows("FriendListPopup/_inviteEvent/_progressLabel \"1/10\""));
+			Assert.True(game.Shows("FriendListPopup/_inviteEvent/_inviteGoalCnt0 \"3 friends\""));
+
+			// The third friend woken reaches the first goal.
+			game.server.data["RES_V170_SendWakeUpMsgToFriend"] = Data("currentInviteCount", 3L, "hasReward", true, "reward", Data("type", 3L, "amount", 30L));
+			game.Do("tap " + row + "/_sendButton");
+			Confirm(game, "Send a wake-up message to this friend?");
+			Assert.True(game.RunUntil(() => Printed("SendMessage wakeup_lglp2 to " + Brown + " (Tester, Brown)")));
+			Assert.True(game.RunUntil(() => game.Shows("UI_Popup/Dialog/_message \"You invited 3 friends! You got Friend coin x30.\"")));
+			Assert.True(game.Shows("FriendListPopup/_inviteEvent/_progressLabel \"3/10\""));
+			Assert.False(Sendable(row + "/_sendButton"));
+		}
+	}
+
+	[Fact]
+	public void TheFriendCoinOvenTakesItsPriceAndGivesAPrize()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnFriendPointButtonClicked");
+			Assert.True(game.RunUntil(() => game.Shows("FriendPointPopup/_priceLabel \"X100\"")));
+			game.Do("tap UI_Popup/_anchor/FriendPointPopup OnFriendPointGachaClicked");
+			Assert.True(game.RunUntil(() => game.Shows("FriendPointGachaPopup/_item_desc \"Heart +1!\"")));
+			Assert.True(game.Shows("FriendPointGachaPopup/_resultCount \"X1\""));
+			Assert.True(game.Shows("FriendPointGachaPopup/_resultTitle [item_text_heart_en]"));
+			Assert.True(game.Shows("UI_Popup/_heartCnt \"5\""));
+			Assert.Equal(50, LPCommon.instance.friendCoin);
+			game.Do("tap UI_Popup/_anchor/FriendPointGachaPopup OnCloseGachaPopup", "tap UI_Popup/_anchor/FriendPointPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => !game.Shows("FriendPointPopup")));
+
+			// Fifty coins left do not pay a hundred: the oven says so and asks the server nothing.
+			game.Do("tap UI_Popup OnFriendPointButtonClicked");
+			Assert.True(game.RunUntil(() => game.Shows("FriendPointPopup/_priceLabel")));
+			game.Do("tap UI_Popup/_anchor/FriendPointPopup OnFriendPointGachaClicked");
+			Assert.True(game.Shows("UI_Popup/Dialog/_message \"Not enough friend coins.\""));
+			Assert.Equal(1, game.server.received.Count(r => r == "REQ_V120_TreasureBoxOpen"));
+		}
+	}
+	[Fact]
+	public void AFriendIsSentOneHeartADayAndAFullFriendNone()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnRankingButtonClicked");
+			string rank = Rows("RankingPopup", "RankingListItem");
+			Assert.True(game.RunUntil(() => game.Shows(rank + "/_nick \"Cony\"")));
+
+			// Cony's hearts are full: she gets none, and can have one later.
+			game.server.data["RES_SendPresentMail"] = Data("nErrCode", (long)TALRIREX_ERROR_CODE.ERR_EXCEED_MAX_HEARTCOUNT, "nFriendsCoin", 150L);
+			game.Do("tap " + rank + "/_sendButton");
+			Confirm(game, "Send a heart to this friend?");
+			Confirm(game, "This friend has full hearts already.");
+			Assert.True(Sendable(rank + "/_sendButton"));
+			Assert.True(game.Shows(rank + "/_buttonIcon [icon_HeartSend]"));
+
+			// She had one today already (sent from another phone): no message goes, and her row shows it.
+			game.server.data["RES_SendPresentMail"] = Data("nErrCode", (long)TALRIREX_ERROR_CODE.ERR_IS_ALREADY_HEART_PRESENT, "nFriendsCoin", 150L);
+			game.Do("tap " + rank + "/_sendButton");
+			Confirm(game, "Send a heart to this friend?");
+			Assert.True(game.RunUntil(() => !Sendable(rank + "/_sendButton")));
+			Assert.False(game.Shows(rank + "/_buttonIcon [icon_HeartSend]"));
+			Assert.Equal(2, game.server.received.Count(r => r == "REQ_SendPresentMail"));
+			Assert.DoesNotContain(LGUnityPlugin.printed, line => line.StartsWith("SendMessage heartgift_lglp2"));
+		}
+	}
+
+	static int PhotoWidth(string path)
+	{
+		Texture photo = At(path) == null ? null : At(path).GetComponent<UITexture>().mainTexture;
+		return photo == null ? 0 : photo.width;
+	}
+
+	// A blank PNG of the size, as a picture file holds it.
+	static byte[] Png(int size) { return new Texture2D(size, size, TextureFormat.RGB24, false).EncodeToPNG(); }
+
+	[Fact]
+	public void APictureComesFromTheServerOnceThenFromTheCacheUntilItsRevisionChanges()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnFriendButtonClicked");
+			string photo = Rows("FriendListPopup", "FriendListItem") + "/_photo";
+			// Sally's picture (32 pixels on the server) is kept in the cache, its revision noted.
+			Assert.True(game.RunUntil(() => PhotoWidth(photo) == 32));
+			string cached = Path.Combine(Application.temporaryCachePath, Sally);
+			Assert.True(File.Exists(cached));
+			Assert.Equal("sally_1", Versioning.dictionary[Sally].revision);
+
+			// Opened again, the list takes the picture from the cache (which holds one of 20 now).
+			File.WriteAllBytes(cached, Png(20));
+			game.Do("tap UI_Popup/_anchor/FriendListPopup OnCloseButtonClicked");
+			Assert.True(game.RunUntil(() => !game.Shows(photo)));
+			game.Do("tap UI_Popup OnFriendButtonClicked");
+			Assert.True(game.RunUntil(() => PhotoWidth(photo) == 20));
+
+			// A picture of another revision replaces the cached one.
+			UITexture texture = At(photo).GetComponent<UITexture>();
+			DownLoadUrl.instance.Download(texture, "http://127.0.0.1:" + Environment.GetEnvironmentVariable("GAME_SERVER_PORT") + "/profile.net/brown_1/small", Sally);
+			Assert.True(game.RunUntil(() => texture.mainTexture.width == 40));
+			Assert.Equal("brown_1", Versioning.dictionary[Sally].revision);
+			Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Packs", "www", "profile.net", "brown_1", "small")), File.ReadAllBytes(cached));
+		}
+	}
 }
