@@ -1,5 +1,5 @@
 // The friends' and mailbox popups (F1-F7): the item templates of their lists, with the row buttons
-// the editor wires, and the parts whose code needs a companion (an Animation beside a sprite).
+// the editor wires, and the parts whose code plays an animation on them.
 using System;
 using UnityEngine;
 
@@ -59,7 +59,20 @@ public static partial class Scenes
 			icon.AddComponent<Animation>();
 			((HeartPresentPopup)c)._heartIcon = icon.AddComponent<UISprite>();
 		}
-		else if (c is FriendPointGachaPopup)
+		else if (c is FriendPointGachaPopup || c is ResultBeatLevelUser)
 			c.gameObject.AddComponent<Animation>();
+		// The level's ranking news after a play: the players' cards and the effect play their clips.
+		else if (c is ResultRankingUpPopup)
+			foreach (string part in new[] { "_me", "_other", "_otherLeft", "_otherRight" })
+				Set(c, part, Animated(c, part));
+		else if (c is ResultBeatLevelPopup)
+			((ResultBeatLevelPopup)c)._rotateEff = Animated(c, "_rotateEff");
+	}
+
+	static GameObject Animated(Component owner, string name)
+	{
+		GameObject go = Child(owner.gameObject, name);
+		go.AddComponent<Animation>();
+		return go;
 	}
 }
