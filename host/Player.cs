@@ -172,8 +172,15 @@ public class Player
 		SpriteText text = go.GetComponent<SpriteText>();
 		if (text != null) return "\"" + text.Text + "\"";
 		UITexture texture = go.GetComponent<UITexture>();
-		if (texture != null && texture.enabled) return "<" + (texture.mainTexture == null ? "" : texture.mainTexture.name) + ">";
+		if (texture != null && texture.enabled) return "<" + Name(texture.mainTexture) + ">";
 		if (go.GetComponent<UIButton>() != null) return "(button)";
 		return null;
+	}
+
+	// A texture by its name; one made at run time (a downloaded picture) has none and shows its size.
+	static string Name(Texture texture)
+	{
+		if (texture == null) return "";
+		return texture.name.Length > 0 ? texture.name : texture.width + "x" + texture.height;
 	}
 }

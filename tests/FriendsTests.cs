@@ -375,12 +375,6 @@ public class FriendsTests
 		}
 	}
 
-	static int PhotoWidth(string path)
-	{
-		Texture photo = At(path) == null ? null : At(path).GetComponent<UITexture>().mainTexture;
-		return photo == null ? 0 : photo.width;
-	}
-
 	// A blank PNG of the size, as a picture file holds it.
 	static byte[] Png(int size) { return new Texture2D(size, size, TextureFormat.RGB24, false).EncodeToPNG(); }
 
@@ -393,7 +387,7 @@ public class FriendsTests
 			game.Do("tap UI_Popup OnFriendButtonClicked");
 			string photo = Rows("FriendListPopup", "FriendListItem") + "/_photo";
 			// Sally's picture (32 pixels on the server) is kept in the cache, its revision noted.
-			Assert.True(game.RunUntil(() => PhotoWidth(photo) == 32));
+			Assert.True(game.RunUntil(() => game.Shows(photo + " <32x32>")));
 			string cached = Path.Combine(Application.temporaryCachePath, Sally);
 			Assert.True(File.Exists(cached));
 			Assert.Equal("sally_1", Versioning.dictionary[Sally].revision);
@@ -403,12 +397,12 @@ public class FriendsTests
 			game.Do("tap UI_Popup/_anchor/FriendListPopup OnCloseButtonClicked");
 			Assert.True(game.RunUntil(() => !game.Shows(photo)));
 			game.Do("tap UI_Popup OnFriendButtonClicked");
-			Assert.True(game.RunUntil(() => PhotoWidth(photo) == 20));
+			Assert.True(game.RunUntil(() => game.Shows(photo + " <20x20>")));
 
 			// A picture of another revision replaces the cached one.
 			UITexture texture = At(photo).GetComponent<UITexture>();
 			DownLoadUrl.instance.Download(texture, "http://127.0.0.1:" + Environment.GetEnvironmentVariable("GAME_SERVER_PORT") + "/profile.net/brown_1/small", Sally);
-			Assert.True(game.RunUntil(() => texture.mainTexture.width == 40));
+			Assert.True(game.RunUntil(() => game.Shows(photo + " <40x40>")));
 			Assert.Equal("brown_1", Versioning.dictionary[Sally].revision);
 			Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Packs", "www", "profile.net", "brown_1", "small")), File.ReadAllBytes(cached));
 		}
