@@ -195,13 +195,22 @@ public class Player
 	{
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && label.enabled) return "\"" + label.text + "\"";
+		UISysFontLabel sysFontLabel = go.GetComponent<UISysFontLabel>();
+		if (sysFontLabel != null && sysFontLabel.enabled) return "\"" + sysFontLabel.text + "\"";
 		UISprite sprite = go.GetComponent<UISprite>();
 		if (sprite != null && sprite.enabled) return "[" + sprite.spriteName + "]";
 		SpriteText text = go.GetComponent<SpriteText>();
 		if (text != null) return "\"" + text.Text + "\"";
 		UITexture texture = go.GetComponent<UITexture>();
-		if (texture != null && texture.enabled) return "<" + (texture.mainTexture == null ? "" : texture.mainTexture.name) + ">";
+		if (texture != null && texture.enabled) return "<" + Name(texture.mainTexture) + ">";
 		if (go.GetComponent<UIButton>() != null) return "(button)";
 		return null;
+	}
+
+	// A texture by its name; one made at run time (a downloaded picture) has none and shows its size.
+	static string Name(Texture texture)
+	{
+		if (texture == null) return "";
+		return texture.name.Length > 0 ? texture.name : texture.width + "x" + texture.height;
 	}
 }

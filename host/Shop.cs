@@ -82,13 +82,10 @@ public static partial class Scenes
 				lobby._christmasButton = Button(c.gameObject, "_christmasButton", lobby, "OnChristmasButtonClicked").GetComponent<UIButton>();
 				lobby._christmasButton.gameObject.SetActive(false);
 			}
+			// The friend list (wired in Friends.cs) also lists the friends to give a gift box.
 			FriendListPopup friends = c as FriendListPopup;
-			if (friends != null)
-			{
-				// Its own list, not the lobby's: the popup sets the template for each kind of list.
-				if (friends._dragPanel == null) friends._dragPanel = Child(c.gameObject, "_dragPanel").AddComponent<UIDraggablePanel2>();
-				if (friends._jamesListItem == null) friends._jamesListItem = (GameObject)Resources.Load("Prefabs/Popup/JamesListItem");
-			}
+			if (friends != null && friends._jamesListItem == null)
+				friends._jamesListItem = (GameObject)Resources.Load("Prefabs/Popup/JamesListItem");
 		};
 	}
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 // The game as the README starts it: the host's scene and prefab tables, the stand-in game server on
@@ -41,7 +42,10 @@ public class GameSession : IDisposable
 
 	public List<string> Screen { get { return Player.Screen(); } }
 
-	public bool Shows(string text) { return Screen.Any(line => line.Contains(text)); }
+	// Whether a line of the screen holds the text, with or without the #N that tells rows of one name apart.
+	public bool Shows(string text) { return Screen.Any(line => line.Contains(text) || Plain(line).Contains(text)); }
+
+	public static string Plain(string line) { return Regex.Replace(line, @"#\d+(?=[/ ])", ""); }
 
 	// Runs frames until the condition holds or the time is up.
 	public bool RunUntil(Func<bool> done, float seconds = 20f)
