@@ -1,6 +1,7 @@
 // Stand-in for the game server. It answers each request with the response of the same name: the
 // request's fields copied into same-named response fields, the rest from the data folder
-// (data/*.json), plus any notices the data lists; it has no game rules. It also serves the data packs, built from the
+// (data/*.json, a later file adding to an earlier file's answers), plus any notices the data lists;
+// it has no game rules. It also serves the data packs, built from the
 // pack sources that ship in src/Packs, and plain files (profile pictures) from src/Packs/www.
 using System;
 using System.Collections;
@@ -35,7 +36,7 @@ public class GameServer
 		data = new Dictionary<string, object>();
 		foreach (string file in Directory.GetFiles(dataFolder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
 			foreach (KeyValuePair<string, object> pair in (Dictionary<string, object>)Json.Deserialize(System.IO.File.ReadAllText(file)))
-				data[pair.Key] = pair.Value;
+				data[pair.Key] = data.ContainsKey(pair.Key) ? Merge(data[pair.Key], pair.Value) : pair.Value;
 		_packs = packs;
 		foreach (Type t in typeof(IMessage).Assembly.GetTypes())
 		{
@@ -45,6 +46,18 @@ public class GameServer
 		}
 		_address = "http://127.0.0.1:" + port;
 		_listener.Prefixes.Add(_address + "/");
+	}
+
+	// A later file's answer of a response type adds its values to the earlier file's, and its notices
+	// after the earlier ones.
+	static object Merge(object earlier, object later)
+	{
+		Dictionary<string, object> first = earlier as Dictionary<string, object>, second = later as Dictionary<string, object>;
+		if (first == null || second == null) return later;
+		Dictionary<string, object> merged = new Dictionary<string, object>(first);
+		foreach (KeyValuePair<string, object> pair in second)
+			merged[pair.Key] = pair.Key == "notify" && first.ContainsKey("notify") ? ((List<object>)first["notify"]).Concat((List<object>)pair.Value).ToList() : pair.Value;
+		return merged;
 	}
 
 	public void Start()
