@@ -556,6 +556,10 @@ public partial class LPPopupController : MonoBehaviour {
 			}
 			// Logs one unit of the used item as spent.
 			GrowthyController.ItemEvent(playingLevel, msg.usedItemId, -1, string.Empty);
+			// The lucky bag popup shows what its bag held.
+			if (LobbyUIControl.instance._popupMgr.isLuckyBagPopupShown) {
+				LobbyUIControl.instance._popupMgr.luckyBagPopup.OnUseItem(msg);
+			}
 		}
 	}
 

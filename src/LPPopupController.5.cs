@@ -116,6 +116,21 @@ public partial class LPPopupController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A Valentine cover's claim: its group, of the type 1 collect event, is rewarded.
+	/// </summary>
+	private void OnCollectEventReceiveItem(RES_V260_CollectEventReceiveItem msg) {
+		LobbyUIControl.instance.SetEnableInput(true);
+		if (msg.resultCode != 0) {
+			LPCommonDialog.ShowOkay(Localization.Get("lobby_request_fail"));
+			return;
+		}
+		LPGameData.instance.GetCollectEventTypeInfo(1)._dict[msg.groupId]._isRewardReceived = true;
+		if (LobbyUIControl.instance._popupMgr.isValentainEventPopupShown) {
+			LobbyUIControl.instance._popupMgr.valentainEventPopup.UpdateChocolate();
+		}
+	}
+
 	private void OnWeeklyMissionStatus(RES_V200_WeeklyMissionStatus msg) {
 		LobbyUIControl.instance.ShowWeeklyMissionPopup(msg);
 	}

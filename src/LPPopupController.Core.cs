@@ -109,6 +109,21 @@ public partial class LPPopupController : MonoBehaviour
 			case "VALENTAIN":
 				NewLobbyControl.instance.AddValentainButton(pair.Key, pair.Value);
 				break;
+			case "EVENT_STAGE":
+				// Open while playable, then the result image until the end.
+				LPGameData.instance.AddEventPlan(pair.Key, pair.Value);
+				if (LPGameData.instance.isEventOngoing(pair.Key))
+					NewLobbyControl.instance.AddEventStageButton(LPGameData.instance.isEventPlayable(pair.Key));
+				break;
+			case "COMPETITION":
+				LPGameData.instance.AddEventPlan(pair.Key, pair.Value);
+				if (LPGameData.instance.isEventOngoing(pair.Key))
+				{
+					LPGameData.EventPlan plan = LPGameData.instance.GetEventPlan(pair.Key);
+					LPGameData.instance.UpdateCompetitionPeriod(plan.startStamp + "," + plan.endStamp);
+					NewLobbyControl.instance.AddCompetitionButton();
+				}
+				break;
 			default:
 				LPGameData.instance.AddEventPlan(pair.Key, pair.Value);
 				break;

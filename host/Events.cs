@@ -1,0 +1,75 @@
+// The event part's scenes and prefabs: the lobby's event buttons, the event popups with their lists
+// and item templates, and the event stage map.
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void RegisterEvents()
+	{
+		// Set at run time to the map or popup that lays the part out.
+		Runtime.KeepEmpty(typeof(HorizontalLevel), "_event");
+		Runtime.KeepEmpty(typeof(TreasureLevel), "_main");
+		Runtime.KeepEmpty(typeof(TreasureJoinListItem), "_popup");
+
+		// The lobby's event buttons start hidden, each wired to its handler as the editor stores it.
+		Action<Component> parts = Runtime.beforeFill;
+		Runtime.beforeFill = c =>
+		{
+			parts(c);
+			// The event popups' lists, each with its item template.
+			foreach (string[] list in Lists)
+				if (c.GetType().Name == list[0] && c.transform.parent == null)
+					Set(c, list[1], List(c.gameObject, list[1], "Popup/" + list[2], typeof(LPCommon).Assembly.GetType(list[2])));
+			NewLobbyControl lobby = c as NewLobbyControl;
+			if (lobby == null) return;
+			// The event stage map sits one screen above the map, inside the anchor that slides it into view.
+			lobby._anchor = Child(lobby.gameObject, "_anchor");
+			lobby._eventAnchor = Child(lobby._anchor, "_eventAnchor");
+			lobby._eventStageButton = EventButton(lobby, "_eventStageButton", "OnEventButtonClicked");
+			lobby._christmasButton = EventButton(lobby, "_christmasButton", "OnChristmasButtonClicked");
+			lobby._luckybagButton = EventButton(lobby, "_luckybagButton", "OnLuckyBagButtonClicked");
+			lobby._collectMinimonButton = EventButton(lobby, "_collectMinimonButton", "OnCollectMinimonButtonClicked");
+			lobby._collectionEventButton = EventButton(lobby, "_collectionEventButton", "OnCollectionEventButtonClicked");
+			lobby._valentainButton = EventButton(lobby, "_valentainButton", "OnValentainButtonClicked");
+			lobby._competitionButton = EventButton(lobby, "_competitionButton", "OnCompetitionButtonClicked");
+		};
+
+		// The lucky bag's progress shows in the event progress popup.
+		Runtime.RegisterPrefab("Prefabs/Popup/LuckyBagProgressPopup", () =>
+		{
+			GameObject go = new GameObject("LuckyBagProgressPopup");
+			go.AddComponent<UIPanel>();
+			go.AddComponent<EventProgressPopup>();
+			return go;
+		});
+
+		// The event stage map: its ranking list, and the close button.
+		Runtime.RegisterPrefab("Prefabs/Lobby/HorizontalEventStage", () =>
+		{
+			GameObject go = new GameObject("HorizontalEventStage");
+			HorizontalEventStage stage = go.AddComponent<HorizontalEventStage>();
+			stage._rankScroll = List(go, "_rankScroll", "Lobby/HorizontalRankListItem", typeof(HorizontalRankListItem));
+			Set(stage, "_buttonClose", Button(go, "_buttonClose", stage, "OnButtonClickedClose").GetComponent<UIButton>());
+			return go;
+		});
+	}
+
+	// Popup, list field, item script.
+	static readonly string[][] Lists =
+	{
+		new[] { "TreasureIslandPopup", "_dragPanel", "TreasureIslandListItem" },
+		new[] { "TreasureJoinPopup", "_dragPanel", "TreasureJoinListItem" },
+		new[] { "TreasureRankPopup", "_dragPanel", "TreasureRankListItem" },
+		new[] { "TreasureResultPopup", "_dragPanel", "TreasureRankListItem" },
+		new[] { "CompetitionPopup", "_dragPanel", "CompetitionListItem" },
+		new[] { "EventInfoPopup", "_dragPanel", "EventInfoListItem" },
+	};
+
+	static UIButton EventButton(NewLobbyControl lobby, string name, string method)
+	{
+		GameObject go = Button(lobby.gameObject, name, lobby, method);
+		go.SetActive(false);
+		return go.GetComponent<UIButton>();
+	}
+}
