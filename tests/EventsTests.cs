@@ -83,4 +83,209 @@ public class EventsTests
 			Assert.Equal(string.Format(Localization.Get("lb_event_earn_reward"), LPGameData.instance.GetRewardName(1), "5"), Text(Popups + "EventRewardPopup/_descLabel"));
 		}
 	}
+
+	[Fact]
+	public void AnEventOtherThanTheDownloadedPacksGoesBackToLoginToDownloadItAgain()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Answer(game, "RES_V170_EventStageInfo", Msg("eventStageSeq", 2L));
+			game.EnterLobby();
+			game.Do("tap UI_HLobby/_eventStageButton");
+			Assert.Equal(Localization.Get("lb_envent_participate_popup"), Dialog);
+			game.Do("tap UI_Popup/Dialog/YesNoStyle/Yes");
+			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
+			Assert.Equal(0u, LPDownload.instance.eventID);
+			Assert.False(Asked(game, "REQ_V170_EventStageJoin"));
+
+			// The next login downloads the event pack again.
+			game.EnterLobby();
+			Assert.Equal(1u, LPDownload.instance.eventID);
+			Assert.Equal(2, game.server.received.Count(r => r == "REQ_V120_UserVerify"));
+		}
+	}
+
+	// The server's time is 2026-01-01 00:00 UTC: a plan runs from its begin to its end, and is
+	// playable until its playable date.
+	static string Plan(int type, string begin, string playable, string end)
+	{
+		return "{\"event_type\": " + type + ", \"begin\": " + Stamp(begin) + ", \"playable_date\": " + Stamp(playable) + ", \"end\": " + Stamp(end) + "}";
+	}
+
+	static long Stamp(string day) { return new System.DateTimeOffset(System.DateTime.Parse(day + "T00:00:00Z").ToUniversalTime()).ToUnixTimeMilliseconds(); }
+
+	[Fact]
+	public void EventPlansShowTheEventsThatRunAndPlayOnlyUntilTheirPlayableDate()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Dictionary<string, object> lobby = new Dictionary<string, object>((Dictionary<string, object>)game.server.data["RES_V210_LobbyInfo"]);
+			lobby["notify"] = ((List<object>)lobby["notify"]).Select(n => (object)(((Dictionary<string, object>)n)["type"].Equals("RES_V170_EventDataSync")
+				? Msg("type", "RES_V170_EventDataSync", "eventStatus", new Dictionary<string, object> {
+					{ "EVENT_STAGE", Plan(10, "2025-12-25", "2025-12-31", "2026-01-10") },
+					{ "LUCKY_BAG", Plan(4, "2025-12-01", "2025-12-20", "2025-12-31") },
+					{ "COLLECT_MINIMON", Plan(2, "2026-01-05", "2026-01-10", "2026-01-12") },
+					{ "VALENTAIN", Plan(1, "2025-12-25", "2025-12-31", "2026-01-10") } })
+				: n)).ToList();
+			game.server.data["RES_V210_LobbyInfo"] = lobby;
+			game.EnterLobby();
+
+			// Ended and coming events show no button; the event stage after its playable date shows
+			// its result image.
+			Assert.False(game.Shows("UI_HLobby/_luckybagButton"));
+			Assert.False(game.Shows("UI_HLobby/_collectMinimonButton"));
+			Assert.True(game.Shows("UI_HLobby/_eventStageButton"));
+			Assert.True(NewLobbyControl.instance._eventStageResult.activeSelf);
+			Assert.False(NewLobbyControl.instance._eventStageOpen.activeSelf);
+			Assert.True(LPGameData.instance.isEventOngoing("EVENT_STAGE"));
+			Assert.False(LPGameData.instance.isEventPlayable("EVENT_STAGE"));
+			Assert.False(LPGameData.instance.isEventOngoing("COLLECT_MINIMON"));
+
+			// A collect event past its playable date shows it has ended.
+			game.Do("tap UI_HLobby/_valentainButton");
+			Assert.True(game.RunUntil(() => Open("ValentainEventPopup")));
+			Assert.Equal(Localization.Get("lb_event_end"), Text(Popups + "ValentainEventPopup/_labelEventPeriod"));
+		}
+	}
+
+	// Taps through the island tutorial's steps until it closes.
+	static void FinishTutorial(GameSession game)
+	{
+		Assert.True(game.RunUntil(() => Open("TreasureTutorialPopup")));
+		for (int i = 0; i < 40 && Open("TreasureTutorialPopup"); i++)
+			game.Do("tap " + Popups + "TreasureTutorialPopup OnTouchClicked", "wait 0.3");
+		Assert.False(Open("TreasureTutorialPopup"));
+	}
+
+	// Runs what the button of a list's row (they share one name) wired to the method runs.
+	static void TapRow(string list, int row, string method)
+	{
+		MonoBehaviour item = (MonoBehaviour)Player.Find(list).transform.GetChild(row).GetComponent<LPUIListItem>();
+		new EventDelegate(item, method).Execute();
+	}
+
+	[Fact]
+	public void TreasureIslandFromTheProfileQuestionToAFriendsIslandItsLevelAndItsEnd()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnButtonTreasureClicked");
+			Assert.Equal(Localization.Get("lb_treasure_showprofile"), Dialog);
+			game.Do("tap UI_Popup/Dialog/YesNoStyle/Yes");
+			Assert.True(game.RunUntil(() => Open("TreasureIslandPopup")));
+			Assert.True(Asked(game, "REQ_TreasureIslandVirtualMid"));
+			Assert.True(Asked(game, "REQ_TreasureIslandLobbyInfo"));
+			Assert.Equal(1, PlayerPrefs.GetInt("USE Virtual MID", 0));
+			Assert.True(game.Shows(Popups + "TreasureIslandPopup/_dragPanel/TreasureIslandListItem/_labelName0 \"" + Localization.Get("island_name_1")));
+			FinishTutorial(game);
+			Assert.Equal(1, PlayerPrefs.GetInt("island_tutorial_a", 0));
+
+			// The island's list: after the random row, Brown's island, which the player joins.
+			game.Do("tap " + Popups + "TreasureIslandPopup/_dragPanel/TreasureIslandListItem OnEnterButtonClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureJoinPopup")));
+			Assert.True(game.Shows(Popups + "TreasureJoinPopup/_labelClearScore \"3,000\""));
+			TapRow(Popups + "TreasureJoinPopup/_dragPanel", 1, "OnGoButtonClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureMainPopup")));
+			Assert.True(Asked(game, "REQ_TreasureIslandJoin"));
+			Assert.Equal(7001, LPCommon.instance.islandJoinInfo.joinedIsland);
+			Assert.False(LPCommon.instance.isIslandFinished);
+			Assert.True(game.Shows(Popups + "TreasureMainPopup/_labelProgress \"2,400"));
+			FinishTutorial(game);
+			Assert.Equal(1, PlayerPrefs.GetInt("island_tutorial_b", 0));
+
+			// Its ranking, its rewards, and a level.
+			game.Do("tap " + Popups + "TreasureMainPopup OnRankButtonClicked");
+			Assert.True(game.RunUntil(() => game.Shows(Popups + "TreasureRankPopup/_dragPanel/TreasureRankListItem/_labelCurScore \"1,800\"")));
+			game.Do("tap " + Popups + "TreasureRankPopup OnCloseButtonClicked", "tap " + Popups + "TreasureMainPopup OnInfoButtonClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureRewardInfoPopup")));
+			Assert.True(game.Shows(Popups + "TreasureRewardInfoPopup/_labelTotalCoin \"100\""));
+			game.Do("tap " + Popups + "TreasureRewardInfoPopup OnClosePopupButtonClicked", "wait 0.6");
+			game.Do("tap " + Popups + "TreasureMainPopup/_buttonTrans/TreasureLevel OnButtonClickedLevel");
+			Assert.True(game.RunUntil(() => Asked(game, "REQ_TreasureIslandPlayLevelMain") && Open("LevelStartPopup")));
+			Assert.Equal(GameMode.Treasure, LobbyUIControl.instance._popupMgr.levelStartPopup.mode);
+
+			// Back at the island later, it has ended: its result shows.
+			game.Do("tap " + Popups + "TreasureMainPopup OnCloseButtonClicked", "wait 1");
+			Answer(game, "RES_TreasureIslandDetailInfo", Msg("resultCode", (long)TALRIREX_ERROR_CODE.ERR_TREASURE_ISLAND_ALREDY_END, "notify", Notices(
+				Msg("type", "RES_TreasureIslandEndNotify", "isSuccess", false, "islandTypeId", 1L,
+					"myRank", Msg("rank", 2L, "point", 600L, "mid", "u00000000000000000000000000test", "coin", 30L),
+					"leaderBoard", ((Dictionary<string, object>)game.server.data["RES_TreasureIslandJoin"])["leaderBoard"]))));
+			game.Do("tap UI_Popup OnButtonTreasureClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureResultPopup")));
+			Assert.True(LPCommon.instance.isIslandFinished);
+		}
+	}
+
+	[Fact]
+	public void TheIslandListPutsFullIslandsFirstAndJoiningNeedsATicketAndRoom()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Answer(game, "RES_TreasureIslandList", Msg("islandInfos", Notices(
+				Msg("islandId", 11L, "ownersMid", "u0000000000000000000000000brown", "islandTypeId", 1L, "expireTimeStamp", 1767232800000L, "currentMemberCount", 3L),
+				Msg("islandId", 12L, "ownersMid", "u00000000000000000000000000cony", "islandTypeId", 1L, "expireTimeStamp", 1767236400000L, "currentMemberCount", 7L),
+				Msg("islandId", 13L, "ownersMid", "u0000000000000000000000000brown", "islandTypeId", 1L, "expireTimeStamp", 1767229200000L, "currentMemberCount", 5L))));
+			Answer(game, "RES_V210_LobbyInfo", Msg("notify", Notices(Coins(150, 0))));
+			PlayerPrefs.SetInt("USE Virtual MID", 1);
+			PlayerPrefs.SetInt("island_tutorial_a", 1);
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnButtonTreasureClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureIslandPopup")));
+			game.Do("tap " + Popups + "TreasureIslandPopup/_dragPanel/TreasureIslandListItem OnEnterButtonClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureJoinPopup")));
+
+			// After the random row: the full island (no member count), then the others by their end time.
+			const string list = Popups + "TreasureJoinPopup/_dragPanel";
+			Assert.Equal(new[] { "", "5/7", "3/7" }, game.Screen.Where(l => l.StartsWith(list + "/TreasureJoinListItem/_labelUser ")).Select(l => l.Split('"')[1]));
+			TapRow(list, 1, "OnGoButtonClicked");
+			Assert.Equal(Localization.Get("lb_treasure_allreadyfull"), Dialog);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+
+			// Without a treasure coin for its fee, joining leads to the coin exchange.
+			TapRow(list, 2, "OnGoButtonClicked");
+			Assert.Equal(Localization.Get("lb_treasure_notenoughship"), Dialog);
+			Assert.False(Asked(game, "REQ_TreasureIslandJoin"));
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => Open("TreasureExchangePopup")));
+		}
+	}
+
+	// The server's balances.
+	static Dictionary<string, object> Coins(long friendCoins, long treasureCoins)
+	{
+		return Msg("type", "RES_V310_AssetSync", "ruby", 25L, "heart", 4L, "mailCount", 2L, "friendCoin", friendCoins, "treasureCoin", treasureCoins,
+			"serverTimeStamp", 1767225600000L, "heartRemainSecs", 600L);
+	}
+
+	[Fact]
+	public void TreasureCoinsAreBoughtWithFriendCoins()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnTreasureExchangeButtonClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureExchangePopup")));
+			Assert.True(Asked(game, "REQ_ExchangeTreasureCoinInfo"));
+			Assert.Equal("1", Text(Popups + "TreasureExchangePopup/_labelShip"));
+			Assert.Equal("50", Text(Popups + "TreasureExchangePopup/_labelCoin"));
+
+			game.Do("tap " + Popups + "TreasureExchangePopup OnExchangeButtonClicked");
+			Assert.Equal(string.Format(Localization.Get("lb_treasure_reqexchange"), "1"), Dialog);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => Dialog == Localization.Get("lb_treasure_refill")));
+			Assert.Equal(2, LPCommon.instance.ship);
+			Assert.Equal(100, LPCommon.instance.friendCoin);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => !Open("TreasureExchangePopup")));
+
+			// With fewer friend coins than the price, nothing is asked of the server.
+			Answer(game, "RES_ExchangeTreasureCoinInfo", Msg("needFriendsCoin", 120L));
+			game.Do("tap UI_Popup OnTreasureExchangeButtonClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureExchangePopup")));
+			game.Do("tap " + Popups + "TreasureExchangePopup OnExchangeButtonClicked");
+			Assert.Equal(Localization.Get("lobby_shortage_of_coin"), Dialog);
+			Assert.Equal(1, game.server.received.Count(r => r == "REQ_ExchangeTreasureCoin"));
+		}
+	}
 }
