@@ -288,4 +288,148 @@ public class EventsTests
 			Assert.Equal(1, game.server.received.Count(r => r == "REQ_ExchangeTreasureCoin"));
 		}
 	}
+
+	[Fact]
+	public void TheWeeklyMissionShowsTodaysMissionAndItsRewardNoticeFollowsTheLevelStart()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Answer(game, "RES_V200_WeeklyMissionStatus", Msg("notify", Notices(Msg("type", "RES_V200_WeeklyMissionRewardNotify", "isAllComplete", false, "rewardType", 2L, "rewardAmount", 1L))));
+			game.EnterLobby();
+			game.Do("tap UI_Popup OnMissionButtonClicked");
+			Assert.True(game.RunUntil(() => Open("WeeklyMissionPopup")));
+			Assert.True(Asked(game, "REQ_V200_WeeklyMissionStatus"));
+			// 2026-01-01 is a Thursday, the fourth day of the mission week.
+			Assert.Equal(Localization.Get("lb_weekly_mission_long_thu"), Text(Popups + "WeeklyMissionPopup/_labelDay"));
+			Assert.Equal("10", Text(Popups + "WeeklyMissionPopup/_labelReward"));
+			Assert.Equal(1, PlayerPrefs.GetInt("WeeklyMission.Level", 0));
+			game.Do("tap " + Popups + "WeeklyMissionPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => !Open("WeeklyMissionPopup")));
+
+			// The reward's notice shows once the next level start popup has shown.
+			Assert.False(game.Shows("UI_Popup/Dialog/_message"));
+			LPCommon.instance.CheckNextPopupOnLevelStart();
+			Assert.Equal(Localization.Get("lb_weekly_mission_clear"), Dialog);
+		}
+	}
+
+	[Fact]
+	public void CollectionEventsShowTheirCoversAndGiveTheirRewards()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+
+			// A Valentine cover's claim of the first group: input comes back and the cover is no
+			// longer claimable.
+			game.Do("tap UI_HLobby/_valentainButton");
+			Assert.True(game.RunUntil(() => Open("ValentainEventPopup")));
+			game.Do("tap " + Popups + "ValentainEventPopup/_chocolateCover0 OnPlaySoundClicked", "tap " + Popups + "ValentainEventPopup/_chocolateCover0 OnButtonClicked");
+			Assert.True(game.RunUntil(() => LPGameData.instance.GetCollectEventTypeInfo(1)._dict[1]._isRewardReceived));
+			Assert.True(Asked(game, "REQ_V260_CollectEventReceiveItem"));
+			Assert.True(LobbyUIControl.instance._uicamera.enabled);
+			game.Do("tap " + Popups + "ValentainEventPopup OnClosePopupButtonClicked", "wait 1");
+
+			// The collection event: its second group is complete, its reward not yet received.
+			game.Do("tap UI_HLobby/_collectionEventButton");
+			Assert.True(game.RunUntil(() => Open("CollectionEventPopup")));
+			Assert.Equal(Localization.Get("lb_valentain16_desc_B"), Text(Popups + "CollectionEventPopup/_labelDesc"));
+			game.Do("tap " + Popups + "CollectionEventPopup/_chocolateCover1 OnButtonClicked");
+			Assert.True(game.RunUntil(() => Open("LuckyBagRewardPopup")));
+			Assert.True(Asked(game, "REQ_V270_CollectEventReceiveReward"));
+			Assert.True(LPGameData.instance.GetCollectEventTypeInfo(1)._dict[2]._isRewardReceived);
+			Assert.Equal(Localization.Get("lb_valentain16_desc_A"), Text(Popups + "CollectionEventPopup/_labelDesc"));
+			game.Do("tap " + Popups + "LuckyBagRewardPopup OnOkay", "wait 1");
+
+			// The collect-minimon event's reward for three minimons.
+			game.Do("tap " + Popups + "CollectionEventPopup OnClosePopupButtonClicked", "wait 1", "tap UI_HLobby/_collectMinimonButton");
+			Assert.True(game.RunUntil(() => Open("CollectMinimonPopup")));
+			game.Do("tap " + Popups + "CollectMinimonPopup OnThreeButtonClicked");
+			Assert.True(game.RunUntil(() => game.server.received.Count(r => r == "REQ_V270_CollectEventReceiveReward") == 2 && Open("LuckyBagRewardPopup")));
+		}
+	}
+
+	[Fact]
+	public void ALuckyBagOpensToItsRewardAndAGradeWithoutBagsLeadsToTheRubyShop()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			game.Do("tap UI_HLobby/_luckybagButton");
+			Assert.True(game.RunUntil(() => Open("LuckyBagPopup")));
+			// One gold bag, the second grade.
+			Assert.Equal("1", Text(Popups + "LuckyBagPopup/_labelCount1"));
+			Assert.Equal("0", Text(Popups + "LuckyBagPopup/_labelCount0"));
+
+			game.Do("tap " + Popups + "LuckyBagPopup OnGoldButtonClicked");
+			Assert.True(game.RunUntil(() => Open("LuckyBagRewardPopup")));
+			Assert.True(Asked(game, "REQ_V250_UseItem"));
+			Assert.Equal(Localization.Format("lb_luckybag_getresult_popup", new[] { Localization.Get(LPGameData.instance.GetRewardInfo(1).strKey) + "X10" }),
+				Text(Popups + "LuckyBagRewardPopup/_label"));
+			Assert.Equal(35, LPCommon.instance.ruby);
+			game.Do("tap " + Popups + "LuckyBagRewardPopup OnOkay", "wait 1");
+
+			game.Do("tap " + Popups + "LuckyBagPopup OnPlatinumButtonClicked");
+			Assert.Equal(Localization.Get("lb_luckybag_nothing_1"), Dialog);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => Asked(game, "REQ_V280_RubyGoodsList")));
+			Assert.False(Open("LuckyBagPopup"));
+		}
+	}
+
+	[Fact]
+	public void TheCompetitionListsTheRivalsForItsPeriod()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			Assert.True(game.Shows("UI_HLobby/_competitionButton"));
+			game.Do("tap UI_HLobby/_competitionButton");
+			Assert.True(game.RunUntil(() => Open("CompetitionPopup")));
+			Assert.True(Asked(game, "REQ_RivalNPCRanking"));
+			Assert.Equal(string.Format(Localization.Get("lb_third_anniversary_event_period"), 12, 25, 1, 10), Text(Popups + "CompetitionPopup/_labelEventPeriod"));
+			Assert.Equal(new[] { "x5200", "x4100" }, game.Screen.Where(l => l.StartsWith(Popups + "CompetitionPopup/_dragPanel/CompetitionListItem/_rankInfo ")).Select(l => l.Split('"')[1]));
+
+			// An ended competition answers with its error.
+			game.Do("tap " + Popups + "CompetitionPopup OnCloseButtonClicked", "wait 1");
+			game.server.data["RES_RivalNPCRanking"] = Msg("resultCode", (long)TALRIREX_ERROR_CODE.ERR_IS_ALREADY_EXPIRED_EVENT);
+			game.Do("tap UI_HLobby/_competitionButton");
+			Assert.True(game.RunUntil(() => Dialog == Localization.Get("lb_event_end")));
+			Assert.False(Open("CompetitionPopup"));
+		}
+	}
+
+	[Fact]
+	public void BossAndLuckyChainOffersLeadToAPurchaseThatStaysUnpaid()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Dictionary<string, object> rubies = (Dictionary<string, object>)((Dictionary<string, object>)game.server.data["RES_V210_LuckyChainMail"])["rubyGoods"];
+			Answer(game, "RES_V210_LobbyInfo", Msg("notify", Notices(Msg("type", "RES_V210_BossSuggestion", "rubyGoods", rubies))));
+			Answer(game, "RES_PurchaseReserve", Msg("orderId", "order-1", "price", "4.99", "currency", "USD"));
+			game.EnterLobby();
+
+			// The server's boss offer shows as the lobby opens.
+			Assert.True(game.RunUntil(() => Open("ProposalPopup")));
+			Assert.Equal("60+6", Text(Popups + "ProposalPopup/_labelCount"));
+			Assert.Equal("$4.99", Text(Popups + "ProposalPopup/_labelCost"));
+			game.Do("tap " + Popups + "ProposalPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => !Open("ProposalPopup")));
+
+			// The lucky-chain mail's offer, bought: billing answers unpaid and no result is sent.
+			bool completed = false;
+			NewLobbyControl.instance.RequestLuckyChain(() => completed = true);
+			Assert.True(game.RunUntil(() => Open("ProposalPopup")));
+			Assert.True(Asked(game, "REQ_V210_LuckyChainMail"));
+			game.Do("tap " + Popups + "ProposalPopup RubyItemButtonClickedSound");
+			Assert.Equal(string.Format(Localization.Get("lb_rubyshop_purchase"), "60+6", Localization.Get("lb_purchase_language_mark") + "4.99"), Dialog);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => Dialog == Localization.Get("lobby_request_fail")));
+			Assert.True(Asked(game, "REQ_PurchaseReserve"));
+			Assert.Contains(LGUnity.LGUnityPlugin.printed, p => p.StartsWith("Purchase ruby_60 order order-1") && p.Contains("unpaid"));
+			Assert.False(Asked(game, "REQ_V280_PurchaseResult"));
+			Assert.False(completed);
+			Assert.Equal(25, LPCommon.instance.ruby);
+		}
+	}
 }
