@@ -44,6 +44,18 @@ public static partial class Scenes
 			return go;
 		});
 
+		// The free refill's heart plays its clip.
+		Runtime.RegisterPrefab("Prefabs/Popup/HeartPresentPopup", () =>
+		{
+			GameObject go = new GameObject("HeartPresentPopup");
+			go.AddComponent<UIPanel>();
+			HeartPresentPopup popup = go.AddComponent<HeartPresentPopup>();
+			GameObject heart = Child(go, "_heartIcon");
+			popup._heartIcon = heart.AddComponent<UISprite>();
+			heart.AddComponent<Animation>();
+			return go;
+		});
+
 		// The event stage map: its ranking list, and the close button.
 		Runtime.RegisterPrefab("Prefabs/Lobby/HorizontalEventStage", () =>
 		{

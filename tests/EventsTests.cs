@@ -44,7 +44,7 @@ public class EventsTests
 	static string Text(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
 
 	[Fact]
-	public void TheEventStageJoinsUnderAVirtualNameShowsItsMapAndAPlayedLevelEndsInItsReward()
+	public void TheEventStageJoinsUnderAVirtualNameAndAPlayedLevelEndsInItsRewardsAndNotices()
 	{
 		using (GameSession game = new GameSession("English"))
 		{
@@ -64,10 +64,18 @@ public class EventsTests
 			Assert.True(NewLobbyControl.instance.isEventJoined);
 			Assert.True(game.Shows(map + "_myScore \"1,200\""));
 			Assert.True(game.Shows(map + "_rankScroll/HorizontalRankListItem/_score \"5,400\""));
-			Assert.True(game.Shows(map + "_labelTime \"6d 23h"));
+			Assert.True(game.Shows(map + "_labelTime \"" + string.Format(Localization.Get("lb_remain_time_string"), 6, 23, 59)));
 
-			// The first level plays; its result brings the event's reward.
+			// The first level plays; its result brings the event's reward and the other events'
+			// level-end notices, one after another.
 			game.server.data["RES_V180_LevelStart"] = Msg("levelId", 20001L, "turnCount", 20L, "txId", 77L);
+			Answer(game, "RES_V200_EventLevelResult", Msg("notify", Notices(
+				Msg("type", "RES_NPCOvertakeNotify", "npcId", 1L, "rewardType", 1L, "rewardAmount", 5L),
+				Msg("type", "RES_V270_NotifyCollectEventObjectGather", "eventType", 1L, "listCompleteGroupId", new List<object> { 3L },
+					"mapObjectInfolist", Msg("3", Msg("listObject", Notices(Msg("value", 7L, "order", 0L))))),
+				Msg("type", "RES_LuckyBagNotify", "luckyBagItemId", 41L),
+				Msg("type", "RES_LuckyChainMailReceived"),
+				Msg("type", "RES_RequestStoreReview", "reviewEventId", "review-1", "rewardType", 1L, "amount", 3L))));
 			game.Do("tap " + map + "_buttonTrans/HorizontalLevel OnButtonClickedLevel");
 			Assert.True(game.RunUntil(() => Open("LevelStartPopup")));
 			Assert.True(Asked(game, "REQ_V140_EventPlayLevelMain"));
@@ -81,6 +89,30 @@ public class EventsTests
 			game.Do("tap " + Popups + "LevelClearRewardPopup OnClosePopupButtonClicked");
 			Assert.True(game.RunUntil(() => Open("EventRewardPopup")));
 			Assert.Equal(string.Format(Localization.Get("lb_event_earn_reward"), LPGameData.instance.GetRewardName(1), "5"), Text(Popups + "EventRewardPopup/_descLabel"));
+			game.Do("tap " + Popups + "EventRewardPopup OnOkay");
+			// The rival overtaken, the collection's completed group, the lucky bag, the lucky mail.
+			Assert.True(game.RunUntil(() => Open("LevelClearRewardPopup")));
+			game.Do("tap " + Popups + "LevelClearRewardPopup OnClosePopupButtonClicked", "wait 1");
+			Assert.True(game.RunUntil(() => Open("LevelClearRewardPopup")));
+			game.Do("tap " + Popups + "LevelClearRewardPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => Open("LuckyBagRewardPopup")));
+			game.Do("tap " + Popups + "LuckyBagRewardPopup OnOkay");
+			Assert.True(game.RunUntil(() => Dialog == Localization.Get("lb_mail_HappyLetter_popup")));
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+
+			// Back in the lobby, the store review is asked for; its second step opens the store page.
+			game.Do("tap " + Popups + "LevelResultPopup OnLevelMainButtonClicked");
+			Assert.True(game.RunUntil(() => NewLobbyControl.instance != null && NewLobbyControl.instance.isAllReady && Open("ReviewPopup"), 30f));
+			Assert.Equal(Localization.Get("lobby_review_popup1"), Text(Popups + "ReviewPopup/_descLabel"));
+			game.Do("tap " + Popups + "ReviewPopup OnRightButtonClicked");
+			Assert.Equal(Localization.Get("lobby_review_popup2"), Text(Popups + "ReviewPopup/_descLabel"));
+			System.IO.TextWriter console = System.Console.Out;
+			System.IO.StringWriter printed = new System.IO.StringWriter();
+			System.Console.SetOut(printed);
+			try { game.Do("tap " + Popups + "ReviewPopup OnRightButtonClicked", "wait 1.5"); }
+			finally { System.Console.SetOut(console); }
+			Assert.Contains("OpenURL: http://review.example/app", printed.ToString());
+			Assert.False(Open("ReviewPopup"));
 		}
 	}
 
@@ -165,7 +197,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void TreasureIslandFromTheProfileQuestionToAFriendsIslandItsLevelAndItsEnd()
+	public void TreasureIslandFromTheProfileQuestionToAFriendsIslandItsLevelItsEndAndANewIsland()
 	{
 		using (GameSession game = new GameSession("English"))
 		{
@@ -214,6 +246,19 @@ public class EventsTests
 			game.Do("tap UI_Popup OnButtonTreasureClicked");
 			Assert.True(game.RunUntil(() => Open("TreasureResultPopup")));
 			Assert.True(LPCommon.instance.isIslandFinished);
+			game.Do("tap " + Popups + "TreasureResultPopup OnCloseButtonClicked", "wait 1");
+
+			// An island ticket from the mailbox makes a new island, kept private, then made public.
+			LobbyUIControl.instance._popupMgr.ShowTreasureStartPopup(1, 501, null);
+			Assert.True(game.RunUntil(() => Open("TreasureStartPopup")));
+			game.Do("tap " + Popups + "TreasureStartPopup OnPlayButtonClicked");
+			Assert.Equal(Localization.Get("lb_treasure_prevent_join"), Dialog);
+			game.Do("tap UI_Popup/Dialog/YesNoStyle/No");
+			Assert.True(game.RunUntil(() => Asked(game, "REQ_TreasureIslandCreate") && Open("TreasureMainPopup")));
+			Assert.Equal(7003, LPCommon.instance.islandJoinInfo.joinedIsland);
+			Assert.Equal("7003", PlayerPrefs.GetString("PrivateIslandID"));
+			game.Do("tap " + Popups + "TreasureMainPopup OnPublicButtonClicked", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => PlayerPrefs.GetString("PrivateIslandID") == "0"));
 		}
 	}
 
@@ -430,6 +475,109 @@ public class EventsTests
 			Assert.False(Asked(game, "REQ_V280_PurchaseResult"));
 			Assert.False(completed);
 			Assert.Equal(25, LPCommon.instance.ruby);
+		}
+	}
+
+	static Dictionary<string, object> Stamp(bool received, long rewardType, long amount)
+	{
+		return Msg("isReceived", received, "reward", Msg("rewardType", rewardType, "rewardAmount", amount));
+	}
+
+	[Fact]
+	public void StampAndWelcomePopupsFollowTheServersNoticesAndStampDaysCountFromTheLastReceived()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Answer(game, "RES_V210_LobbyInfo", Msg("notify", Notices(
+				Msg("type", "RES_LoginStampStatus", "beginDate", 1767139200000L, "endDate", 1767743940000L,
+					"stampRewords", Notices(Stamp(true, 1, 1), Stamp(true, 3, 50), Stamp(false, 2, 1), Stamp(false, 1, 3)), "bonusReward", Stamp(false, 1, 10)),
+				Msg("type", "RES_V170_NewbieStamp", "rewards", Notices(Msg("type", 1L, "amount", 1L, "day", 1L, "isRewarded", true), Msg("type", 3L, "amount", 50L, "day", 2L, "isRewarded", false))),
+				Msg("type", "RES_WelcomeNewbieRewardNotify", "rewards", Notices(Msg("type", 1L, "amount", 5L), Msg("type", 3L, "amount", 100L))),
+				Msg("type", "RES_LineFriendsRelationReward", "rewardType", 1L, "amount", 3L),
+				Coins(150, 1))));
+			game.EnterLobby();
+
+			// The friend-relation reward shows at once; the start-up popups once the notices close.
+			Assert.Equal(string.Format(Localization.Get("lb_admin_reward"), LPGameData.instance.GetRewardName(1), "3"), Dialog);
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK", "tap " + Popups + "NoticePopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => Open("LoginStampPopup")));
+			Assert.True(Asked(game, "REQ_DailyPopType"));
+			// The last received stamp is today's, those before it past, those after it to come.
+			const string stamps = Popups + "LoginStampPopup/_loginStampSlot";
+			Assert.True(game.Shows(stamps + "0/_bg [StampbgPastday]"));
+			Assert.True(Player.Find(stamps + "0/_stamp").activeSelf);
+			Assert.True(game.Shows(stamps + "1/_bg [StampbgFutureday]"));
+			Assert.True(Player.Find(stamps + "1/_bonusEff").activeSelf);
+			Assert.True(game.Shows(stamps + "2/_bg [StampbgPresentday]"));
+			Assert.True(game.Shows(stamps + "3/_bg [StampbgPresentday]"));
+			Assert.True(game.Shows(stamps + "1/_rewardCount \"x50\""));
+			Assert.Equal("12.31~01.07 08:59", Text(Popups + "LoginStampPopup/_eventPeriod"));
+
+			game.Do("tap " + Popups + "LoginStampPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => Open("WelcomeStampPopup")));
+			game.Do("tap " + Popups + "WelcomeStampPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => Open("RewardPackagePopup")));
+			game.Do("tap " + Popups + "RewardPackagePopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => !Open("RewardPackagePopup")));
+
+			// Out of hearts after a lost level: the server grants a free refill, shown back in the lobby.
+			Answer(game, "RES_HeartconsumeAchievement", Msg("resultCode", 1L));
+			LPCommon.instance.heartCount = 0;
+			LPCommon.instance.CheckRemainHeart();
+			Assert.True(game.RunUntil(() => Asked(game, "REQ_HeartConsumeAchievement") && !LPCommon.instance.waitingForChargeEvent));
+			Assert.Equal(1, PlayerPrefs.GetInt("FreeHeartCharge", 0));
+			LPCommon.instance.CheckNextPopupOnLobby();
+			Assert.True(game.RunUntil(() => LobbyUIControl.instance._popupMgr.isHeartPresentPopupShown));
+		}
+	}
+
+	[Fact]
+	public void ThemedPopupsOpenFromTheirCallers()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			Answer(game, "RES_V210_LobbyInfo", Msg("notify", Notices(
+				Msg("type", "RES_V160_EventStatus", "isEnableLinePOPCollaboEvent", true),
+				Msg("type", "RES_LineGame3rdAnniversaryPopupInfo", "beginDate", 1767139200000L, "endDate", 1767744000000L,
+					"inviteProgress", Notices(Msg("strEvtID", "invite", "nGoal", 5L, "nAchive", 2L, "nCommonRewardType", 1L, "nRewardAmount", 5L))))));
+			Answer(game, "RES_NoticeInfoList", Msg("noticeInfoList", Notices(
+				Msg("llNoticeSeq", 21L, "noticeInfoType", 1L, "thumbnailImageURL", "$SERVER/notice/notice_1.png", "noticeImageURL", "$SERVER/notice/notice_1.png", "noticeLinkURL", ""),
+				Msg("llNoticeSeq", 22L, "noticeInfoType", 1L, "thumbnailImageURL", "$SERVER/notice/notice_1.png", "noticeImageURL", "$SERVER/notice/notice_1.png", "noticeLinkURL", ""))));
+			Answer(game, "RES_HeartconsumeAchievement", Msg("resultCode", 2L));
+			game.EnterLobby();
+
+			// The anniversary event's popup comes with the server's notice.
+			Assert.True(game.RunUntil(() => Open("ThirdAnniversaryPopup")));
+			game.Do("tap " + Popups + "ThirdAnniversaryPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => !Open("ThirdAnniversaryPopup")));
+
+			// The info button lists the running events.
+			game.Do("tap UI_Popup OnInfoButtonClicked");
+			Assert.True(game.RunUntil(() => Open("EventInfoPopup") && Asked(game, "REQ_NoticeInfoList")));
+			Assert.True(game.RunUntil(() => Player.Find(Popups + "EventInfoPopup/_dragPanel").transform.childCount == 2));
+			game.Do("tap " + Popups + "EventInfoPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => !Open("EventInfoPopup")));
+
+			// Out of hearts during the collaboration event, its popup shows.
+			LPCommon.instance.heartCount = 0;
+			LPCommon.instance.CheckRemainHeart();
+			Assert.True(game.RunUntil(() => Open("CollaborationPopup")));
+			Assert.True(Asked(game, "REQ_HeartConsumeAchievement"));
+		}
+	}
+
+	[Fact]
+	public void TheStoreReviewsFinishRewardFollowsTheServersNotice()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			// A reward the server failed to give says so; a given one opens the review popup.
+			Answer(game, "RES_V210_LobbyInfo", Msg("notify", Notices(
+				Msg("type", "RES_StoreReviewFinishReward", "resultCode", 1L),
+				Msg("type", "RES_StoreReviewFinishReward", "resultCode", 0L, "rewardType", 1L, "amount", 3L))));
+			game.EnterLobby();
+			Assert.Equal(Localization.Get("lobby_request_fail"), Dialog);
+			Assert.True(game.RunUntil(() => Open("ReviewPopup")));
 		}
 	}
 }
