@@ -21,6 +21,9 @@ public static partial class Scenes
 			foreach (string[] list in Lists)
 				if (c.GetType().Name == list[0] && c.transform.parent == null)
 					Set(c, list[1], List(c.gameObject, list[1], "Popup/" + list[2], typeof(LPCommon).Assembly.GetType(list[2])));
+			TreasureLevelResultPopup result = c as TreasureLevelResultPopup;
+			if (result != null && c.transform.parent == null)
+				result._rankingListItem = Item("Popup/LevelRankingListItem", typeof(LevelRankingListItem));
 			NewLobbyControl lobby = c as NewLobbyControl;
 			if (lobby == null) return;
 			// The event stage map sits one screen above the map, inside the anchor that slides it into view.
@@ -77,6 +80,19 @@ public static partial class Scenes
 		new[] { "CompetitionPopup", "_dragPanel", "CompetitionListItem" },
 		new[] { "EventInfoPopup", "_dragPanel", "EventInfoListItem" },
 	};
+
+	// An item template: the prefab at the path carrying the item's script.
+	static GameObject Item(string path, Type type)
+	{
+		if (!Runtime.HasPrefab(path))
+			Runtime.RegisterPrefab(path, () =>
+			{
+				GameObject go = new GameObject(type.Name);
+				go.AddComponent(type);
+				return go;
+			});
+		return (GameObject)Resources.Load(path);
+	}
 
 	static UIButton EventButton(NewLobbyControl lobby, string name, string method)
 	{

@@ -237,14 +237,26 @@ public class EventsTests
 			Assert.True(game.RunUntil(() => Asked(game, "REQ_TreasureIslandPlayLevelMain") && Open("LevelStartPopup")));
 			Assert.Equal(GameMode.Treasure, LobbyUIControl.instance._popupMgr.levelStartPopup.mode);
 
-			// Back at the island later, it has ended: its result shows.
-			game.Do("tap " + Popups + "TreasureMainPopup OnCloseButtonClicked", "wait 1");
+			// The level plays and ends cleared; meanwhile the island has ended, which shows back at
+			// the island.
+			game.server.data["RES_TreasureIslandLevelStart"] = Msg("levelId", 40001L, "turnCount", 20L, "txId", 88L);
+			game.server.data["RES_TreasureIslandLevelResult"] = Msg("isComplete", true, "levelId", 40001L, "medal", 3L, "score", 3200L, "gatherPoint", 600L,
+				"clearAfterTotalPoint", 3000L, "beforeMyRank", 2L, "afterMyRank", 1L, "leaderBoard", ((Dictionary<string, object>)game.server.data["RES_TreasureIslandJoin"])["leaderBoard"]);
 			Answer(game, "RES_TreasureIslandDetailInfo", Msg("resultCode", (long)TALRIREX_ERROR_CODE.ERR_TREASURE_ISLAND_ALREDY_END, "notify", Notices(
-				Msg("type", "RES_TreasureIslandEndNotify", "isSuccess", false, "islandTypeId", 1L,
-					"myRank", Msg("rank", 2L, "point", 600L, "mid", "u00000000000000000000000000test", "coin", 30L),
+				Msg("type", "RES_TreasureIslandEndNotify", "isSuccess", true, "islandTypeId", 1L,
+					"myRank", Msg("rank", 1L, "point", 1200L, "mid", "u00000000000000000000000000test", "coin", 50L),
 					"leaderBoard", ((Dictionary<string, object>)game.server.data["RES_TreasureIslandJoin"])["leaderBoard"]))));
-			game.Do("tap UI_Popup OnButtonTreasureClicked");
-			Assert.True(game.RunUntil(() => Open("TreasureResultPopup")));
+			game.Do("tap " + Popups + "LevelStartPopup OnPlayButtonClicked");
+			Assert.True(game.RunUntil(() => StageControl.instance != null && StageControl.instance.mode == GameMode.Treasure, 30f));
+			game.Do("wait 1");
+			StageControl.instance.RequestResult(true);
+			Assert.True(game.RunUntil(() => Asked(game, "REQ_TreasureIslandLevelResult") && Open("TreasureLevelResultPopup")));
+			// The player's rank rose within the island's list: the rank-up shows on the way out.
+			game.Do("tap " + Popups + "TreasureLevelResultPopup OnLevelMainButtonClicked");
+			Assert.True(game.RunUntil(() => Open("PlayRankingPopup")));
+			game.Do("tap " + Popups + "PlayRankingPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => Open("TreasureResultPopup"), 30f));
+			Assert.True(Asked(game, "REQ_TreasureIslandDetailInfo"));
 			Assert.True(LPCommon.instance.isIslandFinished);
 			game.Do("tap " + Popups + "TreasureResultPopup OnCloseButtonClicked", "wait 1");
 
@@ -297,9 +309,9 @@ public class EventsTests
 	}
 
 	// The server's balances.
-	static Dictionary<string, object> Coins(long friendCoins, long treasureCoins)
+	static Dictionary<string, object> Coins(long friendCoins, long treasureCoins, long hearts = 4)
 	{
-		return Msg("type", "RES_V310_AssetSync", "ruby", 25L, "heart", 4L, "mailCount", 2L, "friendCoin", friendCoins, "treasureCoin", treasureCoins,
+		return Msg("type", "RES_V310_AssetSync", "ruby", 25L, "heart", hearts, "mailCount", 2L, "friendCoin", friendCoins, "treasureCoin", treasureCoins,
 			"serverTimeStamp", 1767225600000L, "heartRemainSecs", 600L);
 	}
 
@@ -494,7 +506,7 @@ public class EventsTests
 				Msg("type", "RES_V170_NewbieStamp", "rewards", Notices(Msg("type", 1L, "amount", 1L, "day", 1L, "isRewarded", true), Msg("type", 3L, "amount", 50L, "day", 2L, "isRewarded", false))),
 				Msg("type", "RES_WelcomeNewbieRewardNotify", "rewards", Notices(Msg("type", 1L, "amount", 5L), Msg("type", 3L, "amount", 100L))),
 				Msg("type", "RES_LineFriendsRelationReward", "rewardType", 1L, "amount", 3L),
-				Coins(150, 1))));
+				Coins(150, 1, 0))));
 			game.EnterLobby();
 
 			// The friend-relation reward shows at once; the start-up popups once the notices close.
@@ -520,9 +532,9 @@ public class EventsTests
 			game.Do("tap " + Popups + "RewardPackagePopup OnClosePopupButtonClicked");
 			Assert.True(game.RunUntil(() => !Open("RewardPackagePopup")));
 
-			// Out of hearts after a lost level: the server grants a free refill, shown back in the lobby.
+			// Out of hearts, a lost level asks for the free refill; the server grants it, and it
+			// shows back in the lobby.
 			Answer(game, "RES_HeartconsumeAchievement", Msg("resultCode", 1L));
-			LPCommon.instance.heartCount = 0;
 			LPCommon.instance.CheckRemainHeart();
 			Assert.True(game.RunUntil(() => Asked(game, "REQ_HeartConsumeAchievement") && !LPCommon.instance.waitingForChargeEvent));
 			Assert.Equal(1, PlayerPrefs.GetInt("FreeHeartCharge", 0));
@@ -538,6 +550,7 @@ public class EventsTests
 		{
 			Answer(game, "RES_V210_LobbyInfo", Msg("notify", Notices(
 				Msg("type", "RES_V160_EventStatus", "isEnableLinePOPCollaboEvent", true),
+				Coins(150, 1, 0),
 				Msg("type", "RES_LineGame3rdAnniversaryPopupInfo", "beginDate", 1767139200000L, "endDate", 1767744000000L,
 					"inviteProgress", Notices(Msg("strEvtID", "invite", "nGoal", 5L, "nAchive", 2L, "nCommonRewardType", 1L, "nRewardAmount", 5L))))));
 			Answer(game, "RES_NoticeInfoList", Msg("noticeInfoList", Notices(
@@ -558,8 +571,7 @@ public class EventsTests
 			game.Do("tap " + Popups + "EventInfoPopup OnClosePopupButtonClicked");
 			Assert.True(game.RunUntil(() => !Open("EventInfoPopup")));
 
-			// Out of hearts during the collaboration event, its popup shows.
-			LPCommon.instance.heartCount = 0;
+			// Out of hearts during the collaboration event, a lost level shows its popup.
 			LPCommon.instance.CheckRemainHeart();
 			Assert.True(game.RunUntil(() => Open("CollaborationPopup")));
 			Assert.True(Asked(game, "REQ_HeartConsumeAchievement"));
