@@ -1,5 +1,5 @@
 // The event part's scenes and prefabs: the lobby's event buttons, the event popups with their lists
-// and item templates, and the event stage map.
+// and row templates, and the event stage map.
 using System;
 using UnityEngine;
 
@@ -12,30 +12,11 @@ public static partial class Scenes
 		Runtime.KeepEmpty(typeof(TreasureLevel), "_main");
 		Runtime.KeepEmpty(typeof(TreasureJoinListItem), "_popup");
 
-		// The lobby's event buttons start hidden, each wired to its handler as the editor stores it.
 		Action<Component> parts = Runtime.beforeFill;
 		Runtime.beforeFill = c =>
 		{
 			parts(c);
-			// The event popups' lists, each with its item template.
-			foreach (string[] list in Lists)
-				if (c.GetType().Name == list[0] && c.transform.parent == null)
-					Set(c, list[1], List(c.gameObject, list[1], "Popup/" + list[2], typeof(LPCommon).Assembly.GetType(list[2])));
-			TreasureLevelResultPopup result = c as TreasureLevelResultPopup;
-			if (result != null && c.transform.parent == null)
-				result._rankingListItem = Item("Popup/LevelRankingListItem", typeof(LevelRankingListItem));
-			NewLobbyControl lobby = c as NewLobbyControl;
-			if (lobby == null) return;
-			// The event stage map sits one screen above the map, inside the anchor that slides it into view.
-			lobby._anchor = Child(lobby.gameObject, "_anchor");
-			lobby._eventAnchor = Child(lobby._anchor, "_eventAnchor");
-			lobby._eventStageButton = EventButton(lobby, "_eventStageButton", "OnEventButtonClicked");
-			lobby._christmasButton = EventButton(lobby, "_christmasButton", "OnChristmasButtonClicked");
-			lobby._luckybagButton = EventButton(lobby, "_luckybagButton", "OnLuckyBagButtonClicked");
-			lobby._collectMinimonButton = EventButton(lobby, "_collectMinimonButton", "OnCollectMinimonButtonClicked");
-			lobby._collectionEventButton = EventButton(lobby, "_collectionEventButton", "OnCollectionEventButtonClicked");
-			lobby._valentainButton = EventButton(lobby, "_valentainButton", "OnValentainButtonClicked");
-			lobby._competitionButton = EventButton(lobby, "_competitionButton", "OnCompetitionButtonClicked");
+			EventParts(c);
 		};
 
 		// The lucky bag's progress shows in the event progress popup.
@@ -70,7 +51,36 @@ public static partial class Scenes
 		});
 	}
 
-	// Popup, list field, item script.
+	// What the editor sets on the event parts: the popups' lists and row templates, and the lobby's
+	// event anchor and buttons.
+	static void EventParts(Component c)
+	{
+		if (c.transform.parent == null)
+		{
+			foreach (string[] list in Lists)
+				if (c.GetType().Name == list[0])
+					Set(c, list[1], List(c.gameObject, list[1], "Popup/" + list[2], typeof(LPCommon).Assembly.GetType(list[2])));
+			TreasureLevelResultPopup result = c as TreasureLevelResultPopup;
+			if (result != null)
+				result._rankingListItem = Item("Popup/LevelRankingListItem", typeof(LevelRankingListItem));
+		}
+
+		NewLobbyControl lobby = c as NewLobbyControl;
+		if (lobby == null) return;
+		// The event stage map sits one screen above the map, inside the anchor that slides it into view.
+		lobby._anchor = Child(lobby.gameObject, "_anchor");
+		lobby._eventAnchor = Child(lobby._anchor, "_eventAnchor");
+		// The event buttons start hidden, each wired to its handler.
+		lobby._eventStageButton = EventButton(lobby, "_eventStageButton", "OnEventButtonClicked");
+		lobby._christmasButton = EventButton(lobby, "_christmasButton", "OnChristmasButtonClicked");
+		lobby._luckybagButton = EventButton(lobby, "_luckybagButton", "OnLuckyBagButtonClicked");
+		lobby._collectMinimonButton = EventButton(lobby, "_collectMinimonButton", "OnCollectMinimonButtonClicked");
+		lobby._collectionEventButton = EventButton(lobby, "_collectionEventButton", "OnCollectionEventButtonClicked");
+		lobby._valentainButton = EventButton(lobby, "_valentainButton", "OnValentainButtonClicked");
+		lobby._competitionButton = EventButton(lobby, "_competitionButton", "OnCompetitionButtonClicked");
+	}
+
+	// Popup, list field, row script.
 	static readonly string[][] Lists =
 	{
 		new[] { "TreasureIslandPopup", "_dragPanel", "TreasureIslandListItem" },

@@ -73,7 +73,7 @@ public class EventsTests
 				Msg("type", "RES_NPCOvertakeNotify", "npcId", 1L, "rewardType", 1L, "rewardAmount", 5L),
 				Msg("type", "RES_V270_NotifyCollectEventObjectGather", "eventType", 1L, "listCompleteGroupId", new List<object> { 3L },
 					"mapObjectInfolist", Msg("3", Msg("listObject", Notices(Msg("value", 7L, "order", 0L))))),
-				Msg("type", "RES_LuckyBagNotify", "luckyBagItemId", 41L),
+				Msg("type", "RES_LuckyBagLevelProgress", "goal", 5L, "count", 2L),
 				Msg("type", "RES_LuckyChainMailReceived"),
 				Msg("type", "RES_RequestStoreReview", "reviewEventId", "review-1", "rewardType", 1L, "amount", 3L))));
 			game.Do("tap " + map + "_buttonTrans/HorizontalLevel OnButtonClickedLevel");
@@ -90,13 +90,15 @@ public class EventsTests
 			Assert.True(game.RunUntil(() => Open("EventRewardPopup")));
 			Assert.Equal(string.Format(Localization.Get("lb_event_earn_reward"), LPGameData.instance.GetRewardName(1), "5"), Text(Popups + "EventRewardPopup/_descLabel"));
 			game.Do("tap " + Popups + "EventRewardPopup OnOkay");
-			// The rival overtaken, the collection's completed group, the lucky bag, the lucky mail.
-			Assert.True(game.RunUntil(() => Open("LevelClearRewardPopup")));
+			// The rival overtaken, the collection's completed group, the lucky bag's progress, the lucky mail.
+			const string upper = Popups + "LevelClearRewardPopup/_rewardDescUpper";
+			Assert.True(game.RunUntil(() => Open("LevelClearRewardPopup") && Text(upper) == string.Format(Localization.Get("event_npc_popup"), LPGameData.instance.GetRivalName(1))));
 			game.Do("tap " + Popups + "LevelClearRewardPopup OnClosePopupButtonClicked", "wait 1");
-			Assert.True(game.RunUntil(() => Open("LevelClearRewardPopup")));
+			Assert.True(game.RunUntil(() => Open("LevelClearRewardPopup") && Player.Find(Popups + "LevelClearRewardPopup/_goSnoopy").activeSelf));
 			game.Do("tap " + Popups + "LevelClearRewardPopup OnClosePopupButtonClicked");
-			Assert.True(game.RunUntil(() => Open("LuckyBagRewardPopup")));
-			game.Do("tap " + Popups + "LuckyBagRewardPopup OnOkay");
+			Assert.True(game.RunUntil(() => Open("LuckyBagProgressPopup")));
+			Assert.Equal("2/5", Text(Popups + "LuckyBagProgressPopup/_labelProgress"));
+			game.Do("tap " + Popups + "LuckyBagProgressPopup OnOkay");
 			Assert.True(game.RunUntil(() => Dialog == Localization.Get("lb_mail_HappyLetter_popup")));
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 
