@@ -75,13 +75,6 @@ public static partial class Scenes
 			fill(c);
 			if (c is RubySalePopup && ((RubySalePopup)c)._rubyListItem == null)
 				((RubySalePopup)c)._rubyListItem = (GameObject)Resources.Load("Prefabs/Popup/RubyListItem");
-			// The seasonal package's lobby button, hidden until the code shows it for the event.
-			NewLobbyControl lobby = c as NewLobbyControl;
-			if (lobby != null && lobby._christmasButton == null)
-			{
-				lobby._christmasButton = Button(c.gameObject, "_christmasButton", lobby, "OnChristmasButtonClicked").GetComponent<UIButton>();
-				lobby._christmasButton.gameObject.SetActive(false);
-			}
 			// The friend list (wired in Friends.cs) also lists the friends to give a gift box.
 			FriendListPopup friends = c as FriendListPopup;
 			if (friends != null && friends._jamesListItem == null)
