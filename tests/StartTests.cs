@@ -37,7 +37,7 @@ public class StartTests
 			Assert.Contains("REQ_GameDataSync", game.server.received);
 			// The HUD shows the server's balances and the map its first chapter.
 			Assert.True(game.Shows("UI_Popup/_heartCnt \"4\""));
-			Assert.True(game.Shows("SideMapListItem/_medalCount \"1/10\""));
+			Assert.True(game.Shows("Chapters/HorizontalStage/_title \"Meadow Road\""));
 		}
 	}
 

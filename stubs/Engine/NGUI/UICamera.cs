@@ -30,6 +30,51 @@ public class UICamera : MonoBehaviour
 	// drawn last; gives back the tapped object, or null.
 	public static GameObject TapAt(Vector2 screen)
 	{
+		GameObject hit = Hit(screen);
+		if (hit != null) Tap(hit);
+		return hit;
+	}
+
+	// The object a press went down on, the pointer at the last frame, and whether the press moved.
+	static GameObject _pressed;
+	static Vector3 _lastPointer;
+	static bool _dragging;
+	static float _lastFrame = -1f;
+
+	// A press that moves drags the object it went down on, as NGUI tells it: OnPress(true) and
+	// OnDrag with each move, then OnPress(false) when it lets go. A press that stays put is a tap,
+	// which the host sends itself.
+	void Update()
+	{
+		if (Time.time == _lastFrame) return;
+		_lastFrame = Time.time;
+		Vector3 pointer = Input.mousePosition;
+		if (Input.GetMouseButtonDown(0))
+		{
+			_pressed = Hit(pointer);
+			_lastPointer = pointer;
+			_dragging = false;
+		}
+		else if (Input.GetMouseButton(0) && _pressed != null)
+		{
+			Vector2 delta = pointer - _lastPointer;
+			if (delta == Vector2.zero) return;
+			if (!_dragging) _pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			_dragging = true;
+			_pressed.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+			_lastPointer = pointer;
+		}
+		else if (_pressed != null)
+		{
+			if (_dragging) _pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			_pressed = null;
+		}
+	}
+
+	// The topmost object whose collider lies under the screen point, through the UI camera drawn
+	// last, or null.
+	static GameObject Hit(Vector2 screen)
+	{
 		List<UICamera> cameras = Active();
 		cameras.Sort((a, b) => Depth(b).CompareTo(Depth(a)));
 		foreach (UICamera ui in cameras)
@@ -53,11 +98,7 @@ public class UICamera : MonoBehaviour
 					bestDepth = depth;
 				}
 			}
-			if (best != null)
-			{
-				Tap(best);
-				return best;
-			}
+			if (best != null) return best;
 		}
 		return null;
 	}

@@ -103,6 +103,24 @@ public class UIScrollView : MonoBehaviour
 		return any;
 	}
 
+	// A drag begins (its push starts from nothing) or lets go (onDragFinished hears of it).
+	public void Press(bool pressed)
+	{
+		if (!enabled) return;
+		if (pressed) currentMomentum = Vector3.zero;
+		else if (onDragFinished != null) onDragFinished();
+	}
+
+	// Moves the content with the drag along the view's movement; the push adds up in the momentum.
+	public void Drag(Vector2 delta)
+	{
+		if (!enabled) return;
+		Vector3 move = movement == Movement.Horizontal ? new Vector3(delta.x, 0f, 0f) : new Vector3(0f, delta.y, 0f);
+		DisableSpring();
+		panel.MoveContent(move);
+		currentMomentum = currentMomentum + move;
+	}
+
 	public void DisableSpring()
 	{
 		SpringPanel spring = GetComponent<SpringPanel>();
@@ -110,7 +128,17 @@ public class UIScrollView : MonoBehaviour
 	}
 }
 
-public class UIDragScrollView : MonoBehaviour { }
+// Passes the drags on its object to its scroll view, by default the one it lies in.
+public class UIDragScrollView : MonoBehaviour
+{
+	public UIScrollView scrollView;
+
+	UIScrollView View { get { if (scrollView == null) scrollView = NGUITools.FindInParents<UIScrollView>(gameObject); return scrollView; } }
+
+	void OnPress(bool pressed) { if (enabled && View != null) View.Press(pressed); }
+
+	void OnDrag(Vector2 delta) { if (enabled && View != null) View.Drag(delta); }
+}
 
 public class UICenterOnChild : MonoBehaviour { }
 

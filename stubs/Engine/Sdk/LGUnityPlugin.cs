@@ -47,7 +47,7 @@ namespace LGUnity
 		{
 			Record("Init " + appId);
 			Send(INIT, SUCCESS, 0, null, new Dictionary<string, object> {
-				{ "cdn", Settings.Get("CDN", "http://127.0.0.1:8490/cdn") },
+				{ "cdn", Cdn },
 				{ "zone", Settings.Get("SERVER_ZONE", "LOCAL") } });
 		}
 
@@ -126,10 +126,13 @@ namespace LGUnity
 				{ "verifyToken", "verify-" + mid } };
 		}
 
+		// The CDN's address; "$CDN" in the friends file (in a photo's address) stands for it.
+		static string Cdn { get { return Settings.Get("CDN", "http://127.0.0.1:8490/cdn"); } }
+
 		static List<object> Users(string key)
 		{
 			string file = Settings.Get("SDK_FRIENDS", Path.Combine(AppContext.BaseDirectory, "Sdk", "friends.json"));
-			Dictionary<string, object> data = Json.Deserialize(File.ReadAllText(file)) as Dictionary<string, object>;
+			Dictionary<string, object> data = Json.Deserialize(File.ReadAllText(file).Replace("$CDN", Cdn)) as Dictionary<string, object>;
 			object users;
 			return data != null && data.TryGetValue(key, out users) ? (List<object>)users : new List<object>();
 		}
