@@ -70,14 +70,6 @@ public static partial class Scenes
 		// The event stage map sits one screen above the map, inside the anchor that slides it into view.
 		lobby._anchor = Child(lobby.gameObject, "_anchor");
 		lobby._eventAnchor = Child(lobby._anchor, "_eventAnchor");
-		// The event buttons start hidden, each wired to its handler.
-		lobby._eventStageButton = EventButton(lobby, "_eventStageButton", "OnEventButtonClicked");
-		lobby._christmasButton = EventButton(lobby, "_christmasButton", "OnChristmasButtonClicked");
-		lobby._luckybagButton = EventButton(lobby, "_luckybagButton", "OnLuckyBagButtonClicked");
-		lobby._collectMinimonButton = EventButton(lobby, "_collectMinimonButton", "OnCollectMinimonButtonClicked");
-		lobby._collectionEventButton = EventButton(lobby, "_collectionEventButton", "OnCollectionEventButtonClicked");
-		lobby._valentainButton = EventButton(lobby, "_valentainButton", "OnValentainButtonClicked");
-		lobby._competitionButton = EventButton(lobby, "_competitionButton", "OnCompetitionButtonClicked");
 	}
 
 	// Popup, list field, row script.
@@ -102,12 +94,5 @@ public static partial class Scenes
 				return go;
 			});
 		return (GameObject)Resources.Load(path);
-	}
-
-	static UIButton EventButton(NewLobbyControl lobby, string name, string method)
-	{
-		GameObject go = Button(lobby.gameObject, name, lobby, method);
-		go.SetActive(false);
-		return go.GetComponent<UIButton>();
 	}
 }
