@@ -149,6 +149,12 @@ public class Player
 	{
 		GameObject go = Find(path);
 		UIInput input = go == null ? null : go.GetComponent<UIInput>();
+		// A field without an input of its own takes the typing through the on-screen keyboard the game opened.
+		if (input == null && go != null && TouchScreenKeyboard.Type(text))
+		{
+			_out.WriteLine("typed " + path);
+			return;
+		}
 		if (input == null)
 		{
 			_out.WriteLine("cannot type into " + path);
@@ -189,6 +195,8 @@ public class Player
 	{
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && label.enabled) return "\"" + label.text + "\"";
+		UISysFontLabel sysFontLabel = go.GetComponent<UISysFontLabel>();
+		if (sysFontLabel != null && sysFontLabel.enabled) return "\"" + sysFontLabel.text + "\"";
 		UISprite sprite = go.GetComponent<UISprite>();
 		if (sprite != null && sprite.enabled) return "[" + sprite.spriteName + "]";
 		SpriteText text = go.GetComponent<SpriteText>();
@@ -196,8 +204,15 @@ public class Player
 		PackedSprite packed = go.GetComponent<PackedSprite>();
 		if (packed != null && packed.enabled && !packed.IsHidden() && packed.GetCurAnim() != null) return "{" + packed.GetCurAnim().name + "}";
 		UITexture texture = go.GetComponent<UITexture>();
-		if (texture != null && texture.enabled) return "<" + (texture.mainTexture == null ? "" : texture.mainTexture.name) + ">";
+		if (texture != null && texture.enabled) return "<" + Name(texture.mainTexture) + ">";
 		if (go.GetComponent<UIButton>() != null) return "(button)";
 		return null;
+	}
+
+	// A texture by its name; one made at run time (a downloaded picture) has none and shows its size.
+	static string Name(Texture texture)
+	{
+		if (texture == null) return "";
+		return texture.name.Length > 0 ? texture.name : texture.width + "x" + texture.height;
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using MiniJSON;
 using UnityEngine;
 using Xunit;
 
@@ -63,6 +64,14 @@ public class PuzzleTests
 		object values;
 		if (!game.server.data.TryGetValue(response, out values)) game.server.data[response] = values = new Dictionary<string, object>();
 		return (Dictionary<string, object>)values;
+	}
+
+	// One move to play, and five more moves on sale for 9 rubies.
+	static void OneMove(GameSession game)
+	{
+		Answer(game, "RES_V180_LevelStart")["turnCount"] = 1;
+		game.server.data["RES_V130_GetGameGoodsListByItemType"] = Json.Deserialize("{ \"goods\": [ { \"no\": 801, \"price\": 9, \"count\": 1 } ] }");
+		game.server.data["RES_V130_BuyGameItemGoods"] = Json.Deserialize("{ \"nRuby\": 16, \"nItemType\": 8, \"nItemCount\": 1, \"nBuyItemCount\": 1 }");
 	}
 
 	static Stage stage { get { return StageControl.instance._stage; } }
@@ -201,7 +210,7 @@ public class PuzzleTests
 	[Fact]
 	public void OutOfMovesStoppingAfterTheRubySaleFailsTheLevel()
 	{
-		using (GameSession game = Play(3, g => Answer(g, "RES_V180_LevelStart")["turnCount"] = 1))
+		using (GameSession game = Play(3, OneMove))
 		{
 			MakeAMatch(game);
 			Assert.True(game.RunUntil(() => game.Shows(ContinuePopup + "/_itemPrice \"9\"")));
@@ -230,7 +239,7 @@ public class PuzzleTests
 	[Fact]
 	public void RubiesBuyMoreMovesAndThePausePopupResumesRetriesAndGivesUp()
 	{
-		using (GameSession game = Play(3, g => Answer(g, "RES_V180_LevelStart")["turnCount"] = 1))
+		using (GameSession game = Play(3, OneMove))
 		{
 			MakeAMatch(game);
 			Assert.True(game.RunUntil(() => game.Shows(ContinuePopup + "/_itemPrice \"9\"")));
