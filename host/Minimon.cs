@@ -50,6 +50,18 @@ public static partial class Scenes
 			Set(popup, "_dragPanel", List(go, "Sets", "Minimon/MinimonCollectionSet", typeof(MinimonCollectionSet))));
 		Popup<TreasureBoxPopup>("TreasureBoxPopup", (go, popup) =>
 			Set(popup, "_dragPanel", MinimonList(go, "Boxes", typeof(TreasureBoxListItem), "OnReceiveButtonClicked")));
+		// The box's opening and its sparkle play once.
+		Popup<TreasureBoxResultPopup>("TreasureBoxResultPopup", (go, popup) =>
+		{
+			foreach (string field in new[] { "_spriteAnimOpen", "_spriteAnimEffect" })
+			{
+				GameObject part = Child(go, field);
+				part.AddComponent<UISprite>();
+				UISpriteAnimation once = part.AddComponent<UISpriteAnimation>();
+				once.loop = false;
+				Set(popup, field, once);
+			}
+		});
 		Popup<TreasureBoxInfoPopup>("TreasureBoxInfoPopup", (go, popup) =>
 		{
 			Set(popup, "_dragPanelReward", List(go, "Rewards", "Minimon/TreasureBoxRewardListItem", typeof(TreasureBoxRewardListItem)));
