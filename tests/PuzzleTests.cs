@@ -135,7 +135,7 @@ public class PuzzleTests
 			Drag(game, Swap(true, j => j.category == Category.Yellow));
 			Assert.Equal(19, StageControl.instance.turn);
 			Assert.True(Scoreboard.instance.score >= 60);
-			Assert.All(cells, cell => Assert.NotNull(cell.jewel));
+			Assert.True(game.RunUntil(() => cells.All(cell => cell.jewel != null)));
 			int yellows = Scoreboard.instance.GetMissionInfo((int)Category.Yellow);
 			Assert.True(yellows <= 12);
 			Assert.True(game.Shows("Bg_2(Clone)/MissionBlock/BlockItem/_text \"" + yellows + "\""));

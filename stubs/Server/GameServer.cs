@@ -82,6 +82,13 @@ public class GameServer
 
 	void Serve(HttpListenerContext context)
 	{
+		try { Reply(context); }
+		// The server stopped, or the client went, while it answered: no one waits for the answer.
+		catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) { }
+	}
+
+	void Reply(HttpListenerContext context)
+	{
 		byte[] body;
 		try
 		{
