@@ -13,11 +13,11 @@ public class PuzzleTests
 	// Item types (ItemType): two taken into a level, and the in-game ones.
 	const ushort AddMove = 1, Rainbow = 3, Hammer = 5, Refresh = 6, FailMove = 8;
 
-	const string LevelStartPopup = "UI_Popup/_anchor/LevelStartPopup";
+	internal const string LevelStartPopup = "UI_Popup/_anchor/LevelStartPopup";
 
 	// The game in the lobby; then the level's button on the map (B3) and the start popup's play
 	// button (B4), which take it into the Stage scene.
-	static GameSession Play(int level, Action<GameSession> before = null)
+	internal static GameSession Play(int level, Action<GameSession> before = null)
 	{
 		GameSession game = new GameSession("English");
 		if (before != null) before(game);
@@ -30,7 +30,7 @@ public class PuzzleTests
 
 	// The game with the server's packs changed: each file named (a path under src/Packs) gets the
 	// text that edit makes of it.
-	static GameSession WithPacks(Dictionary<string, Func<string, string>> edits)
+	internal static GameSession WithPacks(Dictionary<string, Func<string, string>> edits)
 	{
 		string packs = Path.Combine(Path.GetTempPath(), "packs-" + Guid.NewGuid().ToString("N"));
 		string source = Path.Combine(AppContext.BaseDirectory, "Packs");
@@ -50,7 +50,7 @@ public class PuzzleTests
 		finally { Environment.SetEnvironmentVariable("GAME_PACKS", null); }
 	}
 
-	static void Open(GameSession game, int level)
+	internal static void Open(GameSession game, int level)
 	{
 		game.Do("tap UI_HLobby/StageController/Chapters/HorizontalStage/_buttonTrans/HorizontalLevel" + (level > 1 ? "#" + (level - 1) : "") + " OnButtonClickedLevel");
 		// The popup is up once it takes taps again (the lobby's input comes back after its items
@@ -59,7 +59,7 @@ public class PuzzleTests
 	}
 
 	// A response's values as the server gives them, for a test to change.
-	static Dictionary<string, object> Answer(GameSession game, string response)
+	internal static Dictionary<string, object> Answer(GameSession game, string response)
 	{
 		object values;
 		if (!game.server.data.TryGetValue(response, out values)) game.server.data[response] = values = new Dictionary<string, object>();
@@ -67,33 +67,33 @@ public class PuzzleTests
 	}
 
 	// One move to play, and five more moves on sale for 9 rubies.
-	static void OneMove(GameSession game)
+	internal static void OneMove(GameSession game)
 	{
 		Answer(game, "RES_V180_LevelStart")["turnCount"] = 1;
 		game.server.data["RES_V130_GetGameGoodsListByItemType"] = Json.Deserialize("{ \"goods\": [ { \"no\": 801, \"price\": 9, \"count\": 1 } ] }");
 		game.server.data["RES_V130_BuyGameItemGoods"] = Json.Deserialize("{ \"nRuby\": 16, \"nItemType\": 8, \"nItemCount\": 1, \"nBuyItemCount\": 1 }");
 	}
 
-	static Stage stage { get { return StageControl.instance._stage; } }
+	internal static Stage stage { get { return StageControl.instance._stage; } }
 
-	static bool Playing()
+	internal static bool Playing()
 	{
 		return StageControl.instance != null && stage.inputEnabled && !stage.HasEvent() && GameUIControl.instance._pauseButton.controlIsEnabled;
 	}
 
-	static bool Settled()
+	internal static bool Settled()
 	{
 		return !stage.HasEvent() && Jewel.readyCount == 0 && !stage.HasJewelsToBreak();
 	}
 
-	static string At(BaseHold cell)
+	internal static string At(BaseHold cell)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(cell.transform.position);
 		return (int)p.x + " " + (int)p.y;
 	}
 
 	// Two neighbours the player can swap, whose swap lines pieces up or not.
-	static Jewel[] Swap(bool matching, Func<Jewel, bool> mover = null)
+	internal static Jewel[] Swap(bool matching, Func<Jewel, bool> mover = null)
 	{
 		foreach (Jewel a in stage.CollectJewels())
 			foreach (Jewel b in stage.CollectJewels())
@@ -107,13 +107,13 @@ public class PuzzleTests
 	}
 
 	// Drags the one piece onto the other and waits for the board to settle.
-	static void Drag(GameSession game, Jewel[] pair)
+	internal static void Drag(GameSession game, Jewel[] pair)
 	{
 		game.Do("drag " + At(pair[0].basehold) + " " + At(pair[1].basehold));
 		game.RunUntil(Settled, 15f);
 	}
 
-	static void MakeAMatch(GameSession game)
+	internal static void MakeAMatch(GameSession game)
 	{
 		Drag(game, Swap(true));
 	}
@@ -187,19 +187,19 @@ public class PuzzleTests
 	const string ContinuePopup = "UI_Popup/_anchor/ContinuePopup";
 
 	// The last request of that kind the server got.
-	static T Sent<T>(GameSession game) where T : XDR.IMessage
+	internal static T Sent<T>(GameSession game) where T : XDR.IMessage
 	{
 		lock (game.server.received) return game.server.requests.OfType<T>().Last();
 	}
 
 	// The button takes taps (its popup's effects are over).
-	static bool Ready(string path)
+	internal static bool Ready(string path)
 	{
 		GameObject button = Player.Find(path);
 		return button != null && button.GetComponent<UIButton>().isEnabled;
 	}
 
-	static bool InTheLobby()
+	internal static bool InTheLobby()
 	{
 		return LPCommon._curScene == "NewLobby" && StageControl.instance == null && NewLobbyControl.instance != null && NewLobbyControl.instance.isAllReady;
 	}
