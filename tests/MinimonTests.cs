@@ -43,7 +43,7 @@ public class MinimonTests
 		return game.RunUntil(() => game.Shows(Dialog + string.Format(Localization.Get(key), args) + "\""));
 	}
 
-	static int Sent(GameSession game, string request) { return game.server.received.Count(r => r == request); }
+	static int Sent(GameSession game, string request) { lock (game.server.received) return game.server.received.Count(r => r == request); }
 
 	[Fact]
 	public void GachaDrawsWithFriendCoinsOrRubiesShowsTheMinimonAndSendsAShortageToTheRubyShop()
@@ -345,7 +345,7 @@ public class MinimonTests
 			game.Do("tap " + info + " OnWoodButtonClicked");
 			Assert.True(game.RunUntil(() => Shown(game, info + "/Rewards/TreasureBoxRewardListItem/_imageRewards2").Count == 1));
 			Assert.Equal(new[] { "\"2\"", "\"5\"" }, Shown(game, info + "/Levels/TreasureBoxLevelListItem/_labelLevel"));
-			Assert.Equal(2, Sent(game, "REQ_SpecificIngredientContainsLevelIds"));
+			Assert.True(game.RunUntil(() => Sent(game, "REQ_SpecificIngredientContainsLevelIds") == 2));
 		}
 	}
 }
