@@ -103,6 +103,26 @@ public static partial class Scenes
 				popup._beatLevelPopup._others[i] = Child(Child(popup._beatLevelPopup.gameObject, "Friend" + i), "User").AddComponent<ResultBeatLevelUser>();
 			return popup.gameObject;
 		});
+
+		// The tutorial's guide (level 1): the base that slides in with the character, the hint and
+		// the touch prompt; the pointing finger; the skip button; the background that takes the touch.
+		Runtime.RegisterPrefab("Prefabs/Tutorial/Tutorial_0", () =>
+		{
+			GameObject go = new GameObject("Tutorial_0");
+			Tutorial_0_Control guide = go.AddComponent<Tutorial_0_Control>();
+			Button(go, "BackGround", guide, "BackGroundTouch");
+			guide._smallBase = Child(go, "_smallBase").AddComponent<UISprite>();
+			guide._brownNormal = Child(guide._smallBase.gameObject, "_brownNormal").AddComponent<UISprite>();
+			guide._tutorialDesc = Child(guide._smallBase.gameObject, "_tutorialDesc").AddComponent<UILabel>();
+			guide._touchScreen = Child(guide._smallBase.gameObject, "_touchScreen").AddComponent<UILabel>();
+			guide._touchScreen.text = Localization.Get("tutorial_touch_screen");
+			guide._arrowFinger = Child(go, "_arrowFinger");
+			guide._arrowFingerAnimator = guide._arrowFinger.AddComponent<Animator>();
+			guide._arrowLocation = Child(guide._arrowFinger, "_arrowLocation").transform;
+			guide._skipButton = Button(go, "_skipButton", guide, "SkipButtonClicked").GetComponent<UIButton>();
+			go.SetActive(false);
+			return go;
+		});
 	}
 
 	// The board, its middle in the camera's middle; the HUD: the background with its counters, and
@@ -124,6 +144,14 @@ public static partial class Scenes
 		gameUI._itemMagicSwapButton = HudButton(ui, "_itemMagicSwapButton", gameUI, "OnButtonItemE");
 		gameUI._itemBombTriggerButton = HudButton(ui, "_itemBombTriggerButton", gameUI, "OnButtonItemF");
 		gameUI._minimonButton = HudButton(ui, "_minimonButton", gameUI, "OnButtonMinimon");
+		// The HUD's dimming while a tutorial lasts, and the tutorial's own UI root where its guides go.
+		GameObject dimming = Child(ui, "_tutorialTransparency");
+		Set(gameUI, "_tutorialTransparency", dimming.AddComponent<Animator>());
+		dimming.SetActive(false);
+		GameObject tutorial = UiRoot("Tutorial_Root");
+		Tutorial_Root root = tutorial.AddComponent<Tutorial_Root>();
+		Set(root, "_anchor", Child(tutorial, "_anchor").transform);
+		Set(root, "_root", tutorial.GetComponent<UIRoot>());
 	}
 
 	static EZUIButton HudButton(GameObject parent, string name, MonoBehaviour target, string method)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Runs the level's tutorial (StageControl.tutorialIndex): its step count, and the fixed colour order of new pieces while it lasts.
+/// Runs the level's tutorial (StageControl.tutorialIndex): its guide step by step, and the fixed colour order of new pieces while it lasts.
 /// </summary>
 public class TutorialControl : MonoBehaviour
 {
@@ -10,6 +10,8 @@ public class TutorialControl : MonoBehaviour
 	private static Stage _stage;
 
 	private int[] _manualCount = new int[ Stage.MAX_BASE_WIDTH ];
+
+	private Tutorial_0_Control _guide;
 
 	public int tutorialStep { get; set; }
 
@@ -57,7 +59,41 @@ public class TutorialControl : MonoBehaviour
 		if( tutorialCheck && makeJewelManual ) {
 			tutorialCheck = false;
 			++tutorialStep;
+			NextStep();
 		}
+	}
+
+	/// <summary>
+	/// The guide points at a swap as the level begins (step 1), hides while the move plays (2), tells
+	/// the goal once the board settles (3) and ends the tutorial at the next touch (4).
+	/// </summary>
+	void NextStep() {
+		switch( tutorialStep ) {
+		case 1:
+			_guide = ( (GameObject)Instantiate( Resources.Load( "Prefabs/Tutorial/Tutorial_" + _stage.controls.tutorialIndex ) ) ).GetComponent<Tutorial_0_Control>();
+			_guide.transform.parent = Tutorial_Root.instance.anchor;
+			_guide.InitTutorialControl();
+			ShowGuide( false );
+			_guide.PlayFingerAnim( FingerAnimState.Holding );
+			GameUIControl.instance.TutorialTransOn();
+			_stage.Hint();
+			break;
+		case 2:
+			_guide.HideTutorial();
+			break;
+		case 3:
+			ShowGuide( true );
+			break;
+		default:
+			GameTutorialEnd();
+			break;
+		}
+	}
+
+	void ShowGuide( bool touch ) {
+		_guide._tutorialDesc.text = Localization.Get( "tutorial_" + _stage.controls.tutorialIndex + "_" + tutorialStep );
+		_guide.tutorialTouch = touch;
+		_guide.ShowTutorial();
 	}
 
 	void OnDestroy() {
