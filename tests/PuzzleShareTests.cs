@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using MiniJSON;
 
 // Puzzle play (C10, C11): level 1's tutorial, and the share from the ranking popup after a clear.
 public class PuzzleShareTests
@@ -31,6 +32,65 @@ public class PuzzleShareTests
 			Assert.False(TutorialControl.instance.makeJewelManual);
 			Assert.False(GameUIControl.instance.tutorialTransparency.gameObject.activeSelf);
 			Assert.True(PuzzleTests.Playing());
+		}
+	}
+
+	const string Level1 = "map.mul/AssetBundles/MapData/LPMapFiles.prefab/_maps/mapdata_1.txt";
+	const string Ranking = "UI_Popup/_anchor/PlayRankingPopup";
+	const string Brown = "u0000000000000000000000000brown";
+
+	// The ranking popup's buttons take taps once its notice has played.
+	static bool Shown(GameSession game, string notice)
+	{
+		return game.Shows(Ranking + "/_notice \"" + notice) && Player.Find(Ranking + "/_shareButton").GetComponent<LPButton>().enabled;
+	}
+
+	// C10 (C9): level 1 (its tutorial off) cleared by one move passes the server's ranking-up and
+	// beaten friends on to the ranking popup after the result; each share, once confirmed, sends
+	// its LINE message and REQ_ShareRankingReward, whose answer brings the friend coins (logged by
+	// the share's type) and the next notice. The ranking-up goes to the friend passed, the
+	// beaten-level one to the friends still selected; the last answer goes back to the lobby.
+	[Fact]
+	public void TheRankingPopupSharesTheRankingUpAndTheBeatenFriends()
+	{
+		using (GameSession game = PuzzleTests.WithPacks(new Dictionary<string, Func<string, string>>
+		{
+			{ Level1, text => text.Replace("\"tutorialIndex\":0", "\"tutorialIndex\":-1").Replace("[1000,2000,3000]", "[10,20,30]") },
+		}))
+		{
+			PuzzleTests.Answer(game, "RES_V180_LevelStart")["turnCount"] = 1;
+			Dictionary<string, object> result = PuzzleTests.Answer(game, "RES_V250_PlayLevelResult");
+			result["isRankingChange"] = true;
+			result["oPlayRanking"] = Json.Deserialize("{ \"rank\": 2, \"score\": 500, \"otherUserMid\": \"" + Brown + "\", \"otherUserRank\": 3, \"otherUserScore\": 300 }");
+			result["isLevelOvertaking"] = true;
+			result["oLevelOvertaking"] = Json.Deserialize("{ \"friendMidList\": [ \"u00000000000000000000000000cony\", \"" + Brown + "\" ] }");
+			result["oRankingRewardInfo"] = Json.Deserialize("{ \"nRewardAmount\": 5 }");
+			PuzzleTests.Answer(game, "RES_ShareRankingReward")["nFriendsCoin"] = 160;
+			game.EnterLobby();
+			PuzzleTests.Open(game, 1);
+			game.Do("tap " + PuzzleTests.LevelStartPopup + "/Play");
+			Assert.True(game.RunUntil(PuzzleTests.Playing));
+			PuzzleTests.MakeAMatch(game);
+			Assert.True(game.RunUntil(() => PuzzleTests.Ready("UI_Popup/_anchor/LevelResultPopup/_closeButton")));
+			Assert.True(PuzzleTests.Sent<REQ_V250_PlayLevelResult>(game).isComplete);
+
+			game.Do("tap UI_Popup/_anchor/LevelResultPopup/_closeButton");
+			Assert.True(game.RunUntil(() => Shown(game, "Your rank went up!")));
+			Assert.True(game.Shows(Ranking + "/RankingUp/_otherName \"Brown\""));
+			Assert.True(game.Shows(Ranking + "/_rewardPoint \"5\""));
+			game.Do("tap " + Ranking + "/_shareButton");
+			Assert.True(game.Shows("UI_Popup/Dialog/_message \"Tell your friend you passed them"));
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => Shown(game, "You passed 2 friends on this level!")));
+			Assert.Equal(1, PuzzleTests.Sent<REQ_ShareRankingReward>(game).shareMsgType);
+			Assert.Contains("SendMessage rank2_lglp2 to " + Brown + " (Tester, 1)", LGUnity.LGUnityPlugin.printed);
+			Assert.Equal(160, LPCommon.instance.friendCoin);
+			Assert.Contains(Growthy.Growthy.calls, call => call.Contains("\"L_MRSN\":\"G012\",\"L_MRSN_DTL\":\"2\"") && call.Contains("\"L_PMONEY_C\":\"10\""));
+
+			game.Do("tap " + Ranking + "/BeatLevel/Friend0/User SelectFriend", "tap " + Ranking + "/_shareButton", "tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(PuzzleTests.InTheLobby));
+			Assert.Equal(2, PuzzleTests.Sent<REQ_ShareRankingReward>(game).shareMsgType);
+			Assert.Contains("SendMessage level_lglp2 to " + Brown + " (Tester, 1)", LGUnity.LGUnityPlugin.printed);
 		}
 	}
 }
