@@ -35,6 +35,29 @@ public class PuzzleShareTests
 		}
 	}
 
+	// C11's rules: the skip button ends the tutorial at once, and a device shows a level's tutorial
+	// only the first time the level loads.
+	[Fact]
+	public void TheSkipButtonEndsTheTutorialWhichShowsOnlyOnce()
+	{
+		using (GameSession game = PuzzleTests.Play(1))
+		{
+			Assert.True(game.RunUntil(() => game.Shows(Guide + "/_skipButton")));
+			game.Do("tap " + Guide + "/_skipButton");
+			Assert.True(game.RunUntil(() => !game.Shows(Guide)));
+			Assert.Equal(-1, StageControl.instance.tutorialIndex);
+
+			game.Do("tap UI_Stage/_pauseButton", "wait 1", "tap UI_Popup/_anchor/PausePopup/Exit");
+			Assert.True(game.RunUntil(PuzzleTests.InTheLobby));
+			PuzzleTests.Open(game, 1);
+			game.Do("tap " + PuzzleTests.LevelStartPopup + "/Play");
+			Assert.True(game.RunUntil(PuzzleTests.Playing));
+			game.Do("wait 1");
+			Assert.False(game.Shows(Guide));
+			Assert.Equal(-1, StageControl.instance.tutorialIndex);
+		}
+	}
+
 	const string Level1 = "map.mul/AssetBundles/MapData/LPMapFiles.prefab/_maps/mapdata_1.txt";
 	const string Ranking = "UI_Popup/_anchor/PlayRankingPopup";
 	const string Brown = "u0000000000000000000000000brown";
@@ -49,7 +72,8 @@ public class PuzzleShareTests
 	// beaten friends on to the ranking popup after the result; each share, once confirmed, sends
 	// its LINE message and REQ_ShareRankingReward, whose answer brings the friend coins (logged by
 	// the share's type) and the next notice. The ranking-up goes to the friend passed, the
-	// beaten-level one to the friends still selected; the last answer goes back to the lobby.
+	// beaten-level one to the friends selected (none: it asks for one); the last answer goes back
+	// to the lobby.
 	[Fact]
 	public void TheRankingPopupSharesTheRankingUpAndTheBeatenFriends()
 	{
@@ -87,7 +111,10 @@ public class PuzzleShareTests
 			Assert.Equal(160, LPCommon.instance.friendCoin);
 			Assert.Contains(Growthy.Growthy.calls, call => call.Contains("\"L_MRSN\":\"G012\",\"L_MRSN_DTL\":\"2\"") && call.Contains("\"L_PMONEY_C\":\"10\""));
 
-			game.Do("tap " + Ranking + "/BeatLevel/Friend0/User SelectFriend", "tap " + Ranking + "/_shareButton", "tap UI_Popup/Dialog/OkStyle/OK");
+			// With no friend selected the share only asks for one.
+			game.Do("tap " + Ranking + "/BeatLevel/Friend0/User SelectFriend", "tap " + Ranking + "/BeatLevel/Friend1/User SelectFriend", "tap " + Ranking + "/_shareButton");
+			Assert.True(game.Shows("UI_Popup/Dialog/_message \"Choose the friends to tell."));
+			game.Do("tap UI_Popup/Dialog/OkStyle/OK", "tap " + Ranking + "/BeatLevel/Friend1/User SelectFriend", "tap " + Ranking + "/_shareButton", "tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.True(game.RunUntil(PuzzleTests.InTheLobby));
 			Assert.Equal(2, PuzzleTests.Sent<REQ_ShareRankingReward>(game).shareMsgType);
 			Assert.Contains("SendMessage level_lglp2 to " + Brown + " (Tester, 1)", LGUnity.LGUnityPlugin.printed);
