@@ -92,16 +92,16 @@ public class PuzzleTests
 		return (int)p.x + " " + (int)p.y;
 	}
 
-	// Two neighbours the player can swap, whose swap lines pieces up or not.
+	// Two neighbours the player can swap, whose swap lines pieces up or not (with a mover: the mover's own move lines up).
 	internal static Jewel[] Swap(bool matching, Func<Jewel, bool> mover = null)
 	{
 		foreach (Jewel a in stage.CollectJewels())
 			foreach (Jewel b in stage.CollectJewels())
 			{
 				if (!a.IsNeighbor(b) || !a.IsMovable || !b.IsMovable || a.IsHyper || b.IsHyper || a.basehold.hasWall(b.basehold)) continue;
-				bool lines = stage.HasMatch(b.basehold, new BaseHoldSequence(), new List<BaseHold> { a.basehold }, a.category) ||
-					stage.HasMatch(a.basehold, new BaseHoldSequence(), new List<BaseHold> { b.basehold }, b.category);
-				if (lines == matching && (mover == null || mover(a))) return new[] { a, b };
+				bool moves = stage.HasMatch(b.basehold, new BaseHoldSequence(), new List<BaseHold> { a.basehold }, a.category);
+				bool lines = moves || stage.HasMatch(a.basehold, new BaseHoldSequence(), new List<BaseHold> { b.basehold }, b.category);
+				if (lines == matching && (mover == null || mover(a) && moves)) return new[] { a, b };
 			}
 		return null;
 	}
