@@ -101,11 +101,12 @@ public partial class Stage : MonoBehaviour
     #region loop
     /// <summary>
     /// Each frame: the passives, the pending breaks once no effect is playing, then the first
-    /// queued event, or the player's input when no event is queued.
+    /// queued event, or the player's input when no event is queued. An item's popup pauses the
+    /// board as any popup does, but the board still takes the item's target.
     /// </summary>
     void Update()
     {
-        if (!started || preView)
+        if (!started || (preView && _selectedItem == ItemTypeInGame.None))
         {
             return;
         }
@@ -992,27 +993,31 @@ public partial class Stage : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The item's popup pauses the board and turns the buttons off; the item's own button then
+    /// comes back on, to put the item away.
+    /// </summary>
     public void HIghlightForUsingHammer()
     {
+        if (LobbyUIControl.instance) LobbyUIControl.instance.ShowUsingHammerPopup();
         GameUIControl.instance.DiableAllButtonsExceptHammer();
         GameUIControl.instance.ShowMagicCurtain(true);
-        if (LobbyUIControl.instance) LobbyUIControl.instance.ShowUsingHammerPopup();
         HighlightTargets(ItemTypeInGame.Hammer);
     }
 
     public void HIghlightForUsingMagicWand()
     {
+        if (LobbyUIControl.instance) LobbyUIControl.instance.ShowUsingMagicWandPopup();
         GameUIControl.instance.DiableAllButtonsExceptMagic();
         GameUIControl.instance.ShowMagicCurtain(true);
-        if (LobbyUIControl.instance) LobbyUIControl.instance.ShowUsingMagicWandPopup();
         HighlightTargets(ItemTypeInGame.MagicWand);
     }
 
     public void HIghlightForUsingMagicSwap()
     {
+        if (LobbyUIControl.instance) LobbyUIControl.instance.ShowUsingMagicSwapPopup();
         GameUIControl.instance.DiableAllButtonsExceptSwap();
         GameUIControl.instance.ShowSwapCurtain(true);
-        if (LobbyUIControl.instance) LobbyUIControl.instance.ShowUsingMagicSwapPopup();
         HighlightTargets(ItemTypeInGame.MagicSwap);
     }
 
@@ -1022,8 +1027,8 @@ public partial class Stage : MonoBehaviour
     public void HIghlightForUsingBombTrigger()
     {
         NewInput(null);
-        GameUIControl.instance.DiableAllButtonsExceptBombTrigger();
         if (LobbyUIControl.instance) LobbyUIControl.instance.ShowUsingBombTriggerPopup();
+        GameUIControl.instance.DiableAllButtonsExceptBombTrigger();
         GameUIControl.instance.ShowBombTriggerCurtain(true, () =>
         {
             RequestUsingItem((int)ItemType.IT_BOMB_TRIGGER, UseBombTrigger);
