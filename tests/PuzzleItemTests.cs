@@ -89,7 +89,7 @@ public class PuzzleItemTests
 
 	// The wand makes the touched piece a hyper; the glove takes two neighbours in turn and swaps
 	// them without a turn, though they match nothing; the bomb trigger waits on its curtain until
-	// pushed.
+	// pushed, and then the board's bombs go off.
 	[Fact]
 	public void TheWandTheGloveAndTheBombTriggerTakeTheirTargets()
 	{
@@ -111,12 +111,16 @@ public class PuzzleItemTests
 			Assert.Equal(20, StageControl.instance.turn);
 			Assert.True(game.Shows(Hud + "_itemMagicSwapCount \"0\""));
 
+			Assert.True(game.RunUntil(Idle));
+			Jewel[] bombs = stage.CollectJewels().Where(j => !j.IsHyper).Take(2).ToArray();
+			foreach (Jewel bomb in bombs) bomb.EquipBomb(5);
 			Choose(game, "BombTrigger");
 			Assert.True(game.RunUntil(() => popups.isBombTriggerPopupShown));
 			game.Do("wait 1");
-			Assert.True(game.Shows(Hud + "_itemBombTriggerCount \"1\""));
+			Assert.True(game.Shows(Hud + "_itemBombTriggerCount \"1\"") && bombs.All(j => j.hasBomb));
 			game.Do("tap " + Hud + "_bombTriggerCurtain/_triggerButton");
 			Assert.True(game.RunUntil(() => game.Shows(Hud + "_itemBombTriggerCount \"0\"") && Idle()));
+			Assert.DoesNotContain(stage.CollectJewels(), j => j.hasBomb);
 			Assert.False(game.Shows(Hud + "_bombTriggerCurtain/"));
 			Assert.Equal(new uint[] { 7, 12, 13 }, game.server.requests.OfType<REQ_V250_UseItem>().Select(r => r.itemId));
 		}
