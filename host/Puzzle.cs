@@ -124,10 +124,11 @@ public static partial class Scenes
 		gameUI._itemMagicSwapButton = HudButton(ui, "_itemMagicSwapButton", gameUI, "OnButtonItemE");
 		gameUI._itemBombTriggerButton = HudButton(ui, "_itemBombTriggerButton", gameUI, "OnButtonItemF");
 		gameUI._minimonButton = HudButton(ui, "_minimonButton", gameUI, "OnButtonMinimon");
-		// The bomb trigger's curtain, whose button pushes the trigger.
+		// The bomb trigger's curtain, hidden until the item is chosen, whose button pushes the trigger.
 		BombTrigger trigger = Child(ui, "_bombTriggerCurtain").AddComponent<BombTrigger>();
 		Set(gameUI, "_bombTriggerCurtain", trigger);
 		Set(trigger, "_triggerButton", HudButton(trigger.gameObject, "_triggerButton", trigger, "OnButtonPushTrigger"));
+		trigger.gameObject.SetActive(false);
 	}
 
 	static EZUIButton HudButton(GameObject parent, string name, MonoBehaviour target, string method)
