@@ -152,6 +152,11 @@ public static partial class Scenes
 		Tutorial_Root root = tutorial.AddComponent<Tutorial_Root>();
 		Set(root, "_anchor", Child(tutorial, "_anchor").transform);
 		Set(root, "_root", tutorial.GetComponent<UIRoot>());
+		// The bomb trigger's curtain, hidden until the item is chosen, whose button pushes the trigger.
+		BombTrigger trigger = Child(ui, "_bombTriggerCurtain").AddComponent<BombTrigger>();
+		Set(gameUI, "_bombTriggerCurtain", trigger);
+		Set(trigger, "_triggerButton", HudButton(trigger.gameObject, "_triggerButton", trigger, "OnButtonPushTrigger"));
+		trigger.gameObject.SetActive(false);
 	}
 
 	static EZUIButton HudButton(GameObject parent, string name, MonoBehaviour target, string method)
