@@ -34,6 +34,32 @@ public static partial class Scenes
 			});
 		}
 
+		// The board's obstacles with their scripts (Scenes makes plain sprite effects of them), and
+		// the cell's boss prefab: the ninja, its damage points on the six cells around it.
+		foreach (Type type in new[] { typeof(Egg), typeof(ChainMan), typeof(Jelly), typeof(ThiefWall), typeof(FoundThief), typeof(DamagePoint) })
+		{
+			Type part = type;
+			Runtime.RegisterPrefab("Board/" + part.Name, () => { GameObject go = new GameObject(part.Name); go.AddComponent<PackedSprite>(); go.AddComponent(part); return go; });
+		}
+		foreach (ThiefCategory category in new[] { ThiefCategory.ThiefA, ThiefCategory.ThiefB, ThiefCategory.ThiefC, ThiefCategory.ThiefD, ThiefCategory.ThiefE, ThiefCategory.ThiefF })
+		{
+			ThiefCategory kind = category;
+			Runtime.RegisterPrefab("Board/" + kind, () => { GameObject go = new GameObject(kind.ToString()); go.AddComponent<PackedSprite>(); go.AddComponent<Thief>()._category = kind; return go; });
+		}
+		Runtime.RegisterPrefab("Board/Ninja", () =>
+		{
+			Ninja boss = new GameObject("Ninja").AddComponent<Ninja>();
+			boss.category = BossCategory.Ninja;
+			Set(boss, "damagePoints", new[] { LPDirection.North, LPDirection.NorthWest, LPDirection.NorthEast, LPDirection.SouthWest, LPDirection.SouthEast, LPDirection.South });
+			return boss.gameObject;
+		});
+		Runtime.RegisterPrefab("Board/BaseHold", () =>
+		{
+			BaseHold cell = new GameObject("BaseHold").AddComponent<BaseHold>();
+			Set(cell, "_ninjaPrefab", Resources.Load("Board/Ninja"));
+			return cell.gameObject;
+		});
+
 		Runtime.RegisterPrefab("Prefabs/Popup/MissionPopup", () =>
 		{
 			MissionPopup popup = (MissionPopup)Popup(typeof(MissionPopup));
@@ -116,6 +142,14 @@ public static partial class Scenes
 		GameObject background = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Background/Bg_2"));
 		background.transform.parent = ui.transform;
 		Set(gameUI, "_background", background.GetComponent<Background>());
+		// The background's other mission counters (the block one comes with it), each with its labels.
+		foreach (string[] part in new[] { new[] { "MissionScore", "_score", "_destScore" }, new[] { "MissionChoco", "_count" }, new[] { "MissionBoss", "_bossHP" }, new[] { "MissionThief", "_remainThief" }, new[] { "MissionChainman", "_remainChainman" } })
+		{
+			GameObject go = Child(background, part[0]);
+			Component counter = go.AddComponent(typeof(Background).Assembly.GetType(part[0]));
+			for (int i = 1; i < part.Length; i++) Set(counter, part[i], Child(go, part[i]).AddComponent<SpriteText>());
+			Set(background.GetComponent<Background>(), "_m" + part[0].Substring(1), counter);
+		}
 		gameUI._pauseButton = HudButton(ui, "_pauseButton", gameUI, "OnButtonSetting");
 		gameUI._itemHammerButton = HudButton(ui, "_itemHammerButton", gameUI, "OnButtonItemA");
 		gameUI._itemRainbowButton = HudButton(ui, "_itemRainbowButton", gameUI, "OnButtonItemB");

@@ -57,4 +57,88 @@ public class PuzzleMissionTests
 			Assert.True(game.RunUntil(() => game.Shows("LevelResultPopup/_countScore \"" + score + "\""), 20f));
 		}
 	}
+
+	const string Y = "Yellow", B = "Brown", G = "Green", W = "White";
+
+	// A board as BoardTests plays it (columns 0 and 1, rows 1 to 5: Y Y B G W and G B Y W G, so
+	// swapping (0,3) and (1,3) lines up three yellows in column 0), with the mission given and
+	// more keys for some cells.
+	static Dictionary<string, object> Level(string condition, object mission, int turn, Dictionary<string, Dictionary<string, object>> cells)
+	{
+		string[][] columns = { new[] { Y, Y, B, G, W }, new[] { G, B, Y, W, G } };
+		List<object> baseHolds = new List<object>();
+		for (int x = 0; x < Stage.MAX_BASE_WIDTH; x++)
+			for (int y = 0; y < Stage.MAX_BASE_HEIDHT; y++)
+			{
+				Dictionary<string, object> cell = new Dictionary<string, object> { { "x", x }, { "y", y } };
+				if (x < 2 && y >= 1 && y <= 5)
+					cell["jewel"] = new Dictionary<string, object> { { "category", columns[x][y - 1] }, { "equipment", "None" } };
+				else
+					cell["state"] = "NotUsed";
+				Dictionary<string, object> more;
+				if (cells.TryGetValue(x + "," + y, out more))
+					foreach (KeyValuePair<string, object> kv in more) cell[kv.Key] = kv.Value;
+				baseHolds.Add(cell);
+			}
+		return new Dictionary<string, object>
+		{
+			{ "type", "Turn" }, { "turn", turn }, { "maxCategory", 5 }, { "misteryGrade", 1 },
+			{ "minBombTimer", 5 }, { "maxBombTimer", 8 }, { "bombRatio", 0 }, { "windmillRatio", 0 }, { "cupCakeRatio", 0 },
+			{ "clearCondition", new Dictionary<string, object> { { "scores", new List<object> { 50, 2000, 3000 } }, { "condition", condition }, { condition, mission } } },
+			{ "baseHolds", baseHolds },
+		};
+	}
+
+	static Stage PlayYellows(Dictionary<string, object> level)
+	{
+		Stage stage = BoardTests.LoadStage(level);
+		Assert.False(stage.cleared);
+		foreach (Jewel j in new[] { stage[0, 3], stage[1, 3] })
+		{
+			Vector3 at = Camera.main.WorldToScreenPoint(j.basehold.transform.position);
+			Input.MovePointer(at.x, at.y);
+			Input.SetButton(0, true);
+			Runtime.Frame();
+			Input.SetButton(0, false);
+			Runtime.Frame();
+		}
+		return stage;
+	}
+
+	static bool Run(Func<bool> done)
+	{
+		float end = Time.time + 10f;
+		do
+		{
+			Runtime.Run(0.02f);
+			if (done()) return true;
+		}
+		while (Time.time < end);
+		return false;
+	}
+
+	// The rules the missions of the board's obstacles rest on, played through the real board:
+	// jelly under the broken pieces goes; a match beside the boss's damage points hurts it (the
+	// damage is applied once the break is over); a goal score counts only on the last move.
+	[Fact]
+	public void TheBoardsObstaclesAndScoreReachTheirMissions()
+	{
+		Dictionary<string, object> jelly = new Dictionary<string, object> { { "state", "Normal" }, { "jelly", 1 } };
+		Stage stage = PlayYellows(Level("JellyClear", null, 20, new Dictionary<string, Dictionary<string, object>> { { "0,1", jelly }, { "0,2", jelly } }));
+		Assert.True(Run(() => stage.cleared));
+		Assert.Equal(0, BaseHold.jellyCount);
+
+		List<object> ninja = new List<object> { new Dictionary<string, object> { { "category", "Ninja" }, { "threshold", 1 } } };
+		Dictionary<string, object> boss = new Dictionary<string, object> { { "state", "Fixture" }, { "fixture", "Boss" }, { "boss", 1 }, { "category", "Ninja" } };
+		stage = PlayYellows(Level("BossClear", ninja, 20, new Dictionary<string, Dictionary<string, object>> { { "1,5", boss } }));
+		Assert.True(Run(() => stage.cleared));
+		Assert.Equal(0, Scoreboard.instance.GetMissionInfo((int)BossCategory.Ninja));
+
+		Dictionary<string, object> score = new Dictionary<string, object> { { "score", 50 } };
+		stage = PlayYellows(Level("GoalScore", score, 2, new Dictionary<string, Dictionary<string, object>>()));
+		Assert.True(Run(() => Scoreboard.instance.score >= 60 && StageControl.instance.turn == 1 && stage.inputEnabled));
+		Assert.False(stage.cleared);
+		stage = PlayYellows(Level("GoalScore", score, 1, new Dictionary<string, Dictionary<string, object>>()));
+		Assert.True(Run(() => stage.cleared));
+	}
 }
