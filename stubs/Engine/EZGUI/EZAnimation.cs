@@ -40,8 +40,14 @@ public abstract class EZAnimation
 		EZAnimator.Add(this);
 	}
 
-	// Ends the animation where it is, without its completion call.
-	public void Stop() { running = false; }
+	// Ends the animation where it is, with its completion call (a piece's shrink gives back the
+	// board's hold there when a new scale animation replaces it).
+	public void Stop()
+	{
+		if (!running) return;
+		running = false;
+		if (_onDone != null) _onDone(this);
+	}
 
 	// Advances by a frame's time; false once the animation has ended.
 	internal bool Step(float deltaTime)
