@@ -132,6 +132,9 @@ public class PuzzleItemTests
 	{
 		using (GameSession game = Play(3))
 		{
+			// The swap's cascade can now and then clear the whole mission, and the level's end
+			// spends the turns left: the mission is put out of reach.
+			Scoreboard.instance.SetMission(new List<object> { new Dictionary<string, object> { { "threshold", 999 }, { "category", "Yellow" } } });
 			Choose(game, "Hammer");
 			Assert.True(game.RunUntil(() => popups.isHammerPopupShown));
 			game.Do("tap " + Hud + "_itemHammerButton");
