@@ -43,6 +43,8 @@ public class PuzzleItemTests
 			g.server.data["RES_V130_BuyGameItemGoods"] = Json.Deserialize("{ \"nRuby\": 20, \"nItemType\": 5, \"nItemCount\": 1, \"nBuyItemCount\": 1 }");
 		}))
 		{
+			// Out of reach: the hit's cascade can now and then clear the mission and end the level.
+			Scoreboard.instance.SetMission(new List<object> { new Dictionary<string, object> { { "threshold", 999 }, { "category", "Yellow" } } });
 			Choose(game, "Hammer");
 			Assert.True(game.RunUntil(() => popups.isHammerPopupShown));
 			BaseHold cell = stage.CollectJewels().First().basehold;
