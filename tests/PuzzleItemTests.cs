@@ -43,8 +43,7 @@ public class PuzzleItemTests
 			g.server.data["RES_V130_BuyGameItemGoods"] = Json.Deserialize("{ \"nRuby\": 20, \"nItemType\": 5, \"nItemCount\": 1, \"nBuyItemCount\": 1 }");
 		}))
 		{
-			// Out of reach: the hit's cascade can now and then clear the mission and end the level.
-			Scoreboard.instance.SetMission(new List<object> { new Dictionary<string, object> { { "threshold", 999 }, { "category", "Yellow" } } });
+			OutOfReach();
 			Choose(game, "Hammer");
 			Assert.True(game.RunUntil(() => popups.isHammerPopupShown));
 			BaseHold cell = stage.CollectJewels().First().basehold;
@@ -134,9 +133,7 @@ public class PuzzleItemTests
 	{
 		using (GameSession game = Play(3))
 		{
-			// The swap's cascade can now and then clear the whole mission, and the level's end
-			// spends the turns left: the mission is put out of reach.
-			Scoreboard.instance.SetMission(new List<object> { new Dictionary<string, object> { { "threshold", 999 }, { "category", "Yellow" } } });
+			OutOfReach();
 			Choose(game, "Hammer");
 			Assert.True(game.RunUntil(() => popups.isHammerPopupShown));
 			game.Do("tap " + Hud + "_itemHammerButton");

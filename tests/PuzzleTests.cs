@@ -113,6 +113,13 @@ public class PuzzleTests
 		game.RunUntil(Settled, 15f);
 	}
 
+	// A move's cascade can now and then clear the level's whole mission and end the level: a test
+	// that needs the level to go on puts it out of reach.
+	internal static void OutOfReach()
+	{
+		Scoreboard.instance.SetMission(new List<object> { new Dictionary<string, object> { { "threshold", 999 }, { "category", "Yellow" } } });
+	}
+
 	internal static void MakeAMatch(GameSession game)
 	{
 		Drag(game, Swap(true));
@@ -212,6 +219,7 @@ public class PuzzleTests
 	{
 		using (GameSession game = Play(3, OneMove))
 		{
+			OutOfReach();
 			MakeAMatch(game);
 			Assert.True(game.RunUntil(() => game.Shows(ContinuePopup + "/_itemPrice \"9\"")));
 			Assert.True(game.Shows(ContinuePopup + "/_rubyCnt \"25\""));
@@ -241,6 +249,7 @@ public class PuzzleTests
 	{
 		using (GameSession game = Play(3, OneMove))
 		{
+			OutOfReach();
 			MakeAMatch(game);
 			Assert.True(game.RunUntil(() => game.Shows(ContinuePopup + "/_itemPrice \"9\"")));
 			game.Do("wait 1", "tap " + ContinuePopup + "/_buttonContinue", "tap UI_Popup/Dialog/YesNoStyle/Yes");
