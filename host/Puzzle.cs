@@ -35,7 +35,9 @@ public static partial class Scenes
 		}
 
 		// The board's obstacles with their scripts (Scenes makes plain sprite effects of them), and
-		// the cell's boss prefab: the ninja, its damage points on the six cells around it.
+		// the cell's boss prefab: the ninja, its damage points on the six cells around it. The chain
+		// man's stage and cell come with its Init (the prefab holds none).
+		Runtime.KeepEmpty(typeof(ChainMan), "_stage", "_basehold");
 		foreach (Type type in new[] { typeof(Egg), typeof(ChainMan), typeof(Jelly), typeof(ThiefWall), typeof(FoundThief), typeof(DamagePoint) })
 		{
 			Type part = type;

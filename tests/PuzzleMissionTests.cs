@@ -141,4 +141,24 @@ public class PuzzleMissionTests
 		stage = PlayYellows(Level("GoalScore", score, 1, new Dictionary<string, Dictionary<string, object>>()));
 		Assert.True(Run(() => stage.cleared));
 	}
+
+	// The chain man and the cake, played through the real board: a break beside the chain man
+	// takes its last layer and counts it off in the HUD; the cake falls with the column into the
+	// cake exit below it and counts as delivered.
+	[Fact]
+	public void TheChainManAndTheCakeReachTheirMissions()
+	{
+		Dictionary<string, object> chainMan = new Dictionary<string, object> { { "state", "Fixture" }, { "fixture", "ChainMan" }, { "chainMan", 4 }, { "durability", 1 } };
+		Dictionary<string, object> total = new Dictionary<string, object> { { "total", 1 } };
+		Stage stage = PlayYellows(Level("ChainmanClear", total, 20, new Dictionary<string, Dictionary<string, object>> { { "0,4", chainMan } }));
+		Assert.True(Run(() => stage.cleared));
+		Assert.False(stage.GetBaseHold(0, 4).ContainObject(Fly.Indexer.ChainMan));
+		Assert.Contains(Player.Screen(), line => line.Contains("MissionChainman/_remainChainman \"0\""));
+
+		Dictionary<string, object> cake = new Dictionary<string, object> { { "jewel", new Dictionary<string, object> { { "category", G }, { "equipment", "CupCake1" } } } };
+		List<object> cakes = new List<object> { new Dictionary<string, object> { { "category", "CupCake1" }, { "threshold", 1 } } };
+		stage = PlayYellows(Level("CakeMove", cakes, 20, new Dictionary<string, Dictionary<string, object>> { { "0,4", cake }, { "0,0", new Dictionary<string, object> { { "state", "CakeExit" } } } }));
+		Assert.True(Run(() => stage.cleared));
+		Assert.Equal(0, Jewel.cupCakeCountA);
+	}
 }
