@@ -53,8 +53,8 @@ public class PuzzleMissionTests
 			Assert.Equal((uint)Scoreboard.instance.score, sent.score);
 			Assert.Equal(Math.Max(1, (int)Scoreboard.instance.grade), (int)sent.medal);
 			Assert.Equal(3u, sent.levelId);
-			// The popup counts its score up to the level's.
-			Assert.True(game.RunUntil(() => game.Shows("LevelResultPopup/_countScore \"" + score + "\""), 20f));
+			// The popup counts its score up to the level's (with what hypers left on the board add once it is cleared).
+			Assert.True(game.RunUntil(() => game.Shows("LevelResultPopup/_countScore \"" + Scoreboard.instance.score.ToString("n0") + "\""), 20f));
 		}
 	}
 
