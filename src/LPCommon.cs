@@ -137,9 +137,51 @@ public class LPCommon : MonoBehaviour
 	public bool lineLogin;
 	public DateTime _loginTime;
 
-	public int ruby;
-	public int friendCoin;
-	public int ship;
+	private int _ruby;
+	private int _friendCoin;
+	private int _ship;
+
+	/// <summary>
+	/// The balances; each change shows on the lobby's top bar and in an open gacha popup.
+	/// </summary>
+	public int ruby
+	{
+		get { return _ruby; }
+		set
+		{
+			_ruby = value;
+			if (LobbyUIControl.instance == null) return;
+			LobbyUIControl.instance._ruby.text = value.ToString();
+			if (LobbyUIControl.instance._popupMgr.isMinimonGachaPopupShown)
+				LobbyUIControl.instance._popupMgr.minimonGachaPopup.strRuby = value.ToString();
+		}
+	}
+
+	public int friendCoin
+	{
+		get { return _friendCoin; }
+		set
+		{
+			int before = _friendCoin;
+			_friendCoin = value;
+			if (LobbyUIControl.instance == null) return;
+			foreach (Counter counter in LobbyUIControl.instance._friendCoin)
+				counter.Count(before, value, 0.5f);
+			if (LobbyUIControl.instance._popupMgr.isMinimonGachaPopupShown)
+				LobbyUIControl.instance._popupMgr.minimonGachaPopup.strCoin = value.ToString();
+		}
+	}
+
+	public int ship
+	{
+		get { return _ship; }
+		set
+		{
+			_ship = value;
+			if (LobbyUIControl.instance)
+				LobbyUIControl.instance._ship.text = value.ToString();
+		}
+	}
 	public int mailCount;
 	public bool isCouponEnable;
 	public bool isCollaborationEnabled;

@@ -252,6 +252,25 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void TheTopBarAndTheGachaPopupShowTheBalancesAsTheyChange()
+	{
+		using (GameSession game = new GameSession("English"))
+		{
+			game.EnterLobby();
+			Assert.True(game.RunUntil(() => Shown("UI_Popup/_friendCoin0") == "150"));
+			Assert.Equal("25", Shown("UI_Popup/_ruby"));
+
+			// A friend-coin draw of 100 leaves 50, on the popup and on the top bar.
+			game.Do("tap UI_Popup OnButtonGachaClicked");
+			string gacha = "UI_Popup/_anchor/MinimonGachaPopup";
+			Assert.True(game.RunUntil(() => game.Shows(gacha + "/_labelCoinCost \"X100\"")));
+			game.Do("tap " + gacha + " OnButtonFriendCoin");
+			Assert.True(game.RunUntil(() => Shown(gacha + "/_labelCoin") == "50"));
+			Assert.True(game.RunUntil(() => Shown("UI_Popup/_friendCoin7") == "50"));
+		}
+	}
+
+	[Fact]
 	public void TheStartUpChainShowsTheNoticeThenEventInfoThenTheDailyPopupOncePerDay()
 	{
 		using (GameSession game = new GameSession("English"))
