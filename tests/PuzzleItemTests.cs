@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MiniJSON;
 using Xunit;
 using static PuzzleTests;
 
@@ -36,12 +35,7 @@ public class PuzzleItemTests
 	[Fact]
 	public void TheHammerBreaksTheTouchedPieceAndOneIsBoughtWhenNoneIsLeft()
 	{
-		using (GameSession game = Play(3, g =>
-		{
-			Count(g, 5, 1);
-			g.server.data["RES_V130_GetGameGoodsListByItemType"] = Json.Deserialize("{ \"goods\": [ { \"no\": 501, \"price\": 5, \"count\": 1 } ] }");
-			g.server.data["RES_V130_BuyGameItemGoods"] = Json.Deserialize("{ \"nRuby\": 20, \"nItemType\": 5, \"nItemCount\": 1, \"nBuyItemCount\": 1 }");
-		}))
+		using (GameSession game = Play(3, g => Count(g, 5, 1)))
 		{
 			OutOfReach();
 			Choose(game, "Hammer");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using MiniJSON;
 
 // Puzzle play (C10, C11): level 1's tutorial, and the share from the ranking popup after a clear.
 public class PuzzleShareTests
@@ -83,13 +82,6 @@ public class PuzzleShareTests
 		}))
 		{
 			PuzzleTests.Answer(game, "RES_V180_LevelStart")["turnCount"] = 1;
-			Dictionary<string, object> result = PuzzleTests.Answer(game, "RES_V250_PlayLevelResult");
-			result["isRankingChange"] = true;
-			result["oPlayRanking"] = Json.Deserialize("{ \"rank\": 2, \"score\": 500, \"otherUserMid\": \"" + Brown + "\", \"otherUserRank\": 3, \"otherUserScore\": 300 }");
-			result["isLevelOvertaking"] = true;
-			result["oLevelOvertaking"] = Json.Deserialize("{ \"friendMidList\": [ \"u00000000000000000000000000cony\", \"" + Brown + "\" ] }");
-			result["oRankingRewardInfo"] = Json.Deserialize("{ \"nRewardAmount\": 5 }");
-			PuzzleTests.Answer(game, "RES_ShareRankingReward")["nFriendsCoin"] = 160;
 			game.EnterLobby();
 			PuzzleTests.Open(game, 1);
 			game.Do("tap " + PuzzleTests.LevelStartPopup + "/Play");

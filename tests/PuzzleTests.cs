@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using MiniJSON;
 using UnityEngine;
 using Xunit;
 
@@ -66,12 +65,10 @@ public class PuzzleTests
 		return (Dictionary<string, object>)values;
 	}
 
-	// One move to play, and five more moves on sale for 9 rubies.
+	// One move to play (the server's data puts five more moves on sale for 9 rubies).
 	internal static void OneMove(GameSession game)
 	{
 		Answer(game, "RES_V180_LevelStart")["turnCount"] = 1;
-		game.server.data["RES_V130_GetGameGoodsListByItemType"] = Json.Deserialize("{ \"goods\": [ { \"no\": 801, \"price\": 9, \"count\": 1 } ] }");
-		game.server.data["RES_V130_BuyGameItemGoods"] = Json.Deserialize("{ \"nRuby\": 16, \"nItemType\": 8, \"nItemCount\": 1, \"nBuyItemCount\": 1 }");
 	}
 
 	internal static Stage stage { get { return StageControl.instance._stage; } }

@@ -246,12 +246,12 @@ public class ShopTests
 			Assert.True(game.Shows(popup + "/_rubyCnt \"25\""));
 			game.Do("tap " + popup + " OnPurchaseItemClicked", "tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.True(Waits(game, Dialog + string.Format(Localization.Get("lobby_fill_up_item"), Localization.Get("lobby_item_rainbow_ball"), 1)));
-			Assert.Equal(2u, LPGameData.instance._dicInventory[3].nRemainCount);
+			Assert.Equal(1u, LPGameData.instance._dicInventory[3].nRemainCount);
 			Assert.Equal(20, LPCommon.instance.ruby);
 			// Its OK equips the ball bought and closes the purchase.
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isPurchaseItemPopupShown));
-			Assert.True(game.Shows(start + "/_InventoryCnt1 \"2\""));
+			Assert.True(game.Shows(start + "/_InventoryCnt1 \"1\""));
 			Assert.True(LobbyUIControl.instance._popupMgr.levelStartPopup._itemToggle[1].value);
 		}
 	}

@@ -1,7 +1,7 @@
 // Stand-in for the game server. It answers each request with the response of the same name: the
 // request's fields copied into same-named response fields, the rest from the data folder
-// (data/*.json, a later file adding to an earlier file's answers), plus any notices the data lists;
-// it has no game rules. It also serves the data packs, built from the
+// (data/*.json, a later file adding to an earlier file's answers; values may be given per value of
+// a request field), plus any notices the data lists; it has no game rules. It also serves the data packs, built from the
 // pack sources that ship in src/Packs, and plain files (profile pictures) from src/Packs/www.
 using System;
 using System.Collections;
@@ -33,11 +33,15 @@ public class GameServer
 	// Each request received, as loaded.
 	public readonly List<IMessage> requests = new List<IMessage>();
 
-	// The data is every .json file of the data folder, one object of response types each.
+	// The data is every .json file of the data folder, one object of response types each, then the
+	// files of the extra folder beside it that the setting GAME_SERVER_EXTRA names (comma-separated,
+	// without .json).
 	public GameServer(int port, string dataFolder, string packs)
 	{
 		data = new Dictionary<string, object>();
-		foreach (string file in Directory.GetFiles(dataFolder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
+		IEnumerable<string> extras = StandIns.Settings.Get("SERVER_EXTRA", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+			.Select(name => Path.Combine(dataFolder, "..", "extra", name.Trim() + ".json"));
+		foreach (string file in Directory.GetFiles(dataFolder, "*.json").OrderBy(f => f, StringComparer.Ordinal).Concat(extras))
 			foreach (KeyValuePair<string, object> pair in (Dictionary<string, object>)Json.Deserialize(System.IO.File.ReadAllText(file)))
 				data[pair.Key] = data.ContainsKey(pair.Key) ? Merge(data[pair.Key], pair.Value) : pair.Value;
 		_packs = packs;
@@ -51,16 +55,35 @@ public class GameServer
 		_listener.Prefixes.Add(_address + "/");
 	}
 
-	// A later file's answer of a response type adds its values to the earlier file's, and its notices
-	// after the earlier ones.
+	// A later file's answer of a response type adds its values to the earlier file's (object by
+	// object), and its notices after the earlier ones.
 	static object Merge(object earlier, object later)
 	{
 		Dictionary<string, object> first = earlier as Dictionary<string, object>, second = later as Dictionary<string, object>;
 		if (first == null || second == null) return later;
 		Dictionary<string, object> merged = new Dictionary<string, object>(first);
 		foreach (KeyValuePair<string, object> pair in second)
-			merged[pair.Key] = pair.Key == "notify" && first.ContainsKey("notify") ? ((List<object>)first["notify"]).Concat((List<object>)pair.Value).ToList() : pair.Value;
+			merged[pair.Key] = !first.ContainsKey(pair.Key) ? pair.Value
+				: pair.Key == "notify" ? ((List<object>)first["notify"]).Concat((List<object>)pair.Value).ToList() : Merge(first[pair.Key], pair.Value);
 		return merged;
+	}
+
+	// The values for this request: an answer's "when": { field: { value: {...} } } adds the values
+	// (and notices) given for the value that the request's field holds ("True"/"False" for flags).
+	static Dictionary<string, object> For(IMessage req, Dictionary<string, object> values)
+	{
+		object when;
+		if (values == null || !values.TryGetValue("when", out when)) return values;
+		Dictionary<string, object> chosen = new Dictionary<string, object>(values);
+		chosen.Remove("when");
+		foreach (KeyValuePair<string, object> field in (Dictionary<string, object>)when)
+		{
+			FieldInfo f = req.GetType().GetField(field.Key, BindingFlags.Instance | BindingFlags.Public);
+			object answer;
+			if (f != null && ((Dictionary<string, object>)field.Value).TryGetValue(Convert.ToString(f.GetValue(req), System.Globalization.CultureInfo.InvariantCulture), out answer))
+				chosen = (Dictionary<string, object>)Merge(chosen, For(req, (Dictionary<string, object>)answer));
+		}
+		return chosen;
 	}
 
 	public void Start()
@@ -125,7 +148,7 @@ public class GameServer
 		{
 			IMessage res = (IMessage)Activator.CreateInstance(resType);
 			Copy(req, res);
-			Dictionary<string, object> values = Values(resType.Name);
+			Dictionary<string, object> values = For(req, Values(resType.Name));
 			if (values != null) Fill(res, values);
 			answers.Add(Convert.ToBase64String(Save(res)));
 			object notices;
