@@ -353,7 +353,6 @@ public class EventsTests
 	{
 		using (GameSession game = new GameSession("English"))
 		{
-			Answer(game, "RES_V200_WeeklyMissionStatus", Msg("notify", Notices(Msg("type", "RES_V200_WeeklyMissionRewardNotify", "isAllComplete", false, "rewardType", 2L, "rewardAmount", 1L))));
 			game.EnterLobby();
 			game.Do("tap UI_Popup OnMissionButtonClicked");
 			Assert.True(game.RunUntil(() => Open("WeeklyMissionPopup")));
