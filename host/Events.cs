@@ -63,6 +63,16 @@ public static partial class Scenes
 			TreasureLevelResultPopup result = c as TreasureLevelResultPopup;
 			if (result != null)
 				result._rankingListItem = Item("Popup/LevelRankingListItem", typeof(LevelRankingListItem));
+			// The event info's hide-for-today toggle, whose change it hears.
+			EventInfoPopup info = c as EventInfoPopup;
+			if (info != null)
+			{
+				GameObject expose = Child(info.gameObject, "_exposeCheck");
+				expose.AddComponent<BoxCollider>();
+				UIToggle toggle = expose.AddComponent<UIToggle>();
+				toggle.onChange.Add(new EventDelegate(info, "SelectExposeButton"));
+				Set(info, "_exposeCheck", toggle);
+			}
 		}
 
 		NewLobbyControl lobby = c as NewLobbyControl;
