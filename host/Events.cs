@@ -73,6 +73,9 @@ public static partial class Scenes
 				toggle.onChange.Add(new EventDelegate(info, "SelectExposeButton"));
 				Set(info, "_exposeCheck", toggle);
 			}
+			// The login bonus popup closes with its scale effect (its OK waits for that when the attendance follows).
+			LoginEventPopup login = c as LoginEventPopup;
+			if (login != null) login._scaleEff = true;
 		}
 
 		NewLobbyControl lobby = c as NewLobbyControl;

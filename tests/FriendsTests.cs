@@ -199,8 +199,8 @@ public class FriendsTests
 			// It opens on the messages: a friend's request, the game team's gifts, an event's reward.
 			Assert.True(game.Shows("MessagePopup/_giftCount \"2\""));
 			Assert.True(game.Shows("MessagePopup/_messageCount \"4\""));
-			Assert.True(game.Shows("MessagePopup/_treasureCount \"0\""));
-			Assert.True(game.Shows("UI_Popup/_mailCnt0 \"6\""));
+			Assert.True(game.Shows("MessagePopup/_treasureCount \"1\""));
+			Assert.True(game.Shows("UI_Popup/_mailCnt0 \"7\""));
 			Assert.Equal(new[] { "Brown says", "", "", "" }, MailRows().Select(m => m._nick.text));
 			Assert.Equal(new[] { "[B57119]Asks you for a heart.", "[B57119]A gift from the game team: Ruby x10",
 				"[B57119]A gift from the game team: Sticker x1", "[B57119]Wake-up call reward: Friend coin x20" }, MailRows().Select(m => m._message.text));
