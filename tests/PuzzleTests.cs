@@ -154,22 +154,30 @@ public class PuzzleTests
 		}
 	}
 
-	const string SkillPack = "text.mul/AssetBundles/TextData/LPTextFiles.prefab/_textFiles/textdata_skill.txt";
-
 	// C2, C6: the items chosen in the start popup are charged with the heart and go on the board
-	// after the mission popup, then the free item is offered; the equipped minimon's skill (every
-	// second turn, three more turns) charges as turns pass and then goes off.
+	// after the mission popup, then level 2's free item is offered; Pebble, drawn for rubies and
+	// equipped from the minimon list, has a skill (every second move, three more moves) that
+	// charges as moves pass and then goes off.
 	[Fact]
 	public void TheItemsTakenTheFreeItemAndTheMinimonSkillGoOnTheBoard()
 	{
-		using (GameSession game = WithPacks(new Dictionary<string, Func<string, string>>
+		using (GameSession game = new GameSession("English"))
 		{
-			{ SkillPack, text => text.Replace("\"201\":", "\"1301\": { \"M_Skill_Type\": 13, \"M_Skill_Time\": 0, \"M_Skill_Value\": 3, \"M_Skill_Pid\": 0, \"M_Skill_Aid\": 1, \"M_Skill_Oid\": 0, \"M_Skill_Goal_Blk\": 0, \"M_Skill_Goal_Fix\": 0, \"M_Skill_Goal_Cnt\": 2 }, \"201\":").Replace("101,201", "101,1301") },
-		}))
-		{
-			Answer(game, "RES_V180_LevelStart")["itemTypeId"] = (int)AddMove;
+			const string gacha = "UI_Popup/_anchor/MinimonGachaPopup", list = "UI_Popup/_anchor/MinimonListPopup";
 			game.EnterLobby();
-			Open(game, 3);
+			game.Do("tap UI_Popup OnButtonGachaClicked");
+			Assert.True(game.RunUntil(() => game.Shows(gacha + "/_labelSingleRubyCost \"X10\"")));
+			game.Do("tap " + gacha + " OnButtonSingleRuby");
+			Assert.True(game.RunUntil(() => game.Shows(gacha + "/_labelNames0 \"Pebble\"")));
+			game.Do("tap " + gacha + " OnClosePopupButtonClicked", "tap " + gacha + " OnClosePopupButtonClicked", "tap UI_Popup OnMinimonButtonClicked");
+			Assert.True(game.RunUntil(() => game.Shows(list + "/Minimons/MinimonListItem/_labelName \"Pebble\"")));
+			game.Do("tap " + list + "/Minimons/MinimonListItem");
+			Assert.True(game.RunUntil(() => game.Shows("MinimonMoreDetailPopup/_labelEquipButton")));
+			game.Do("tap UI_Popup/_anchor/MinimonMoreDetailPopup OnButtonEquipClicked");
+			Assert.True(game.RunUntil(() => LPGameData.instance.GetMinimon(5).bEquip && Player.Find("UI_Popup/_anchor/MinimonMoreDetailPopup") == null));
+			game.Do("tap " + list + " OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => Player.Find(list) == null));
+			Open(game, 2);
 			game.Do("tap " + LevelStartPopup + "/Item0", "tap " + LevelStartPopup + "/Item1", "tap " + LevelStartPopup + "/Play");
 
 			Assert.True(game.RunUntil(() => game.Shows("MissionPopup/")));
@@ -179,12 +187,12 @@ public class PuzzleTests
 			Assert.Equal(new ushort[] { AddMove, Rainbow }, LPCommon.instance.startGameInfo.lstEquipItems);
 			Assert.Single(stage.CollectJewels(), j => j.hyperCategory == HyperCategory.I);
 			game.Do("tap UI_Popup/_anchor/FreeEquipmentPopup/_button");
-			Assert.True(game.RunUntil(() => Playing() && StageControl.instance.turn == 26));
+			Assert.True(game.RunUntil(() => Playing() && StageControl.instance.turn == 36));
 
 			MakeAMatch(game);
-			Assert.Equal(25, StageControl.instance.turn);
+			Assert.Equal(35, StageControl.instance.turn);
 			MakeAMatch(game);
-			Assert.True(game.RunUntil(() => StageControl.instance.turn == 27, 5f));
+			Assert.True(game.RunUntil(() => StageControl.instance.turn == 37, 5f));
 		}
 	}
 
