@@ -799,6 +799,8 @@ public class LPCommon : MonoBehaviour
 
 		_loginTime = DateTime.UtcNow.AddHours(9);
 
+		// The lobby's master data reads the downloaded texts, so they are in the table first.
+		LPLocalization.UpdateTextAsset();
 		if (Intro.instance)
 			Intro.instance.LoadLobbyScene();
 	}

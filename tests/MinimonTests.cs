@@ -109,6 +109,8 @@ public class MinimonTests
 			game.Do("tap UI_Popup OnMinimonButtonClicked");
 			string list = Popups + "MinimonListPopup";
 			Assert.True(game.RunUntil(() => game.Shows(list + "/_labelName \"Sprout\"")));
+			// Its skills are told in the downloaded texts.
+			Assert.True(game.Shows(list + "/_labelBonus \"[250D01]Score [693401]Score +5%\""));
 
 			// Pebble's row opens its detail, whose button equips it in Sprout's place.
 			UICamera.Tap(Rows(list + "/Minimons")[0]);
