@@ -182,6 +182,7 @@ public class LPCommon : MonoBehaviour
 				LobbyUIControl.instance._ship.text = value.ToString();
 		}
 	}
+
 	public int mailCount;
 	public bool isCouponEnable;
 	public bool isCollaborationEnabled;

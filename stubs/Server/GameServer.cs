@@ -1,8 +1,9 @@
 // Stand-in for the game server. It answers each request with the response of the same name: the
 // request's fields copied into same-named response fields, the rest from the data folder
 // (data/*.json, a later file adding to an earlier file's answers; values may be given per value of
-// a request field), plus any notices the data lists; it has no game rules. It also serves the data packs, built from the
-// pack sources that ship in src/Packs, and plain files (profile pictures) from src/Packs/www.
+// a request field), plus any notices the data lists; it has no game rules. It also serves the data
+// packs, built from the pack sources that ship in src/Packs, and plain files (profile pictures) from
+// src/Packs/www.
 using System;
 using System.Collections;
 using System.Collections.Generic;
