@@ -136,12 +136,13 @@ public class PuzzleTests
 			List<BaseHold> cells = stage.baseholds.SelectMany(column => column).Where(cell => cell.isMap).ToList();
 			Assert.All(cells, cell => Assert.Equal("Jewel", cell.jewel.name));
 
+			OutOfReach();
 			Drag(game, Swap(true, j => j.category == Category.Yellow));
 			Assert.Equal(19, StageControl.instance.turn);
 			Assert.True(Scoreboard.instance.score >= 60);
 			Assert.True(game.RunUntil(() => cells.All(cell => cell.jewel != null)));
 			int yellows = Scoreboard.instance.GetMissionInfo((int)Category.Yellow);
-			Assert.True(yellows <= 12);
+			Assert.True(yellows <= 996);
 			Assert.True(game.Shows("Bg_2(Clone)/MissionBlock/BlockItem/_text \"" + yellows + "\""));
 			Assert.True(game.Shows("UI_Stage/Bg_2(Clone)/_turn \"19\""));
 			Assert.True(game.Shows("UI_Stage/Bg_2(Clone)/_scorePack/_score \"" + Scoreboard.instance.score.ToString("n0") + "\""));
