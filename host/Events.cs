@@ -76,6 +76,13 @@ public static partial class Scenes
 			// The login bonus popup closes with its scale effect (its OK waits for that when the attendance follows).
 			LoginEventPopup login = c as LoginEventPopup;
 			if (login != null) login._scaleEff = true;
+			// The review popup's right label sits on its button.
+			ReviewPopup review = c as ReviewPopup;
+			if (review != null)
+			{
+				review._rightButton = Child(review.gameObject, "_rightButton").AddComponent<UIButton>();
+				review._rightLabel = Child(review._rightButton.gameObject, "_rightLabel").AddComponent<UILabel>();
+			}
 		}
 
 		NewLobbyControl lobby = c as NewLobbyControl;

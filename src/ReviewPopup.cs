@@ -37,6 +37,7 @@ public class ReviewPopup : LPCommonPopup
 		
 
 		_reviewEventId = msg.reviewEventId;
+		_rightButton.gameObject.SetActive(true);
 		process = 0;
     }
 
@@ -89,9 +90,18 @@ public class ReviewPopup : LPCommonPopup
         Application.OpenURL("http://review.example/app");
     }
     
+    /// <summary>
+    /// Shows the review's reward at step 2, whose left button closes; the right button hides until
+    /// the next review.
+    /// </summary>
     public void ShowRewardPopup(int type, int amount)
     {
+		gameObject.SetActive(true);
+		gameObject.transform.localPosition = Vector3.zero;
 
+		process = 2;
+		_descLabel.text = string.Format(Localization.Get("lb_admin_reward"), LPGameData.instance.GetRewardName((uint)type), amount);
+		_rightButton.gameObject.SetActive(false);
     }
 	#endregion
 	

@@ -584,13 +584,14 @@ public class EventsTests
 	{
 		using (GameSession game = new GameSession("English"))
 		{
-			// A reward the server failed to give says so; a given one opens the review popup.
+			// A reward the server failed to give says so; a given one shows in the review popup.
 			Answer(game, "RES_V210_LobbyInfo", Msg("notify", Notices(
 				Msg("type", "RES_StoreReviewFinishReward", "resultCode", 1L),
 				Msg("type", "RES_StoreReviewFinishReward", "resultCode", 0L, "rewardType", 1L, "amount", 3L))));
 			game.EnterLobby();
 			Assert.Equal(Localization.Get("lobby_request_fail"), Dialog);
 			Assert.True(game.RunUntil(() => Open("ReviewPopup")));
+			Assert.Equal("You got Ruby x3.", Text(Popups + "ReviewPopup/_descLabel"));
 		}
 	}
 }

@@ -170,6 +170,7 @@ public class PuzzleTests
 			Assert.True(game.RunUntil(() => game.Shows(gacha + "/_labelSingleRubyCost \"X10\"")));
 			game.Do("tap " + gacha + " OnButtonSingleRuby");
 			Assert.True(game.RunUntil(() => game.Shows(gacha + "/_labelNames0 \"Pebble\"")));
+			Assert.True(game.Shows(gacha + "/_labelSkillDescs0 \"Gives Moves +3 every 2 moves\""));
 			game.Do("tap " + gacha + " OnClosePopupButtonClicked", "tap " + gacha + " OnClosePopupButtonClicked", "tap UI_Popup OnMinimonButtonClicked");
 			Assert.True(game.RunUntil(() => game.Shows(list + "/Minimons/MinimonListItem/_labelName \"Pebble\"")));
 			game.Do("tap " + list + "/Minimons/MinimonListItem");
