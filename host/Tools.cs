@@ -1,6 +1,7 @@
 // The tool scenes: the level tool (with the skill tool, a screen of its scene), the chapter layout
 // tool and the text tool, and the rows of their lists.
 using System;
+using System.IO;
 using UnityEngine;
 
 public static partial class Scenes
@@ -16,6 +17,7 @@ public static partial class Scenes
 		// cards take their roads, buttons and gates from the lobby's pool).
 		Runtime.RegisterScene("NewStageLevelTool", () =>
 		{
+			ToolFolder();
 			Runtime.LoadScene("Common");
 			Runtime.LoadScene("NewLobby");
 			GameObject go = Child(UiRoot("UI_StageTool"), "NewStageLevelTool");
@@ -34,6 +36,7 @@ public static partial class Scenes
 		// The text tool shows a key's text in the language each toggle loads.
 		Runtime.RegisterScene("TextTool", () =>
 		{
+			ToolFolder();
 			GameObject ui = UiRoot("UI_TextTool");
 			GameObject go = Child(ui, "TextTool");
 			TextTool tool = go.AddComponent<TextTool>();
@@ -115,6 +118,7 @@ public static partial class Scenes
 	// that its play test runs on, the level tool and the skill tool.
 	static void MapTools()
 	{
+		ToolFolder();
 		Runtime.LoadScene("Common");
 		// The board's background, as a level names it: the stage scene's interface takes it up.
 		GameObject background = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Background/Bg_2"));
@@ -205,6 +209,37 @@ public static partial class Scenes
 		skill._goTextBox = Child(skills, "TextBox");
 		skill._dragPanelForParameter = List(skill._goTextBox, "Parameters", "Prefabs/Tool/SkillParameterItem", typeof(SkillParameterItem));
 		Button(skill._goTextBox, "Close", skill, "OnCloseButtonClicked");
+	}
+
+	// The tools work in the data folder, as in a level designer's project folder: what ships with the
+	// game goes there where it is not yet (the text tables, the chapter layout, and the levels with the
+	// level tool's version index of each mode, every level counted as changed, when MapData is not there).
+	static void ToolFolder()
+	{
+		Environment.CurrentDirectory = StandIns.Settings.DataFolder = Path.GetFullPath(StandIns.Settings.DataFolder);
+		string packs = StandIns.Settings.Get("PACKS", Path.Combine(AppContext.BaseDirectory, "Packs"));
+		Copy(Path.Combine(packs, "text.mul/AssetBundles/TextData/LPTextFiles.prefab/_textFiles"), ".");
+		Copy(Path.Combine(StandIns.Settings.ResourcesFolder, "StageData"), "Assets/Resources/StageData");
+		if (Directory.Exists("MapData")) return;
+		Copy(Path.Combine(packs, "map.mul/AssetBundles/MapData/LPMapFiles.prefab/_maps"), "MapData");
+		foreach (string mode in new[] { "Map", "Bonus", "Event", "Treasure" })
+		{
+			string prefix = "MapData/mapdata_" + (mode == "Map" ? "" : mode.ToLower() + "_");
+			int count = 0;
+			while (File.Exists(prefix + (count + 1) + ".txt")) count++;
+			if (count == 0) continue;
+			byte[] index = new byte[4 + 4 * count];
+			BitConverter.GetBytes(count).CopyTo(index, 0);
+			File.WriteAllBytes("MapData/" + mode + "Info.bytes", index);
+		}
+	}
+
+	// Copies the files of a folder that the other does not hold yet.
+	static void Copy(string from, string to)
+	{
+		Directory.CreateDirectory(to);
+		foreach (string file in Directory.GetFiles(from))
+			if (!File.Exists(Path.Combine(to, Path.GetFileName(file)))) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
 	}
 
 	// An input field whose submit the editor wired to a method of a script.

@@ -5,35 +5,18 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-// The tools (I1-I5), each started as its own scene. Their user runs them in a working folder with
-// the shipped levels (MapData/), text tables and the game's Assets/Resources; here the data folder.
+// The tools (I1-I5), each started as its own scene. The host starts them in the data folder, as in
+// a level designer's project folder, with the shipped levels (MapData/), text tables and chapter layout.
 public class ToolTests : IDisposable
 {
-	static readonly string Packs = Path.Combine(AppContext.BaseDirectory, "Packs");
-	static readonly string Maps = Path.Combine(Packs, "map.mul", "AssetBundles", "MapData", "LPMapFiles.prefab", "_maps");
-	static readonly string Texts = Path.Combine(Packs, "text.mul", "AssetBundles", "TextData", "LPTextFiles.prefab", "_textFiles");
-
 	readonly string _before = Environment.CurrentDirectory;
 
 	public void Dispose() { Environment.CurrentDirectory = _before; }
 
-	// The working folder: the text tables, the levels with the version index the level tool keeps
-	// beside them (every level counted as changed), and the chapter layout in Assets/Resources.
 	static GameSession Start(string tool)
 	{
 		GameSession game = new GameSession("English", tool);
-		Environment.CurrentDirectory = StandIns.Settings.DataFolder;
-		foreach (string file in Directory.GetFiles(Texts)) File.Copy(file, Path.GetFileName(file));
-		Directory.CreateDirectory("MapData");
-		foreach (string file in Directory.GetFiles(Maps)) File.Copy(file, Path.Combine("MapData", Path.GetFileName(file)));
-		int count = Directory.GetFiles("MapData", "mapdata_*.txt").Length - Directory.GetFiles("MapData", "mapdata_*_*.txt").Length;
-		using (BinaryWriter index = new BinaryWriter(File.Create("MapData/MapInfo.bytes")))
-		{
-			index.Write(count);
-			for (int i = 0; i < count; i++) index.Write(0);
-		}
-		Directory.CreateDirectory("Assets/Resources/StageData");
-		File.Copy(Path.Combine(StandIns.Settings.ResourcesFolder, "StageData", "StageInfo.bytes"), "Assets/Resources/StageData/StageInfo.bytes");
+		Assert.Equal(StandIns.Settings.DataFolder, Environment.CurrentDirectory);
 		game.Do("wait 0.1");
 		return game;
 	}
