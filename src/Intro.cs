@@ -290,6 +290,8 @@ public class Intro : MonoBehaviour
 	
 	public IEnumerator StartLoad()
 	{
+		// The texts of the dialogs that can come before the text pack (the game's own small table).
+		LPLocalization.UpdateTextAsset();
 		// 임의로 _loadingState를 변경시키는 경우가 있기에 StartLoad에서는 이렇게 VERIFYING으로 한번더 세팅함
 		LPCommon.loadingState = LOADING_STATE.VERIFYING;
 		LPCommon._loadingScene = true;

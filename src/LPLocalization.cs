@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-// Feeds the text table of the text pack to Localization in the player's language.
+// Feeds the text table of the text pack (before it, the game's own small one) to Localization in the player's language.
 public static class LPLocalization
 {
 	private const string TEXT_TABLE = "localization";
@@ -56,7 +56,8 @@ public static class LPLocalization
 
 	/// <summary>
 	/// A text of the text pack by name; without a loaded pack (the tools), NAME.txt in the working
-	/// folder, where the tools keep their files. Null when neither exists.
+	/// folder, where the tools keep their files; else the game's own resources (the texts shown
+	/// before the pack is in). Null when none exists.
 	/// </summary>
 	public static string LoadText(string name)
 	{
@@ -64,7 +65,10 @@ public static class LPLocalization
 		if (asset != null)
 			return asset.text;
 
-		return File.Exists(name + ".txt") ? File.ReadAllText(name + ".txt") : null;
+		if (File.Exists(name + ".txt"))
+			return File.ReadAllText(name + ".txt");
+		asset = Resources.Load(name) as TextAsset;
+		return asset != null ? asset.text : null;
 	}
 
 	private static SystemLanguage ReadLanguage()

@@ -19,6 +19,8 @@ public class GameSession : IDisposable
 	public GameSession(string language = null, string firstScene = Scenes.First)
 	{
 		Runtime.Reset();
+		// No text table yet, as in a program just started.
+		Localization.Set("", null);
 		LGUnity.LGUnityPlugin.Reset();
 		StandIns.Settings.DataFolder = _folder;
 		PlayerPrefs.Reload();

@@ -121,6 +121,8 @@ public class StartTests
 			game.server.data["RES_V120_UserVerify"] = new Dictionary<string, object> { { "nErrCode", -1L } };
 			game.Login();
 			Assert.True(game.RunUntil(() => game.Shows("UI_Popup/Dialog/_message \"" + Localization.Get("cm_error_login_fail"))));
+			// Before the text pack, the game's own table tells the text, not its key.
+			Assert.NotEqual("cm_error_login_fail", LPCommonDialog.instance._message.text);
 			Assert.False(LPCommon.instance.lineLogin);
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.True(game.RunUntil(() => game.Shows("UI_Intro/StartButton")));
