@@ -175,6 +175,16 @@ public static partial class Scenes
 			return go;
 		});
 
+		// The medal burst of an opened level or gate: its sprite plays once.
+		Runtime.RegisterPrefab("Pool/indexer/HorizontalMedalEffect", () =>
+		{
+			GameObject go = new GameObject("HorizontalMedalEffect");
+			go.AddComponent<UISprite>();
+			go.AddComponent<UISpriteAnimation>().loop = false;
+			go.SetActive(false);
+			return go;
+		});
+
 		// A friend's photo, which opens the friend's profile when tapped.
 		Runtime.RegisterPrefab("Pool/indexer/HorizontalPhoto", () =>
 		{

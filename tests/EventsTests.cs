@@ -471,6 +471,7 @@ public class EventsTests
 			Assert.True(game.RunUntil(() => Open("ProposalPopup")));
 			Assert.Equal("60+6", Text(Popups + "ProposalPopup/_labelCount"));
 			Assert.Equal("$4.99", Text(Popups + "ProposalPopup/_labelCost"));
+			Assert.True(game.Shows(Popups + "ProposalPopup/_image <Event_Proposal_Boss>"));
 			game.Do("tap " + Popups + "ProposalPopup OnClosePopupButtonClicked");
 			Assert.True(game.RunUntil(() => !Open("ProposalPopup")));
 

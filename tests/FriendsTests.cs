@@ -161,6 +161,7 @@ public class FriendsTests
 			Assert.Equal(new[] { "\"Cony\"", "\"Tester\"", "\"Brown\"" }, shown("_nick"));
 			Assert.Equal(new[] { "[medal_1]", "[medal_2]", "[medal_3]" }, shown("_medal"));
 			Assert.Equal(new[] { "\"6\"", "\"3\"", "\"2\"" }, shown("_rankInfo"));
+			Assert.Equal(new[] { "<m_003_Ranking>", "<m_003_Ranking>" }, shown("_minimon"));
 			// The player's own row has no heart to send.
 			Assert.Equal(2, game.Screen.Select(GameSession.Plain).Count(l => l.StartsWith(rank + "/_sendButton ")));
 

@@ -184,6 +184,7 @@ public class LobbyTests
 			Assert.Contains("REQ_StageOpen", game.server.received);
 			// The gate opens and the road leads on to the chapter's first level.
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
+			Assert.True(game.RunUntil(() => game.Shows(Level(11, chapter) + "/HorizontalMedalEffect")));
 			Assert.True(game.RunUntil(() => game.server.received.Contains("REQ_PlayLevelMain")));
 			Assert.True(game.Shows(chapter + "/_buttonTrans/HorizontalGate/_btn/_sprite [gateb]"));
 			Assert.False(HorizontalStageController.instance.IsLocked(1));
