@@ -113,6 +113,8 @@ public class ToolTests : IDisposable
 			Assert.True(game.Shows("Play \"STOP\""));
 			Assert.True(game.RunUntil(() => !stage.preView && stage.inputEnabled, 10f));
 			Assert.True(PlayAMove(game, stage));
+			// The tool ignores a stop while the board still has an event running.
+			Assert.True(game.RunUntil(() => !stage.HasEvent()));
 			game.Do("tap " + tool + "Play");
 			Assert.True(game.RunUntil(() => game.Shows("_turn \"" + (turns + 13) + "\"")));
 			Assert.True(game.Shows("Play \"PLAY\""));
