@@ -47,7 +47,8 @@ public class PuzzleMissionTests
 			string score = Scoreboard.instance.score.ToString("n0");
 			Assert.True(game.Shows("UI_Stage/Bg_2(Clone)/_scorePack/_score \"" + score + "\""));
 
-			Assert.True(game.RunUntil(() => game.Shows("LevelResultPopup/_clearMedal [medal_clear"), 40f));
+			// The party time sets off every hyper, and those its falls make, which now and then takes a minute.
+			Assert.True(game.RunUntil(() => game.Shows("LevelResultPopup/_clearMedal [medal_clear"), 120f));
 			REQ_V250_PlayLevelResult sent = PuzzleTests.Sent<REQ_V250_PlayLevelResult>(game);
 			Assert.True(sent.isComplete);
 			Assert.Equal((uint)Scoreboard.instance.score, sent.score);

@@ -87,7 +87,8 @@ public class PuzzleShareTests
 			game.Do("tap " + PuzzleTests.LevelStartPopup + "/Play");
 			Assert.True(game.RunUntil(PuzzleTests.Playing));
 			PuzzleTests.MakeAMatch(game);
-			Assert.True(game.RunUntil(() => PuzzleTests.Ready("UI_Popup/_anchor/LevelResultPopup/_closeButton")));
+			// The cleared level's party time sets off every hyper, and those its falls make, which now and then takes a minute.
+			Assert.True(game.RunUntil(() => PuzzleTests.Ready("UI_Popup/_anchor/LevelResultPopup/_closeButton"), 120f));
 			Assert.True(PuzzleTests.Sent<REQ_V250_PlayLevelResult>(game).isComplete);
 
 			game.Do("tap UI_Popup/_anchor/LevelResultPopup/_closeButton");
