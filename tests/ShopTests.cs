@@ -233,26 +233,25 @@ public class ShopTests
 	{
 		using (GameSession game = new GameSession("English"))
 		{
-			game.server.data["RES_PlayLevelMain"] = Answer("lstUserItem", Answer("3", Answer("nItemCode", 1002, "nItemType", 3, "nItemSeq", 1, "nRemainCount", 0)));
 			game.EnterLobby();
 			game.Do("tap UI_HLobby/StageController/Chapters/HorizontalStage/_buttonTrans/HorizontalLevel OnButtonClickedLevel");
 			string start = "UI_Popup/_anchor/LevelStartPopup";
-			Assert.True(Waits(game, start + "/_InventoryCnt1 \"0\""));
+			Assert.True(Waits(game, start + "/_InventoryCnt2 \"0\""));
 
-			// Choosing the rainbow ball with none left offers it for ruby.
-			game.Do("tap " + start + "/Item1");
+			// Choosing the mix ball, which the shipped inventory has none of, offers it for ruby.
+			game.Do("tap " + start + "/Item2");
 			string popup = "UI_Popup/_anchor/PurchaseItemPopup";
 			Assert.True(Waits(game, popup + "/_itemSinglePrice \"5\""));
 			Assert.True(game.Shows(popup + "/_rubyCnt \"25\""));
 			game.Do("tap " + popup + " OnPurchaseItemClicked", "tap UI_Popup/Dialog/OkStyle/OK");
-			Assert.True(Waits(game, Dialog + string.Format(Localization.Get("lobby_fill_up_item"), Localization.Get("lobby_item_rainbow_ball"), 1)));
-			Assert.Equal(1u, LPGameData.instance._dicInventory[3].nRemainCount);
+			Assert.True(Waits(game, Dialog + string.Format(Localization.Get("lobby_fill_up_item"), Localization.Get("lobby_item_mix_ball"), 1)));
+			Assert.Equal(1u, LPGameData.instance._dicInventory[4].nRemainCount);
 			Assert.Equal(20, LPCommon.instance.ruby);
 			// Its OK equips the ball bought and closes the purchase.
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isPurchaseItemPopupShown));
-			Assert.True(game.Shows(start + "/_InventoryCnt1 \"1\""));
-			Assert.True(LobbyUIControl.instance._popupMgr.levelStartPopup._itemToggle[1].value);
+			Assert.True(game.Shows(start + "/_InventoryCnt2 \"1\""));
+			Assert.True(LobbyUIControl.instance._popupMgr.levelStartPopup._itemToggle[2].value);
 		}
 	}
 
