@@ -212,14 +212,22 @@ public static partial class Scenes
 	}
 
 	// The tools work in the data folder, as in a level designer's project folder: what ships with the
-	// game goes there where it is not yet (the text tables, the chapter layout, and the levels with the
-	// level tool's version index of each mode, every level counted as changed, when MapData is not there).
+	// game goes there where it is not yet (the text tables, the tool tips, the chapter layout, and the
+	// levels with the level tool's version index of each mode, every level counted as changed, when
+	// MapData is not there).
 	static void ToolFolder()
 	{
 		Environment.CurrentDirectory = StandIns.Settings.DataFolder = Path.GetFullPath(StandIns.Settings.DataFolder);
 		string packs = StandIns.Settings.Get("PACKS", Path.Combine(AppContext.BaseDirectory, "Packs"));
 		Copy(Path.Combine(packs, "text.mul/AssetBundles/TextData/LPTextFiles.prefab/_textFiles"), ".");
 		Copy(Path.Combine(StandIns.Settings.ResourcesFolder, "StageData"), "Assets/Resources/StageData");
+		Copy(Path.Combine(StandIns.Settings.ResourcesFolder, "Tool"), ".");
+		// The level tool lists the backgrounds by their prefab files; the host's prefab table builds each.
+		Directory.CreateDirectory("Assets/Resources/Prefabs/Background");
+		foreach (string background in new[] { "Bg_2", "Bg_3" })
+			File.WriteAllText("Assets/Resources/Prefabs/Background/" + background + ".prefab", string.Empty);
+		// The texts, as the game loads them after its login.
+		LPLocalization.UpdateTextAsset();
 		if (Directory.Exists("MapData")) return;
 		Copy(Path.Combine(packs, "map.mul/AssetBundles/MapData/LPMapFiles.prefab/_maps"), "MapData");
 		foreach (string mode in new[] { "Map", "Bonus", "Event", "Treasure" })

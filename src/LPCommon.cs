@@ -135,7 +135,8 @@ public class LPCommon : MonoBehaviour
 
 	public UserInfo user = new UserInfo();
 	public bool lineLogin;
-	public DateTime _loginTime;
+	// A session with no login (the tools) keeps the day it started in.
+	public DateTime _loginTime = DateTime.UtcNow.AddHours(9);
 
 	private int _ruby;
 	private int _friendCoin;

@@ -28,6 +28,21 @@ public class ToolTests : IDisposable
 
 	static string Value(string input) { return Player.Find(input).GetComponent<UIInput>().value; }
 
+	// The keys of the text table that the host put in the tool's folder.
+	static List<string> Keys()
+	{
+		List<string> keys = new List<string>();
+		foreach (string line in File.ReadAllLines("localization.txt")) keys.Add(line.Split('\t')[0]);
+		return keys;
+	}
+
+	// The screen shows texts where the tool asks for them: no label holds a key of the text table.
+	static void ShowsNoKey(GameSession game)
+	{
+		List<string> keys = Keys();
+		Assert.DoesNotContain(game.Screen, line => keys.Exists(key => line.Contains("\"" + key + "\"")));
+	}
+
 	// Drags the jewel that the board's hint names onto a neighbour, as a finger would, the one
 	// where its colour lines up first, until a swap is taken (the turn count goes down); lets the
 	// board settle.
@@ -75,12 +90,18 @@ public class ToolTests : IDisposable
 				"tap " + tool + "SetMissions/ToggleForBlockClear",
 				"type " + tool + "SetMissions/Goals/Blocks/Block0 12");
 			stage.GetBaseHold(2, 3).baseState = BaseHoldState.NotUsed;
+			// A background chosen from those the game has.
+			game.Do("tap " + tool + "OptionTab", "tap " + tool + "GameProperties/Background");
+			string background = tool + "SelectBackground/Backgrounds/BackgroundListItem";
+			if (Player.Find(background + "/_labelName").GetComponent<UILabel>().text != "Bg_3") background += "#1";
+			game.Do("tap " + background + "/Select");
 			game.Do("tap " + tool + "Save");
 			Assert.True(game.Shows("_systemDescLabel \"[00FF00]Save is completed\""));
 
 			Dictionary<string, object> file = ReadJson("MapData/mapdata_1.txt");
 			Dictionary<string, object> level = (Dictionary<string, object>)file["stage"];
 			Assert.Equal(turns + 13, level["turn"]);
+			Assert.Equal("Prefabs/Background/Bg_3", level["backgroundPath"]);
 			Dictionary<string, object> mission = (Dictionary<string, object>)level["clearCondition"];
 			Assert.Equal("BlockClear", mission["condition"]);
 			Dictionary<string, object> goal = (Dictionary<string, object>)((List<object>)mission["BlockClear"])[0];
@@ -112,6 +133,7 @@ public class ToolTests : IDisposable
 			game.Do("tap " + tool + "Play");
 			Assert.True(game.Shows("Play \"STOP\""));
 			Assert.True(game.RunUntil(() => !stage.preView && stage.inputEnabled, 10f));
+			ShowsNoKey(game);
 			Assert.True(PlayAMove(game, stage));
 			// The tool ignores a stop while the board still has an event running.
 			Assert.True(game.RunUntil(() => !stage.HasEvent()));
@@ -122,11 +144,18 @@ public class ToolTests : IDisposable
 			// The import folder's levels join the list after the loaded ones and save as the next.
 			Directory.CreateDirectory("Import");
 			File.Copy("MapData/mapdata_2.txt", "Import/mapdata_1.txt");
-			game.Do("tap " + tool + "Import", "tap UI_Popup/Dialog/YesNoStyle/Yes");
+			game.Do("tap " + tool + "Import");
+			Assert.True(game.Shows("YesNoStyle/Yes \"" + Localization.Get("msg_btn_yes") + "\""));
+			ShowsNoKey(game);
+			game.Do("tap UI_Popup/Dialog/YesNoStyle/Yes");
 			Assert.True(game.Shows("_villageLabel \"Total Map : " + (count + 1) + "\""));
 			Assert.True(game.Shows("_systemDescLabel \"[00FF00]Import is completed\""));
 			game.Do("wait 0.1", "tap " + tool + "SelectStage/Maps/GameMapListItem/Select", "tap " + tool + "Save");
 			Assert.Equal(ReadJson("MapData/mapdata_2.txt")["nick"], ReadJson("MapData/mapdata_" + (count + 1) + ".txt")["nick"]);
+
+			// The tool tips: a row for each kind of piece or block, by its key in the level files.
+			game.Do("tap " + tool + "ToolTipTab");
+			Assert.True(game.Shows("ToolTips/List/ToolTipListItem/_key \"Stone\""));
 		}
 	}
 
@@ -140,6 +169,9 @@ public class ToolTests : IDisposable
 			// added before the closing "coming soon" one.
 			game.Do("tap " + tool + "Load");
 			Assert.True(game.Shows("_history \"History : Load is succeeded.\""));
+			// The chapters' titles show, and no login's new day sends the designer away.
+			ShowsNoKey(game);
+			Assert.False(game.Shows(Localization.Get("cm_goto_title_for_reward")));
 			int chapters = HorizontalStageController.instance.GetStageCount();
 			int start = HorizontalStageController.instance.GetStageData(0).startLevel;
 			game.Do("type " + tool + "_title Sunny Hills", "type " + tool + "_end 12", "tap " + tool + "AddStage");
@@ -180,13 +212,16 @@ public class ToolTests : IDisposable
 			Assert.True(game.Shows("_labelSkillId \"" + id + "\""));
 			game.Do("tap " + tool + "SelectSkill/Skills/GameSkillListItem/Select");
 			Assert.True(game.Shows("_labelSkillID \"" + id + "\""));
+			ShowsNoKey(game);
 			game.Do("type " + tool + "_inputValue " + value, "tap " + tool + "Set", "tap " + tool + "Save");
 
 			Dictionary<string, object> saved = ReadJson("textdata_skill.txt");
 			Assert.Equal(value, ((Dictionary<string, object>)((Dictionary<string, object>)saved["skill"])[id])["M_Skill_Value"]);
 			foreach (KeyValuePair<string, object> minimon in (Dictionary<string, object>)shipped["minimon"])
 				Assert.Equal(((Dictionary<string, object>)minimon.Value)["M_Skills"], ((Dictionary<string, object>)((Dictionary<string, object>)saved["minimon"])[minimon.Key])["M_Skills"]);
-			Assert.StartsWith(id + ",", File.ReadAllLines("textdata.csv")[1]);
+			string[] row = File.ReadAllLines("textdata.csv")[1].Split(',');
+			Assert.Equal(id, row[0]);
+			Assert.DoesNotContain(row[row.Length - 1], Keys());
 
 			// Back to the level tool, which reads the game data again, and into the skills.
 			game.Do("tap " + tool + "Game", "tap UI_Tool/MapInfoTool/Skill", "tap " + tool + "Load", "wait 0.1",
