@@ -115,6 +115,20 @@ public class EventsTests
 			finally { System.Console.SetOut(console); }
 			Assert.Contains("OpenURL: http://review.example/app", printed.ToString());
 			Assert.False(Open("ReviewPopup"));
+
+			// A level lost is answered as lost: the demon got away, and no reward follows.
+			game.Do("tap UI_HLobby/_eventStageButton", "tap UI_Popup/Dialog/YesNoStyle/Yes");
+			Assert.True(game.RunUntil(() => NewLobbyControl.instance.isEventShown && game.Shows(map + "_myRank \"3\"") && !NewLobbyControl.instance.blockInput));
+			game.Do("tap " + map + "_buttonTrans/HorizontalLevel OnButtonClickedLevel");
+			Assert.True(game.RunUntil(() => Open("LevelStartPopup")));
+			game.Do("tap " + Popups + "LevelStartPopup OnPlayButtonClicked");
+			Assert.True(game.RunUntil(() => StageControl.instance != null && StageControl.instance.mode == GameMode.Event, 30f));
+			game.Do("wait 1");
+			StageControl.instance.RequestResult(false);
+			Assert.True(game.RunUntil(() => Open("LevelResultPopup")));
+			Assert.Equal(Localization.Get("lb_demon_event_desc_02"), LobbyUIControl.instance._popupMgr.levelResultPopup._eventDesciption.text);
+			game.Do("wait 1");
+			Assert.False(Open("EventRewardPopup"));
 		}
 	}
 
@@ -427,7 +441,9 @@ public class EventsTests
 			Assert.Equal(35, LPCommon.instance.ruby);
 			game.Do("tap " + Popups + "LuckyBagRewardPopup OnOkay", "wait 1");
 
-			game.Do("tap " + Popups + "LuckyBagPopup OnPlatinumButtonClicked");
+			// The bag is used up: no gold bag is left to open.
+			Assert.Equal("0", Text(Popups + "LuckyBagPopup/_labelCount1"));
+			game.Do("tap " + Popups + "LuckyBagPopup OnGoldButtonClicked");
 			Assert.Equal(Localization.Get("lb_luckybag_nothing_1"), Dialog);
 			game.Do("tap UI_Popup/Dialog/OkStyle/OK");
 			Assert.True(game.RunUntil(() => Asked(game, "REQ_V280_RubyGoodsList")));

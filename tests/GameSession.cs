@@ -8,7 +8,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 
 // The game as the README starts it: the host's scene and prefab tables, the stand-in game server on
-// a free port of 127.0.0.1, and a fresh data folder; the player acts through the host's commands.
+// a free port of 127.0.0.1 (with the extra data files named, as GAME_SERVER_EXTRA), and a fresh data
+// folder; the player acts through the host's commands.
 public class GameSession : IDisposable
 {
 	public readonly GameServer server;
@@ -16,7 +17,7 @@ public class GameSession : IDisposable
 	public readonly Player player;
 	readonly string _folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-	public GameSession(string language = null, string firstScene = Scenes.First)
+	public GameSession(string language = null, string firstScene = Scenes.First, string extra = null)
 	{
 		Runtime.Reset();
 		// No text table yet, as in a program just started.
@@ -31,6 +32,7 @@ public class GameSession : IDisposable
 		probe.Stop();
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port);
 		Environment.SetEnvironmentVariable("GAME_CDN", "http://127.0.0.1:" + port + "/cdn");
+		Environment.SetEnvironmentVariable("GAME_SERVER_EXTRA", extra);
 		server = Program.StartServer();
 		player = new Player(output);
 		Scenes.Register();

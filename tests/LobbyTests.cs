@@ -24,14 +24,6 @@ public class LobbyTests
 			foreach (KeyValuePair<string, object> pair in (Dictionary<string, object>)Json.Deserialize(values)) each[pair.Key] = pair.Value;
 	}
 
-	// Levels 1 to count played, with the given medals each.
-	static string Played(int count, int medals)
-	{
-		List<string> levels = new List<string>();
-		for (int i = 1; i <= count; i++) levels.Add("\"" + i + "\": { \"nLevel\": " + i + ", \"nMedals\": " + medals + " }");
-		return "{ \"levelPlayInfo\": { " + string.Join(", ", levels) + " } }";
-	}
-
 	[Fact]
 	public void TheMapShowsProgressAndFriendsAndADragMovesTheRoad()
 	{
@@ -79,11 +71,13 @@ public class LobbyTests
 			Assert.True(game.Shows(Chapter + "/_buttonTrans/HorizontalBonus/_btn/_sprite [bonus_button]"));
 			Assert.True(game.Shows("HorizontalBonus/_dotAnchor/_dot0"));
 		}
-		using (GameSession game = new GameSession("English"))
+		using (GameSession game = new GameSession("English", extra: "progress"))
 		{
-			// All gold: the bonus road is open and its button plays the bonus level.
-			Answer(game, "RES_V210_LobbyInfo", Played(10, 3));
+			// All gold (the extra data's progress): back on chapter 1, the bonus road is open and its
+			// button plays the bonus level.
 			game.EnterLobby();
+			game.Do("drag 100 500 500 500");
+			Assert.True(game.RunUntil(() => game.Shows(Level(3) + "/_btn")));
 			Assert.True(game.Shows(Chapter + "/_buttonTrans/HorizontalBonus/_btn/_sprite [bonus_button_open]"));
 			Assert.False(game.Shows("HorizontalBonus/_dotAnchor"));
 			game.Do("tap " + Chapter + "/_buttonTrans/HorizontalBonus/_btn");
@@ -158,13 +152,10 @@ public class LobbyTests
 	[Fact]
 	public void AChapterGateOpensForRubiesButNotWithTooFewFriendCoins()
 	{
-		using (GameSession game = new GameSession("English"))
+		using (GameSession game = new GameSession("English", extra: "progress"))
 		{
-			// Chapter 1 done, chapter 2 reached but locked, 50 friend coins where it costs 90.
-			Answer(game, "RES_V120_UserVerify", "{ \"maxChapter\": 2 }", "RES_MaxChapter");
-			Answer(game, "RES_V210_LobbyInfo", Played(10, 2));
-			Answer(game, "RES_V210_LobbyInfo", "{ \"currentLevelId\": 11 }");
-			Answer(game, "RES_V210_LobbyInfo", "{ \"friendCoin\": 50 }", "RES_V310_AssetSync");
+			// The extra data's progress: chapter 1 done, chapter 2 reached but locked, 50 friend coins
+			// where it costs 90.
 			game.EnterLobby();
 			const string chapter = Chapter + "#1";
 			Assert.True(game.Shows(chapter + "/_title \"Berry Hills\" @320,"));
