@@ -102,16 +102,19 @@ public class BlockSwap : Mission
 				continue;
 			}
 			
+	        bool lhsFree = true, rhsFree = true;
 	        for (int j = 0; j < copy.Count; j++) {
-	            if ((copy[j] & lhs) != 0) {
+	            if (lhsFree && (copy[j] & lhs) != 0) {
+	                lhsFree = false;
 	                // Decrementing j keeps the index on the element that moves into this slot.
 	                copy.RemoveAt (j--);
-	            } else if ((copy [j] & rhs) != 0) {
+	            } else if (rhsFree && (copy [j] & rhs) != 0) {
+	                rhsFree = false;
 	                copy.RemoveAt (j--);
 	            }
 	        }
 
-	        if (copy.Count == 0) {
+	        if (copy.Count == 0 || Covers (sets_copy [i].categories, rhs, lhs)) {
 				--sets_copy [i].count;
 	        }
 	    }
@@ -119,6 +122,22 @@ public class BlockSwap : Mission
 
 	private void InitializeUi ()
 	{
+	}
+
+	private static bool Covers (List<HyperCategory> categories, HyperCategory first, HyperCategory second)
+	{
+		List<HyperCategory> copy = new List<HyperCategory> (categories);
+		bool firstFree = true, secondFree = true;
+		for (int j = 0; j < copy.Count; j++) {
+			if (firstFree && (copy [j] & first) != 0) {
+				firstFree = false;
+				copy.RemoveAt (j--);
+			} else if (secondFree && (copy [j] & second) != 0) {
+				secondFree = false;
+				copy.RemoveAt (j--);
+			}
+		}
+		return copy.Count == 0;
 	}
 
 
