@@ -508,16 +508,6 @@ public class Conveyor : MonoBehaviour {
 		// Re-adding the current exit does nothing, so the old neighbour keeps its back link.
 		if (dir == _next) return;
 
-		// Clears the old exit neighbour's back link before the exit changes, so that neighbour
-		// does not keep a stale entry.
-		if (_next != LPDirection.None) {
-			bh = _basehold.GetDirection(_next);
-			if (bh != null && bh.ContainObject(Fly.Indexer.Conveyor)) {
-				c = bh.GetObject<Conveyor>(Fly.Indexer.Conveyor);
-				if (c) c.prev = LPDirection.None;
-			}
-		}
-
 		bh = _basehold.GetDirection(dir);
 		if ((bh == null) || ((bh.baseState != BaseHoldState.None) && (!bh.ContainObject(Fly.Indexer.Conveyor)))) {
 			Logger.Log("Can't place conveyor there."); return;
@@ -530,6 +520,16 @@ public class Conveyor : MonoBehaviour {
 		}
 
 		if (c == null) {Logger.Log("Failed placing conveyor."); return;}
+
+		// Clears the old exit neighbour's back link before the exit changes, so that neighbour
+		// does not keep a stale entry.
+		if (_next != LPDirection.None) {
+			BaseHold oldBh = _basehold.GetDirection(_next);
+			if (oldBh != null && oldBh.ContainObject(Fly.Indexer.Conveyor)) {
+				Conveyor oldC = oldBh.GetObject<Conveyor>(Fly.Indexer.Conveyor);
+				if (oldC) oldC.prev = LPDirection.None;
+			}
+		}
 
 		next = dir;
 		// The neighbour's entry side is always the reverse of dir.
