@@ -68,6 +68,11 @@ public class EventInfoPopup : LPCommonPopup
 	{
 		_dragPanelPos = _dragPanel.transform.localPosition;
 	}
+	void OnDisable()
+	{
+		// Deactivation stops the worker coroutine, so the next Download call must be able to start it again.
+		_latch = false;
+	}
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
