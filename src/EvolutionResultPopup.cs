@@ -266,7 +266,7 @@ public class EvolutionResultPopup : LPCommonPopup
 	{
 		Logger.Log.Invoke("OnButtonPlaySound");
 		Speaker.instance.Play(SoundTags.LB_FX_COMMON_OK);
-		LobbyUIControl.instance.SetEnableInput(false);
+		LobbyUIControl.instance.SetEnableInput(true);
 	}
 
 	/// <summary>
