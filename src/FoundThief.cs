@@ -7,9 +7,13 @@ public class FoundThief : MonoBehaviour
     public Transform _anchor;
     public void Play(Thief thief, System.Action next)
     {
-        // A null thief returns without calling next, so the caller's continuation never runs.
+        // A null thief skips the sequence and calls next straight away.
         if (thief == null)
+        {
+            if (next != null)
+                next();
             return;
+        }
 
         _anim.gameObject.SetActive(true);
         _anim.Stop();
