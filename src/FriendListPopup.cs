@@ -182,9 +182,13 @@ public class FriendListPopup : LPCommonPopup
 		_popupType = 3;
 		_titleFriend.SetActive(false);
 		_titleWakeup.SetActive(true);
-		// This empties the list object passed by the previous call. The new list is kept by
-		// reference, not copied, so later changes by the caller show up in the rows.
-		_lstWakeUp.Clear();
+		// This empties the list object passed by the previous call, unless the same list is passed
+		// again. The new list is kept by reference, not copied, so later changes by the caller show
+		// up in the rows.
+		if (_lstWakeUp != lstWakeUp)
+		{
+			_lstWakeUp.Clear();
+		}
 		_lstWakeUp = lstWakeUp;
 		if (lstWakeUp.Count == 0)
 		{
