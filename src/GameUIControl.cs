@@ -852,7 +852,7 @@ public class GameUIControl : MonoBehaviour
             return;
 
         // 인게임 배경 준비중에 PauseButton을 눌러 먹통 문제 해결
-        if (StageControl.instance._stage.isBusy == true)
+        if (StageControl.instance && StageControl.instance._stage.isBusy == true)
             return;
 
         // 튜토리얼 클리어후 퍼즐씬 버튼 조작하면 화면이 이상해지는 버그
