@@ -439,7 +439,7 @@ public class HorizontalEventStage : MonoBehaviour {
 
         // Update Event Level Info.
 
-        Logger.Log.Invoke("lastEvent = " + playInfo.lastLevel + ", levelPlayInfo.Count = " + msg.levelPlayInfo.Count);
+        Logger.Log.Invoke("lastEvent = " + playInfo.lastLevel + ", levelPlayInfo.Count = " + (msg.levelPlayInfo != null ? msg.levelPlayInfo.Count : 0));
 
         // Set the Buttons.
         SetEventButton(msg.levelPlayInfo);
@@ -473,6 +473,8 @@ public class HorizontalEventStage : MonoBehaviour {
     }
 
     private void SetEventButton(Dictionary<uint, uint> levelPlayInfo) {
+        _lstButtonData.Clear();
+
         // Cached Values.
         for (int i = LPCommon.EVENT_MIN_LEVEL; i <= LPCommon.EVENT_MAX_LEVEL; i++) {
             LevelData data = new LevelData();
@@ -487,7 +489,7 @@ public class HorizontalEventStage : MonoBehaviour {
             data.value = value;
 
             // levelPlayInfo.
-            if (levelPlayInfo.ContainsKey((uint)i)) {
+            if (levelPlayInfo != null && levelPlayInfo.ContainsKey((uint)i)) {
                 // Cached Values.
                 int playNo = (int)levelPlayInfo[(uint)i];
 
