@@ -20,7 +20,7 @@ public class HorizontalPhotoBox : MonoBehaviour
 	public List<HorizontalPhoto> _lstPhoto;
 	/// <summary>
 	/// Static, so it is shared by every box and holds the close action of the box that is open.
-	/// RemoveAll on any box clears it.
+	/// RemoveAll on the open box clears it.
 	/// </summary>
 	public static System.Action _close = null;
 	public bool _isOpen = false;
@@ -53,7 +53,13 @@ public class HorizontalPhotoBox : MonoBehaviour
 			}
 		}
 		_lstPhoto.Clear();
-		_close = null;
+		if (_isOpen)
+		{
+			_close = null;
+			_isOpen = false;
+			if (_colliderPhoto != null)
+				_colliderPhoto.size = new Vector3(65f, 65f, 1f);
+		}
 	}
 
 	public void ShowMyPhoto(bool isShown = false)
