@@ -545,6 +545,7 @@ public class HorizontalRoad : MonoBehaviour
 		data.prefix = _prefix;
 		data.category = (int)category;
 		data.pos = transform.localPosition;
+		data.angle = transform.localEulerAngles;
 		return data;
 	}
 	/// <summary>
