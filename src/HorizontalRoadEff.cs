@@ -9,6 +9,8 @@ public class HorizontalRoadEff : MonoBehaviour
     [SerializeField]
     private Transform   _anchor;
 
+    private Coroutine   _showRoutine;
+
     /// <summary>
     /// This is true from SetRoadEff until the coroutine hides the anchor when the clip length has
     /// passed.
@@ -23,7 +25,8 @@ public class HorizontalRoadEff : MonoBehaviour
 
     public void HideRoadEff()
     {
-        StopCoroutine(_ShowRoadEff());
+        if (_showRoutine != null) StopCoroutine(_showRoutine);
+        _showRoutine = null;
         // Null checks let this run after OnDestroy has cleared the fields.
         if (_light) _light.Stop("lb_allgold_road");
         if (_anchor) _anchor.gameObject.SetActive(false);
@@ -66,7 +69,8 @@ public class HorizontalRoadEff : MonoBehaviour
         }
 
         _anchor.gameObject.SetActive(true);
-        StartCoroutine(_ShowRoadEff());
+        if (_showRoutine != null) StopCoroutine(_showRoutine);
+        _showRoutine = StartCoroutine(_ShowRoadEff());
     }
 
     IEnumerator _ShowRoadEff()
