@@ -1031,6 +1031,7 @@ public class HorizontalStage : LPUIListItem
         if (NewStageLevelTool.instance == null)
         {
             RemoveAllObjects();
+            _allGoldEff = null;
         }
         else
         {
