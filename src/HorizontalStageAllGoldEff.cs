@@ -69,12 +69,12 @@ public class HorizontalStageAllGoldEff : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides every effect and clears isShown. Running coroutines are not stopped here, so a loop
-    /// already running goes on reactivating its objects.
+    /// Hides every effect, stops the running effect loops and clears isShown.
     /// </summary>
     public void InitGoldEff()
     {
         isShown = false;
+        StopAllCoroutines();
 
         // 120도 타겟 별 이펙트
         for (int i = 0; i < _topEff.Length; i++)
@@ -232,8 +232,8 @@ public class HorizontalStageAllGoldEff : MonoBehaviour
         {
             int rand = preIndex;
             // With two or more entries this redraws until the pick differs from preIndex. A
-            // negative preIndex forces at least one draw.
-            while (preIndex == rand && (lstButtons.Count > 1 || rand < 0))
+            // negative or out-of-range preIndex forces at least one draw.
+            while (preIndex == rand && (lstButtons.Count > 1 || rand < 0 || rand >= lstButtons.Count))
             {
                 rand = Random.Range(0, lstButtons.Count);
             }
