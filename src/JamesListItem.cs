@@ -43,6 +43,7 @@ public class JamesListItem : LPUIListItem
         else
         {
             _nick.text = string.Empty;
+            _validNick = string.Empty;
             _photoUrl = string.Empty;
             _mid = mid;
         }
