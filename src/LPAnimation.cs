@@ -28,7 +28,11 @@ public class LPAnimation : MonoBehaviour {
 				}
 				// Keys are 1-based: 0 means no clip, 1..Length picks index key-1. Values above
 				// Length clamp to the last clip, negatives to 0.
-				_curAnimKey = Mathf.Clamp (value, 0, _anims.Length);
+				int clampedAnimKey = Mathf.Clamp (value, 0, _anims.Length);
+				if (clampedAnimKey == _curAnimKey) {
+					return;
+				}
+				_curAnimKey = clampedAnimKey;
 				int curAnimKeyIndex = _curAnimKey - 1;
 				if (curAnimKeyIndex >= 0) {
 					Animation currentAnim = _anims [curAnimKeyIndex];
