@@ -3998,7 +3998,7 @@ public class LPGameData : MonoBehaviour
         foreach (int key in _dicMinimonInfo.Keys)
         {
             MinimonInfo info = _dicMinimonInfo[key];
-            if (!info.bGet || info.expireTime < LPCommon.instance.curTime)
+            if (!info.bGet || info.productTime <= 0 || info.expireTime < LPCommon.instance.curTime)
             {
                 continue;
             }
