@@ -644,11 +644,12 @@ public partial class LPPopupController : MonoBehaviour {
           LPCommon.instance.CheckNextPopupOnStart();
           break;
         default:
-          break;
+          continue;
         }
 
         //오늘 팝업을 보여준것을 기록한다
         PlayerPrefs.SetString("DailyPopup", ((PopupType)popType).ToString());
+        return;
       }
     }
   }
