@@ -13,8 +13,8 @@ public class LPScrollListItem : MonoBehaviour {
 
     [HideInInspector]
     public int _index = 0;
-    public float min = 500f;
-    public float max = -500f;
+    public float min = -500f;
+    public float max = 500f;
 
 
     void Start(){
