@@ -47,7 +47,7 @@ public class LPSpriteAnimation : UISpriteAnimation
 	public void ShowAnimation(int index, System.Action end)
 	{
 		ShowAnimation(index);
-		if (loop == false && end != null)
+		if (loopCount > 0 && end != null)
 		{
 			ended = end;
 			StartCoroutine(CheckEndAnimation());
