@@ -540,7 +540,7 @@ public class LevelResultPopup : LPCommonPopup
 			_countScore.gameObject.SetActive(true);
 		}
 
-		if(LPCommon.instance.playInfo[GameMode.Event].isLastLevel)
+		if(mode == GameMode.Event && LPCommon.instance.playInfo[GameMode.Event].isLastLevel)
         {
 			_restartLevelButton.gameObject.SetActive(false);
 			_nextLevelButton.gameObject.SetActive(false);
@@ -824,8 +824,9 @@ public class LevelResultPopup : LPCommonPopup
 	{
 		if(_grid != null && _grid.gameObject.gameObject != null)
 		{
-			foreach(Transform t in _grid.gameObject.transform)
+			for(int i = _grid.gameObject.transform.childCount - 1; i >= 0; i--)
 			{
+				Transform t = _grid.gameObject.transform.GetChild(i);
 				if(t != null)
 				{
 					UnityEngine.Object.DestroyImmediate(t.gameObject);
