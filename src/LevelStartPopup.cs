@@ -379,7 +379,7 @@ public class LevelStartPopup : LPCommonPopup
 		{
 			// While a tutorial is running, only the first item stays usable. Otherwise an item is
 			// usable only with no tutorial and when the level allows items.
-			_itemButton[i].isEnabled = ((tutorialIndex == -1 && i == 0) || enableButton);
+			_itemButton[i].isEnabled = ((tutorialIndex != -1 && i == 0) || enableButton);
 		}
 
 		for (int i = 0; i < _items.Length; ++i)
@@ -388,7 +388,7 @@ public class LevelStartPopup : LPCommonPopup
 			{
 				_items[i].transform.parent.GetComponent<UIToggle>().value = false;
 			}
-			_items[i].spriteName = ((tutorialIndex == -1 && i == 0) || enableButton) ? "level_item_0" + (i+1) : "level_item_0" + (i+1) + "_inactive";
+			_items[i].spriteName = ((tutorialIndex != -1 && i == 0) || enableButton) ? "level_item_0" + (i+1) : "level_item_0" + (i+1) + "_inactive";
 			_items[i].MakePixelPerfect();
 			
 			Vector3 vector = _items[i].transform.localPosition;
@@ -744,9 +744,8 @@ public class LevelStartPopup : LPCommonPopup
 				_lineLogin.SetActive(false);
 				Logger.Log.Invoke ("leaderBoard.Count = " + leaderBoard.Count);
 
-				// Here padding goes up to 7 rows, but only when there are 10 entries or fewer. So
-				// 8 to 10 entries are shown with no padding.
-				for(int i = 0, itemCount = ( leaderBoard.Count > 10 ) ? leaderBoard.Count : 7 ; i < itemCount; i ++)
+				// Here padding goes up to 7 rows. Longer lists are shown in full with no padding.
+				for(int i = 0, itemCount = ( leaderBoard.Count > 7 ) ? leaderBoard.Count : 7 ; i < itemCount; i ++)
 				{
 					GameObject obj = NGUITools.AddChild(_grid.gameObject, _rankingListItem);
 					obj.transform.localPosition = new Vector3(i * 145, 0, 0);
