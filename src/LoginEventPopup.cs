@@ -57,6 +57,13 @@ public class LoginEventPopup : LPCommonPopup
 					});
 				});
 			}
+			else
+			{
+				gameObject.SetActive(false);
+				PopupManager.curtainDepthChange = false;
+				LobbyUIControl.instance._popupMgr.RemoveEnablePopup(this);
+				DoDelegate();
+			}
 		}
 		else
 		{
