@@ -32,21 +32,21 @@ public class LowPassFilter : MonoBehaviour
         diff.x = _dest.x - _go.transform.position.x;
         diff.y = _dest.y - _go.transform.position.y;
         diff.z = _dest.z - _go.transform.position.z;
-        // _sum accumulates every difference since creation and is never reset, so the new position
-        // is the running total times _latencyFactor, not the current position plus a step.
+        // _sum accumulates every difference since creation and is never reset; the new position
+        // is the current position plus a step of _latencyFactor times the difference.
         _sum.x += diff.x;
         _sum.y += diff.y;
         _sum.z += diff.z;
 
-        float newPosX = _sum.x * _latencyFactor;
-        float newPosY = _sum.y * _latencyFactor;
-        float newPosZ = _sum.z * _latencyFactor;
+        float newPosX = _go.transform.position.x + diff.x * _latencyFactor;
+        float newPosY = _go.transform.position.y + diff.y * _latencyFactor;
+        float newPosZ = _go.transform.position.z + diff.z * _latencyFactor;
 
         _go.transform.position = new Vector3(newPosX, newPosY, newPosZ);
 
-        // These are signed comparisons, so a large negative difference on any axis also counts as
+        // These compare absolute differences, so every axis must be within _threshold to count as
         // arrived.
-        if (diff.x < _threshold && diff.y < _threshold && diff.z < _threshold)
+        if (Mathf.Abs(diff.x) < _threshold && Mathf.Abs(diff.y) < _threshold && Mathf.Abs(diff.z) < _threshold)
             _finished = true;
     }
 }
