@@ -39,7 +39,7 @@ public class LowPathFilterPosition : MonoBehaviour
 
 	void Update()
 	{
-		if( _vectorDest != _vectorCur )
+		if( _vectorDest != _vectorCur || !_isFinished )
 		{
 			Vector2 v = _vectorDest - _vectorCur;
 
@@ -59,8 +59,9 @@ public class LowPathFilterPosition : MonoBehaviour
 				
 				if( _next != null )
 				{
-					_next();
+					Action next = _next;
 					_next = null;
+					next();
 				}
 			}
 			
