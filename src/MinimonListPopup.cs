@@ -760,6 +760,7 @@ public class MinimonListPopup : LPCommonPopup
                     LobbyUIControl.instance.SetEnableInput(true);
                 });
             }, false);
+            SetUIType(ListUIType.MinimonList);
             OnClosePopupButtonClicked();
         }
     }
