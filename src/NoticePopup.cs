@@ -56,6 +56,7 @@ public class NoticePopup : LPCommonPopup
 	private			RES_NoticeList 	_info;
 	private			bool 			_eventNoticePopup = false;
 	private			string 			_linkUrl		= string.Empty;
+	private			Coroutine 		_downloadRoutine = null;
 
 	public override void OnDestroy()
 	{
@@ -426,7 +427,7 @@ public class NoticePopup : LPCommonPopup
             Logger.LogError(ex.StackTrace);
         }
 
-        StartCoroutine(_DownloadNoticeImg(url, llNoticeSeq, localPath, delegate(WWW www)
+        _downloadRoutine = StartCoroutine(_DownloadNoticeImg(url, llNoticeSeq, localPath, delegate(WWW www)
         {
             Logger.Log("PutImage www.progress = " + www.progress + " www.error = " + www.error);
             if (www.error == null || www.error == string.Empty)
@@ -569,7 +570,11 @@ public class NoticePopup : LPCommonPopup
 			return;
 		}
 
-		StopCoroutine("_DownloadNoticeImg");
+		if (_downloadRoutine != null)
+		{
+			StopCoroutine(_downloadRoutine);
+			_downloadRoutine = null;
+		}
 
         Speaker.instance.Play(SoundTags.LB_FX_COMMON_CLOSE);
 		LobbyUIControl.instance._popupMgr._closePopup = null;
