@@ -13,6 +13,7 @@ public class OpenGachaTicketPopup : LPCommonPopup
         _anchor = null;
         _reward = null;
 		_next = null;
+		base.OnDestroy();
 	}
 	#endregion
 	
