@@ -116,8 +116,10 @@ public class ResultRankingUpPopup : MonoBehaviour
         XDRTreasureIslandRankInfo myInfo = ( result.afterMyRank > 0 && result.afterMyRank <= result.leaderBoard.Count ) ? result.leaderBoard[result.afterMyRank - 1] : null;
         XDRTreasureIslandRankInfo otherInfo = ( result.beforeMyRank > 0 && result.beforeMyRank <= result.leaderBoard.Count ) ? result.leaderBoard[result.beforeMyRank - 1] : null;
         
-        Logger.Log("myInfo point = " + myInfo.point + " myInfo.rank = " + myInfo.rank);
-        Logger.Log("otherInfo point = " + otherInfo.point + " otherInfo.rank = " + otherInfo.rank);
+        if( myInfo != null )
+            Logger.Log("myInfo point = " + myInfo.point + " myInfo.rank = " + myInfo.rank);
+        if( otherInfo != null )
+            Logger.Log("otherInfo point = " + otherInfo.point + " otherInfo.rank = " + otherInfo.rank);
         
         _me.transform.localPosition = new Vector3( 0f, -90f, -5f );
         
@@ -130,10 +132,10 @@ public class ResultRankingUpPopup : MonoBehaviour
         _otherRight.transform.localRotation = Quaternion.identity;
         _otherRight.transform.localPosition = new Vector3( 171f, 54f, 0f );
 
-        _myScore.text = myInfo.point.ToString("N0");
-        _myRank.text = myInfo.rank.ToString();
-        _otherScore.text = otherInfo.point.ToString("N0");
-        _otherRank.text = otherInfo.rank.ToString();
+        _myScore.text = myInfo != null ? myInfo.point.ToString("N0") : string.Empty;
+        _myRank.text = myInfo != null ? myInfo.rank.ToString() : string.Empty;
+        _otherScore.text = otherInfo != null ? otherInfo.point.ToString("N0") : string.Empty;
+        _otherRank.text = otherInfo != null ? otherInfo.rank.ToString() : string.Empty;
         
         LPUser user = LPCommon.instance.user._profile;
         LPCommon.EllipsisLabel( ref _myName, user._nick, 190);
@@ -142,10 +144,11 @@ public class ResultRankingUpPopup : MonoBehaviour
         _myPhotoUrl = user._photo;
         _myMid = user._mid;
 
-        Logger.Log("otherInfo.mid = " + otherInfo.mid);
+        if( otherInfo != null )
+            Logger.Log("otherInfo.mid = " + otherInfo.mid);
         // When no user is found, the mid is cleared as well, unlike the play-level overload, which
         // keeps the server's mid.
-        LPUser other = LPGameData.instance.GetUser(otherInfo);
+        LPUser other = otherInfo != null ? LPGameData.instance.GetUser(otherInfo) : null;
         if( other != null )
         {
             LPCommon.EllipsisLabel( ref _otherName, other._nick, 190);
@@ -225,7 +228,7 @@ public class ResultRankingUpPopup : MonoBehaviour
     private void SendLineMessage( string curLevel, System.Action close  )
     {
         string otherNick = string.Empty;
-        if( LPGameData.instance._dicFriendsInfo.ContainsKey(_otherMid) )
+        if( !string.IsNullOrEmpty(_otherMid) && LPGameData.instance._dicFriendsInfo.ContainsKey(_otherMid) )
         {
             otherNick = LPGameData.instance._dicFriendsInfo[_otherMid]._nick;
         }
