@@ -61,7 +61,7 @@ public class RoulettePopup : LPCommonPopup
 			if (msg.possibleRewards.Count > i)
 			{
 				var rewardInfo = msg.possibleRewards[i];
-				if (msg.gathered.type == rewardInfo.type)
+				if (rewardInfo != null && msg.gathered.type == rewardInfo.type)
 				{
 					result = i;
 				}
