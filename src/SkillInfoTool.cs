@@ -812,8 +812,20 @@ public class SkillInfoTool : MonoBehaviour
             LPCommonDialog.ShowYesNo(string.Format("Are you really want to\nchange skill ID\nfrom {0} to {1}.", 
                                                 info.skillId, skillId), () =>
             {
+                long oldId = info.skillId;
                 skill.id = skillId;
                 info.skillId = skillId;
+
+                foreach(int key in new List<int>(_dicMinimonSkill.Keys))
+                {
+                    string[] ids = _dicMinimonSkill[key].Split(',');
+                    for(int i = 0; i < ids.Length; i++)
+                    {
+                        if(ids[i] == oldId.ToString())
+                            ids[i] = skillId.ToString();
+                    }
+                    _dicMinimonSkill[key] = string.Join(",", ids);
+                }
 
                 _lstGameSkill.Sort(CompareFunc);
                 UpdateSkillDragPanel(_lstGameSkill.Count);
