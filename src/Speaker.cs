@@ -581,9 +581,8 @@ public class Speaker : MonoBehaviour
         {
             if (_effect.clip != clip)
             {
-                // _effect.clip can be null here if a one-shot alone is playing, which makes .name
-                // throw.
-                Logger.LogWarning("forced to stop playing audio clip : " + _effect.clip.name);
+                // _effect.clip can be null here if a one-shot alone is playing.
+                Logger.LogWarning("forced to stop playing audio clip : " + (_effect.clip != null ? _effect.clip.name : "null"));
                 _effect.Stop();
             }
             else
@@ -627,7 +626,7 @@ public class Speaker : MonoBehaviour
         
         if (_effect.clip != clip)
         {
-            Logger.LogWarning("playing different audio clip. : " + _effect.clip.name);
+            Logger.LogWarning("playing different audio clip. : " + (_effect.clip != null ? _effect.clip.name : "null"));
             return false;
         }
 
