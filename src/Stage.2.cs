@@ -65,8 +65,8 @@ public partial class Stage : MonoBehaviour{
 			});
 	}
 	/// <summary>
-	/// Sets the jewel's colour on arrival. dest.jewel is read without a null check, so the target
-	/// tile is expected to still hold a jewel when the flight lands.
+	/// Sets the jewel's colour on arrival. If the target tile no longer holds a jewel when the
+	/// flight lands, no colour is changed.
 	/// </summary>
 	public void ShowMinimonEquipCategory(BaseHold dest, float dur, Category category)
 	{
@@ -93,7 +93,9 @@ public partial class Stage : MonoBehaviour{
 			0.0f,
 			null,
 			anim => {
-				dest.jewel.category = category;
+				if (dest.HasJewel()) {
+					dest.jewel.category = category;
+				}
 				// readyCount is released only after the change-block effect finishes, so the board
 				// waits for the animation and not just the flight.
 				dest.ShowMinimonChangeBlockEffect(() => Jewel.readyCount--);
