@@ -683,8 +683,8 @@ public partial class Stage : MonoBehaviour {
 
     /// <summary>
     /// Random chain locks get distinct colours that no fixed chain lock already uses. The pool runs
-    /// from Yellow up to maxCategory. Random.Range(0, 0) returns 0, so if the pool runs out pool[0]
-    /// throws.
+    /// from Yellow up to maxCategory. If the pool runs out, the remaining ones get any random
+    /// colour.
     /// </summary>
     public void PlaceRandomChainLock()
     {
@@ -709,6 +709,11 @@ public partial class Stage : MonoBehaviour {
             chainlock = n.Current.GetObject<ChainLock>(Fly.Indexer.ChainLock);
             if (chainlock && chainlock.category == Category.Random)
             {
+                if (pool.Count == 0)
+                {
+                    chainlock.category = _controls.GetRandomCategory();
+                    continue;
+                }
                 var i = UnityEngine.Random.Range(0, pool.Count);
 
                 chainlock.category = pool[i];
