@@ -292,7 +292,7 @@ public partial class Stage : MonoBehaviour
                                    {
                                        // A jewel carrying an equipment pays out its turns or coins
                                        // before it becomes special.
-                                       if (dest.jewel.equipment == Equipment.None)
+                                       if (dest.jewel.equipment == Equipment.Turn)
                                        {
                                            _stage.controls.turn += dest.jewel.jewelTurn;
                                            dest.AnimWing(dest.jewel.jewelTurn);
@@ -434,7 +434,7 @@ public partial class Stage : MonoBehaviour
                         dest.jewel.AddSuperBustRainbow();
                         dest.SetCombiEffectEnable();
                         dest.Bang(_trigger, false, true);
-                        if (dest.jewel.SetRainbowFrame())
+                        if (dest.jewel && dest.jewel.SetRainbowFrame())
                         {
                             Jewel jewel = dest.jewel;
                             jewel.animScale = AnimateScale.Do(jewel.sprite.gameObject, EZAnimation.ANIM_MODE.From, Vector3.one, new Vector3(1.15f, 1.15f, 1.0f),
