@@ -299,12 +299,15 @@ public partial class Stage : MonoBehaviour
         }
 
         // If no list had a candidate, _bujang stays null after RemoveBujang, and the EquipBujang
-        // call below then dereferences null.
+        // call below is skipped.
         hyper.Clear();
         normal.Clear();
         chameleon.Clear();
         remove1.Clear();
-        _bujang.EquipBujang(_controls.bujangTurn);
+        if (_bujang != null)
+        {
+            _bujang.EquipBujang(_controls.bujangTurn);
+        }
     }
     public void RemoveBujang()
     {
