@@ -27,7 +27,7 @@ public class StageControl : MonoBehaviour
             set
             {
                 _maxCategory = value;
-                UpdateInfo();
+                controlCount = _controlCount;
             }
         }
 
@@ -529,7 +529,11 @@ public class StageControl : MonoBehaviour
                         });
                     });
                 }
+                else if (next != null)
+                    next();
             }
+            else if (next != null)
+                next();
         }
         else
         {
@@ -1805,6 +1809,10 @@ public class StageControl : MonoBehaviour
         coinJewelTurn = 0;
         coinJewelLimit = 0;
         coinJewelMax = 10;
+        bombTurnJewelRatio = 0;
+        bombTurnJewelTurn = 0;
+        bombTurnJewelLimit = 0;
+        bombTurnJewelMax = 1;
 
         bujangTurn = 0;
         chainmanCount = 1;
