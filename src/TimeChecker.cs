@@ -36,7 +36,7 @@ public class TimeChecker : MonoBehaviour
                 TimeSpan time = TimeSpan.FromMilliseconds(delta);							
 				// Example: 5,400,000 ms is 1 h 30 m and uses the hour-minute text with 1 and 30.
 				if (time.Hours > 0 || time.Days > 0)
-					_label.text = string.Format(Localization.Get("lb_timeleft_HM"),time.Hours, time.Minutes);
+					_label.text = string.Format(Localization.Get("lb_timeleft_HM"),(int)time.TotalHours, time.Minutes);
 				else
 					_label.text = string.Format(Localization.Get("lb_timeleft_M"),time.Minutes);
 			}
