@@ -40,10 +40,35 @@ namespace Toast.LogNCrash.Implementation
 
 			foreach (string key in tbCustomField.Keys)
 			{
-				result += ",\"" + key + "\":\"" + tbCustomField[key] + "\"";
+				result += ",\"" + _escapeJson(key) + "\":\"" + _escapeJson(tbCustomField[key] as string) + "\"";
 			}
 
 			return result;
+		}
+
+		private static string _escapeJson(string s)
+		{
+			if (s == null)
+				return string.Empty;
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			foreach (char c in s)
+			{
+				switch (c)
+				{
+					case '"': sb.Append("\\\""); break;
+					case '\\': sb.Append("\\\\"); break;
+					case '\n': sb.Append("\\n"); break;
+					case '\r': sb.Append("\\r"); break;
+					case '\t': sb.Append("\\t"); break;
+					default:
+						if (c < ' ')
+							sb.Append("\\u" + ((int)c).ToString("x4"));
+						else
+							sb.Append(c);
+						break;
+				}
+			}
+			return sb.ToString();
 		}
 		
 		public int _getFieldCount()
