@@ -80,7 +80,7 @@ namespace Toast.LogNCrash.Implementation
 			if (args == null || (args.ExceptionObject == null))
 				return;
 			
-			if (args.ExceptionObject.GetType () != typeof(Exception))
+			if (!(args.ExceptionObject is Exception))
 				return;
 			
 			Exception e = (Exception) args.ExceptionObject;
@@ -120,7 +120,7 @@ namespace Toast.LogNCrash.Implementation
 					strtype = "ERROR";
 #endif
 					
-					Instance.exceptionReport (strtype, condition, stackTrace);
+					Instance.exceptionReport (strtype, condition, condition, stackTrace);
 
 				}
 			}
@@ -164,8 +164,8 @@ namespace Toast.LogNCrash.Implementation
 			string condition = e.GetType ().ToString ();
 			string msg = e.Message.ToString();
 			string stackTrace = st.ToString ();
-			condition = condition.Split('.')[1];
-			stackTrace = stackTrace.Split(' ')[4];
+			condition = e.GetType ().Name;
+			stackTrace = stackTrace.Split(' ').Length > 4 ? stackTrace.Split(' ')[4] : stackTrace;
 			string conditionAdded = condition + ":" + msg;
 			Instance.AddSystemField("logType", "HANDLED");
 			Instance.exceptionReport ("INFO", strMsg, conditionAdded, stackTrace);
@@ -183,8 +183,8 @@ namespace Toast.LogNCrash.Implementation
 			string condition = e.GetType ().ToString ();
 			string msg = e.Message.ToString();
 			string stackTrace = st.ToString ();
-			condition = condition.Split('.')[1];
-			stackTrace = stackTrace.Split(' ')[4];
+			condition = e.GetType ().Name;
+			stackTrace = stackTrace.Split(' ').Length > 4 ? stackTrace.Split(' ')[4] : stackTrace;
 			string conditionAdded = condition + ":" + msg;
 			Instance.AddSystemField("logType", "HANDLED");
 			Instance.exceptionReport ("DEBUG", strMsg, conditionAdded, stackTrace);
@@ -202,8 +202,8 @@ namespace Toast.LogNCrash.Implementation
 			string condition = e.GetType ().ToString ();
 			string msg = e.Message.ToString();
 			string stackTrace = st.ToString ();
-			condition = condition.Split('.')[1];
-			stackTrace = stackTrace.Split(' ')[4];
+			condition = e.GetType ().Name;
+			stackTrace = stackTrace.Split(' ').Length > 4 ? stackTrace.Split(' ')[4] : stackTrace;
 			string conditionAdded = condition + ":" + msg;
 			Instance.AddSystemField("logType", "HANDLED");
 			Instance.exceptionReport ("WARN", strMsg, conditionAdded, stackTrace);
@@ -221,8 +221,8 @@ namespace Toast.LogNCrash.Implementation
 			string condition = e.GetType ().ToString ();
 			string msg = e.Message.ToString();
 			string stackTrace = st.ToString ();
-			condition = condition.Split('.')[1];
-			stackTrace = stackTrace.Split(' ')[4];
+			condition = e.GetType ().Name;
+			stackTrace = stackTrace.Split(' ').Length > 4 ? stackTrace.Split(' ')[4] : stackTrace;
 			string conditionAdded = condition + ":" + msg;
 			Instance.AddSystemField("logType", "HANDLED");
 			Instance.exceptionReport ("FATAL", strMsg, conditionAdded, stackTrace);
@@ -240,8 +240,8 @@ namespace Toast.LogNCrash.Implementation
 			string condition = e.GetType ().ToString ();
 			string msg = e.Message.ToString();
 			string stackTrace = st.ToString ();
-			condition = condition.Split('.')[1];
-			stackTrace = stackTrace.Split(' ')[4];
+			condition = e.GetType ().Name;
+			stackTrace = stackTrace.Split(' ').Length > 4 ? stackTrace.Split(' ')[4] : stackTrace;
 			string conditionAdded = condition + ":" + msg;
 			Instance.AddSystemField("logType", "HANDLED");
 			Instance.exceptionReport ("ERROR", strMsg, conditionAdded, stackTrace);
@@ -313,6 +313,7 @@ namespace Toast.LogNCrash.Implementation
 			
 				StartCoroutine(LogNCrashReport("INFO", "performance log", null, null, true, url, "timeout", null));
 				UnityEngine.Debug.Log(url + ",timeout");
+				yield break;
 			}
 			yield return www;
 			if(www.isDone)
@@ -345,6 +346,12 @@ namespace Toast.LogNCrash.Implementation
 			}
 			
 			return result.ToString ();
+		}
+
+		private static string EscapeJson(string s)
+		{
+			if (s == null) return s;
+			return s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
 		}
 	#region
 		
@@ -474,7 +481,7 @@ namespace Toast.LogNCrash.Implementation
 				string cur_str = cur_msSinceEpoch.ToString();
 				double cur_time = double.Parse(cur_str);
 				
-				String logContent = "{\"logVersion\":\"" + logVersion + "\",\"body\":\"" + body + "\",\"projectName\":\"" + LogNCrashSettings.GetterAppKey + "\",\"projectVersion\":\"" + LogNCrashSettings.GetterVersion + "\",\"Platform\":\"" + SystemInfo.operatingSystem.ToString () + "\",\"DeviceModel\":\"" + deviceModel + "\",\"NetworkType\":\"" + networkType + "\",\"sendTime\":\"" + Math.Truncate(cur_time) + "\",\"SymMethod\":\"none\",\"CrashStyle\":\"unity-cs\",\"SdkVersion\":\"" + SdkVersion + "\",\"logLevel\":\"" + type + "\"";
+				String logContent = "{\"logVersion\":\"" + logVersion + "\",\"body\":\"" + EscapeJson(body) + "\",\"projectName\":\"" + LogNCrashSettings.GetterAppKey + "\",\"projectVersion\":\"" + LogNCrashSettings.GetterVersion + "\",\"Platform\":\"" + SystemInfo.operatingSystem.ToString () + "\",\"DeviceModel\":\"" + deviceModel + "\",\"NetworkType\":\"" + networkType + "\",\"sendTime\":\"" + Math.Truncate(cur_time) + "\",\"SymMethod\":\"none\",\"CrashStyle\":\"unity-cs\",\"SdkVersion\":\"" + SdkVersion + "\",\"logLevel\":\"" + type + "\"";
 				if (stackTrace != null)
 				{
 					string dmp = condition + "\n" + stackTrace;
