@@ -52,13 +52,19 @@ namespace Toast.LogNCrash.Implementation
 				stacktrace = stacktrace.Replace ("\n", "<br>");
 			}
 
-			string logContent = "{\"type\":\"" + type + "\",\"condition\":\"" + condition + "\",\"stacktrace\":\"" + stacktrace + "\"}";
+			string logContent = "{\"type\":\"" + EscapeJson(type) + "\",\"condition\":\"" + EscapeJson(condition) + "\",\"stacktrace\":\"" + EscapeJson(stacktrace) + "\"}";
 			
 			sw.WriteLine(logContent);
 			
 			sw.Flush();
 			sw.Close();
 			fs.Close();
+		}
+		
+		private static string EscapeJson(string s)
+		{
+			if (s == null) return null;
+			return s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
 		}
 		
 		/// <summary>
