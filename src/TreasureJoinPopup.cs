@@ -203,6 +203,8 @@ public class TreasureJoinListItem : LPUIListItem
         // The photo is reset before the friend branch may start a new download, so a random row
         // never shows a stale owner photo.
         SetDefaultTexture();
+        isFull = false;
+        _bg.color = Color.white;
 
         if (!isRandom)
         {
