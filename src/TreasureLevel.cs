@@ -508,8 +508,9 @@ public class TreasureLevel : HorizontalButton
         // holds at most one.
         RemoveReward();
         GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
-        go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localScale = Vector3.one;
         _reward = go.GetComponent<HorizontalReward>();
 
         _reward.SetLevelReward((uint)info.type, (uint)info.amount, mod, isLeft);
@@ -519,8 +520,9 @@ public class TreasureLevel : HorizontalButton
     {
         RemoveReward();
         GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
-        go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localScale = Vector3.one;
         _reward = go.GetComponent<HorizontalReward>();
 
         _reward.SetLevelReward(info.nCommonRewardType, info.nRewardAmount, mod, isLeft);
@@ -530,8 +532,9 @@ public class TreasureLevel : HorizontalButton
     {
         RemoveReward();
         GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
-        go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localScale = Vector3.one;
         _reward = go.GetComponent<HorizontalReward>();
 
         _reward.SetLevelReward(info, isLeft);
