@@ -157,7 +157,9 @@ public class TreasureLevelResultPopup : LPCommonPopup
     private void DestroyItem()
     {
         if( _grid != null && _grid.gameObject != null ) {
-            foreach( Transform item in _grid.gameObject.transform ) {
+            Transform parent = _grid.gameObject.transform;
+            for( int i = parent.childCount - 1; i >= 0; i-- ) {
+                Transform item = parent.GetChild(i);
                 if( item != null ) {
                     // DestroyImmediate removes the row at once, so a new set added in the same
                     // frame is not mixed with rows that are still pending destruction.
