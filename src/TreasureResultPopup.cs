@@ -87,7 +87,7 @@ public class TreasureResultPopup : LPCommonPopup {
 			string rankstr = string.Empty;
 			// Ranks 1 to 3 have their own keys. Other ranks build "lb_treasure_{n}th", e.g.
 			// "lb_treasure_5th", so each possible rank needs that key.
-			switch (myRank.rank) {
+			switch (myRank != null ? myRank.rank : 0) {
 			case 1:
 				rankstr = "lb_treasure_1st";
 				break;
@@ -98,7 +98,7 @@ public class TreasureResultPopup : LPCommonPopup {
 				rankstr = "lb_treasure_3rd";
 				break;
 			default:
-				rankstr = string.Format ("lb_treasure_{0}th", msg.myRank.rank.ToString ());
+				rankstr = myRank != null ? string.Format ("lb_treasure_{0}th", msg.myRank.rank.ToString ()) : string.Empty;
 				break;
 			}
 			_labelDesc [0].text = string.Format (Localization.Get ("lb_treasure_clear"), Localization.Get (string.Format ("lb_island_{0:000}", msg.islandTypeId)), Localization.Get (rankstr));
@@ -106,7 +106,7 @@ public class TreasureResultPopup : LPCommonPopup {
 			_goClear.SetActive (false);
 			_goFailed.SetActive (true);
 			// The fail text names the coins only when this member earned some.
-			if (myRank.coin > 0) {
+			if (myRank != null && myRank.coin > 0) {
 				_labelDesc [1].text = string.Format (Localization.Get ("lb_treasure_fail_b"), myRank.coin);
 			} else {
 				_labelDesc [1].text = Localization.Get ("lb_treasure_fail");
