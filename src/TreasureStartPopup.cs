@@ -68,7 +68,7 @@ public class TreasureStartPopup : LPCommonPopup
 
             if (ts.Hours > 0 || ts.Days > 0)
             {
-                _labelLeftTime.text = string.Format(Localization.Get("lb_timeleft_HM"), ts.Hours, ts.Minutes);
+                _labelLeftTime.text = string.Format(Localization.Get("lb_timeleft_HM"), (int)ts.TotalHours, ts.Minutes);
             }
             else
             {
@@ -270,7 +270,7 @@ public class TreasureStartPopup : LPCommonPopup
                                                                      0.6f, 0.2f, null,
                                                                      (end) =>
                                                                      {
-                                                                         ShowAction(completed, completedDelay);
+                                                                         StartCoroutine(ShowAction(completed, completedDelay));
                                                                      });
                                               }
                                               else if (_slideDownEff)
