@@ -73,13 +73,12 @@ public class UIScaleButton : EZUIButton {
             {
                 if (_transitColor != null)
                     _transitColor.Stop();
+                else
+                    _origColor = color;
                 
                 _transitColor = FadeSprite.Do(this, EZAnimation.ANIM_MODE.To, _tintColor, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.Linear), 0.15f, 0f, (anim) =>
                 {
-                    // Runs when the fade ends, so _origColor then holds the tint colour and a
-                    // release restores the tint rather than the starting white; a release before
-                    // the fade ends restores the earlier value.
-                    _origColor = color;
+                    // The colour before the press is kept in _origColor, so a release restores it.
                 });
             }
         }
