@@ -106,7 +106,12 @@ class Versioning
         {
             if (File.Exists(_path))
             {
-                _dictionary = ReadXml(_path);
+                SortedList<string, Picture> loaded = ReadXml(_path);
+                if (loaded == null)
+                {
+                    return false;
+                }
+                _dictionary = loaded;
             }
         }
 		catch (Exception e)
