@@ -18,6 +18,7 @@ public class Weather : MonoBehaviour
     Animation _sunShine;
 
     int _charge;
+    bool _holdsReady;
     int _curFrame = -1;
     public int curFrame
     {
@@ -62,15 +63,25 @@ public class Weather : MonoBehaviour
     void PlaySunShine()
     {
         // Restarting by name keeps only one sunshine sequence running at a time.
-        StopCoroutine("_PlaySunShine");
+        StopSunShine();
         StartCoroutine("_PlaySunShine");
+    }
+    void StopSunShine()
+    {
+        StopCoroutine("_PlaySunShine");
+        if (_holdsReady)
+        {
+            _holdsReady = false;
+            --Jewel.readyCount;
+        }
     }
     IEnumerator _PlaySunShine()
     {
         Speaker.instance.Play(SoundTags.IG_FX_CLOUD);
-        // Holds Jewel.readyCount up for about 0.8 seconds; stopping this coroutine early skips the
-        // decrement.
+        // Holds Jewel.readyCount up for about 0.8 seconds; StopSunShine releases it if this
+        // coroutine is stopped early.
         ++Jewel.readyCount;
+        _holdsReady = true;
         _sunShine.gameObject.SetActive(true);
         _sunShine.Play();
         yield return new WaitForSeconds(0.4f);
@@ -79,6 +90,7 @@ public class Weather : MonoBehaviour
         _sprite.gameObject.SetActive(false);
         yield return new WaitForSeconds(0.3f);
         --Jewel.readyCount;
+        _holdsReady = false;
     }
 
     void PlayRain()
@@ -111,7 +123,7 @@ public class Weather : MonoBehaviour
     {
         // Setting charge to 0 plays no effect and shows frame 0.
         charge = 0;
-        StopCoroutine("_PlaySunShine");
+        StopSunShine();
         _sprite.gameObject.SetActive(true);
         _sunShine.gameObject.SetActive(false);
         _rain.StopAnim();
