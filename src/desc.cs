@@ -196,7 +196,7 @@ public class LPDownload : MonoBehaviour
 		// The polling coroutine that drives UpdateDownload is started only by an init call.
 		if (bInit)
 		{
-			StartCoroutine(CheckDownload());
+			StartCoroutine("CheckDownload");
 		}
 	}
 	private void DownloadCompleter(UnityEngine.WWW www)
@@ -759,9 +759,9 @@ public class LPDownload : MonoBehaviour
 		{
 			// Unload(false) keeps the holder's assets alive until DestroyImmediate removes it at
 			// once.
-			_dicPermanentBundles[strPath].Unload(false);
 			if (_dicPermanentBundles.ContainsKey(strPath))
 			{
+				_dicPermanentBundles[strPath].Unload(false);
 				_dicPermanentBundles.Remove(strPath);
 			}
 			DestroyImmediate(_mapfiles.gameObject);
@@ -789,9 +789,9 @@ public class LPDownload : MonoBehaviour
 		Logger.Log("strPath = " + strPath);
 		if (_eventfiles)
 		{
-			_dicPermanentBundles[strPath].Unload(false);
 			if (_dicPermanentBundles.ContainsKey(strPath))
 			{
+				_dicPermanentBundles[strPath].Unload(false);
 				_dicPermanentBundles.Remove(strPath);
 			}
 			DestroyImmediate(_eventfiles.gameObject);
