@@ -270,6 +270,11 @@ public class MinimonGachaPopup : LPCommonPopup
 		_dragPanel.onDragFinished = OnDragFinished;
 		EventDelegate.Set(_btnClose.onClick, new EventDelegate.Callback(OnClosePopupButtonClicked));
 	}
+	void OnDisable()
+	{
+		// Deactivation stops the worker coroutine, so the next Download call must be able to start it again.
+		_latch = false;
+	}
 
 	private void OnDestroy()
 	{
