@@ -301,7 +301,7 @@ public class HorizontalStageAllGoldEff : MonoBehaviour
         {
             int rand = preIndex;
             // Same repeat-avoiding draw as the medal loop, reading and writing the same preIndex.
-            while (preIndex == rand && (lstRoads.Count > 1 || rand < 0))
+            while (preIndex == rand && (lstRoads.Count > 1 || rand < 0 || rand >= lstRoads.Count))
             {
                 rand = Random.Range(0, lstRoads.Count);
             }
