@@ -77,7 +77,11 @@ public class LPAnimation : MonoBehaviour {
 					_curSpriteAnimKey = -1;
 					return;
 				}
-				_curSpriteAnimKey = Mathf.Clamp (value, 0, _spriteAnims.Length);
+				int clampedSpriteAnimKey = Mathf.Clamp (value, 0, _spriteAnims.Length);
+				if (clampedSpriteAnimKey == _curSpriteAnimKey) {
+					return;
+				}
+				_curSpriteAnimKey = clampedSpriteAnimKey;
 				int curSpriteAnimKeyIndex = _curSpriteAnimKey - 1;
 				if (curSpriteAnimKeyIndex >= 0) {
 					UISpriteAnimation anim = _spriteAnims [curSpriteAnimKeyIndex];
@@ -121,7 +125,11 @@ public class LPAnimation : MonoBehaviour {
 					_curPackedAnimKey = -1;
 					return;
 				}
-				_curPackedAnimKey = Mathf.Clamp(value,0,_packedAnims.Length);
+				int clampedPackedAnimKey = Mathf.Clamp(value,0,_packedAnims.Length);
+				if(clampedPackedAnimKey == _curPackedAnimKey){
+					return;
+				}
+				_curPackedAnimKey = clampedPackedAnimKey;
 				int curPackedAnimKeyIndex = _curPackedAnimKey - 1;
 				if(curPackedAnimKeyIndex >= 0){
 					PackedSprite anim = _packedAnims [curPackedAnimKeyIndex];
