@@ -626,7 +626,10 @@ public partial class Stage : MonoBehaviour
         }
 
         SetBujang();
-        _bujang.BujangTarget(next);
+        if (_bujang)
+            _bujang.BujangTarget(next);
+        else
+            next();
     }
     #endregion turn end
 
