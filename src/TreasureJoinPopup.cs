@@ -427,7 +427,7 @@ public class TreasureJoinPopup : LPCommonPopup
             System.TimeSpan span = TimeSpan.FromMilliseconds(value);
             if (span.Hours > 0 || span.Days > 0)
             {
-                _labelTime.text = string.Format(Localization.Get("lb_timeleft_HM"), span.Hours, span.Minutes);
+                _labelTime.text = string.Format(Localization.Get("lb_timeleft_HM"), (int)span.TotalHours, span.Minutes);
             }
             else
             {
