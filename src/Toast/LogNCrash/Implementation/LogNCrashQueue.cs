@@ -113,7 +113,7 @@ namespace Toast.LogNCrash.Implementation
 						Debug.Log ("stacktrace is empty");
 						LogNCrashManager.Instance.exceptionReport (N["type"], N["condition"]);
 					} else {
-						LogNCrashManager.Instance.exceptionReport (N["type"], N["condition"], stacktrace);
+						LogNCrashManager.Instance.exceptionReport (N["type"], N["condition"], N["condition"], stacktrace);
 					}
 					
 					seek++;
