@@ -46,7 +46,7 @@ namespace Toast.LogNCrash.Implementation
 			return result;
 		}
 
-		private static string _escapeJson(string s)
+		internal static string _escapeJson(string s)
 		{
 			if (s == null)
 				return string.Empty;

@@ -40,7 +40,7 @@ namespace Toast.LogNCrash.Implementation
 
 			foreach (string key in tbCustomField.Keys)
 			{
-				result += ",\"" + key + "\":\"" + tbCustomField[key] + "\"";
+				result += ",\"" + LogNCrashCustomField._escapeJson(key) + "\":\"" + LogNCrashCustomField._escapeJson(tbCustomField[key] as string) + "\"";
 			}
 
 			return result;
