@@ -719,8 +719,8 @@ public class HorizontalLevel : HorizontalButton
         // Pool slot 12 holds the reward badge. Any earlier badge is released first, so a button
         // never holds two badges.
         GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
-        go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
+        go.transform.localScale = Vector3.one;
         _reward = go.GetComponent<HorizontalReward>();
         _reward.SetLevelReward((uint)info.type, (uint)info.amount, mod, isLeft);
     }
@@ -730,8 +730,8 @@ public class HorizontalLevel : HorizontalButton
         RemoveReward();
 
         GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
-        go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
+        go.transform.localScale = Vector3.one;
         _reward = go.GetComponent<HorizontalReward>();
         _reward.SetLevelReward(info.nCommonRewardType, info.nRewardAmount, mod, isLeft);
     }
@@ -741,8 +741,8 @@ public class HorizontalLevel : HorizontalButton
         RemoveReward();
 
         GameObject go = (GameObject)NewLobbyControl.instance.flyweights.Acquire(12);
-        go.transform.localScale = Vector3.one;
         go.transform.parent = btn.gameObject.transform;
+        go.transform.localScale = Vector3.one;
         _reward = go.GetComponent<HorizontalReward>();
         _reward.SetLevelReward(info, isLeft);
     }
