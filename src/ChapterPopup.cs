@@ -95,6 +95,7 @@ public class ChapterPopup : LPCommonPopup
         _balloon = null;
         _chapterImage = null;
         
+        base.OnDestroy();
     }
 
     /// <summary>

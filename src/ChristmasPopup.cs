@@ -41,6 +41,7 @@ public class ChristmasPopup : LPCommonPopup
 		_labelConyPrice = null;
 		_labelEdwardPrice = null;
 		_labelBrownPrice = null;
+		base.OnDestroy();
 	}
 	
 	void Start()

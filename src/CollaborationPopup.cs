@@ -20,6 +20,7 @@ public class CollaborationPopup : LPCommonPopup
 
         _anchor = null;
 
+        base.OnDestroy();
     }
 
     /// <summary>

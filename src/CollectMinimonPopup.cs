@@ -63,6 +63,7 @@ public class CollectMinimonPopup : LPCommonPopup
 		_goAlreadyOpen = null;
 		_goCheckMail = null;
 		_goBloom = null;
+		base.OnDestroy();
 	}
 	
 	void Start()

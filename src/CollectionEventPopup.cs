@@ -63,6 +63,7 @@ public class CollectionEventPopup : LPCommonPopup {
         this._chocolatesB = null;
         this._chocolatesC = null;
         this._labelDesc = null;
+        base.OnDestroy();
     }
 
     /// <summary>

@@ -12,6 +12,7 @@ public class ContentsScrollPopup : LPCommonPopup
     {
         _dragPanel = null;
         _content = null;
+        base.OnDestroy();
     }
 
     public void Init()

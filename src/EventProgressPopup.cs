@@ -10,6 +10,7 @@ public class EventProgressPopup : LPCommonPopup
 	{
 		_progress = null;
 		_labelProgress = null;
+		base.OnDestroy();
 	}
 	
 	//-----------------------------------------------------

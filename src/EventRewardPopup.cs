@@ -18,6 +18,7 @@ public class EventRewardPopup : LPCommonPopup
 		_itemImage = null;
 		_anchor = null;
 		_imageStars = null;
+		base.OnDestroy();
 	}
 
 	//-----------------------------------------------------

@@ -74,6 +74,7 @@ public class EvolutionListPopup : LPCommonPopup
 			_lstEvloutionItem.Clear();
 			_lstEvloutionItem = null;
 		}
+		base.OnDestroy();
 	}
 
 	private void DestroyItem()

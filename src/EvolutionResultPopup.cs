@@ -56,6 +56,7 @@ public class EvolutionResultPopup : LPCommonPopup
 		_labelSkillDesc = null;
 		_labelGachaResult = null;
 		_btnClose = null;
+		base.OnDestroy();
 	}
 
 	public void Init()

@@ -18,6 +18,7 @@ public class FriendMinimonListPopup : LPCommonPopup
 		_labelName = null;
 		_lstMinimon = null;
 		_dragPanel = null;
+		base.OnDestroy();
 	}
 
 	private void DestroyItem()

@@ -31,6 +31,7 @@ public class LuckyBagPopup : LPCommonPopup
         _labelCount = null;
         _buttonOPen = null;
         _goOPen = null;
+        base.OnDestroy();
     }
     void Start()
     {

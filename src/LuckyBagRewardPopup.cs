@@ -12,6 +12,7 @@ public class LuckyBagRewardPopup : LPCommonPopup
 		_image.mainTexture = null;
 		_image = null;
 		_label = null;
+		base.OnDestroy();
 	}
 
 

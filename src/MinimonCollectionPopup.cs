@@ -37,6 +37,7 @@ public class MinimonCollectionPopup : LPCommonPopup
         _textureBG = null;
         _curMinimon = null;
         _minimonEmpty = null;
+        base.OnDestroy();
     }
 
     private void DestroyItem()

@@ -172,6 +172,7 @@ public class MinimonDetailPopup : LPCommonPopup
 		_spriteProductEffect = null;
 		_labelProductEffect = null;
 		_labelMinimonName = null;
+		base.OnDestroy();
 	}
 
 	private void SetName(string name, bool isClip)

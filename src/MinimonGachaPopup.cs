@@ -360,6 +360,7 @@ public class MinimonGachaPopup : LPCommonPopup
 			_listEventInfo = null;
 		}
 		_dragPanel = null;
+		base.OnDestroy();
 	}
 
 	public void DestroyItem()

@@ -163,6 +163,7 @@ public class MinimonListPopup : LPCommonPopup
         _minimonEmpty = null;
         _goHasMinimonReward = null;
         _goCloseButton = null;
+        base.OnDestroy();
 	}
 
 	private void DestroyItem()

@@ -125,6 +125,7 @@ public class MinimonMoreDetailPopup : LPCommonPopup
 		_spriteProductEffect = null;
 		_labelProductEffect = null;
 		_buttonEvolutionButton = null;
+		base.OnDestroy();
 	}
 
 	private void SetName(string name, bool isClip)

@@ -9,6 +9,7 @@ public class MinimonRewardPopup : LPCommonPopup
 	{
 		_imageMinimon = null;
 		_label = null;
+		base.OnDestroy();
 	}
 
 	/// <summary>

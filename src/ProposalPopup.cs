@@ -105,6 +105,7 @@ public class ProposalPopup : LPCommonPopup
         _labelDescB = null;
         _labelCount = null;
         _labelCost = null;
+        base.OnDestroy();
     }
 
     /// <summary>

@@ -18,6 +18,7 @@ public class ReviewPopup : LPCommonPopup
 		_leftButton = null;
 		_rightButton = null;
 		_anchor = null;
+		base.OnDestroy();
 	}
 	#endregion
 	

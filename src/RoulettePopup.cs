@@ -45,6 +45,7 @@ public class RoulettePopup : LPCommonPopup
 		_imageStars = null;
 		_labelButton = null;
 		_goButton = null;
+		base.OnDestroy();
 	}
 
 	public void SetInfo (RES_V300_IngredientGatherNotify msg)

@@ -145,6 +145,7 @@ public class SnoopyEventPopup : LPCommonPopup
 		
 		_completeSnoopy = null;
 		_completeWoodstock = null;
+		base.OnDestroy();
 	}
 
 	// 스누피랑 우드스탁 동시 이벤트 기간입니다.

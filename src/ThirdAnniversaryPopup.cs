@@ -68,6 +68,7 @@ public class ThirdAnniversaryPopup : LPCommonPopup
 			_lstMissionTwoGoalCnt.Clear();
 			_lstMissionTwoGoalCnt = null;
 		}
+		base.OnDestroy();
 	}
 
 	private void Start()

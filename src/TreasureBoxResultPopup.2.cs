@@ -87,6 +87,7 @@ public class TreasureBoxResultPopup : LPCommonPopup
 			_listResult.Clear();
 			_listResult=null;
 		}
+		base.OnDestroy();
 	}
 
 	/// <summary>

@@ -22,6 +22,7 @@ public class TreasureExchangePopup : LPCommonPopup
 		this._labelDesc = null;
 		this._labelShip = null;
 		this._labelCoin = null;
+		base.OnDestroy();
 	}
 
 	private void Start ()

@@ -36,6 +36,7 @@ public class TreasureIslandPopup : LPCommonPopup
 			this._dragPanel.RemoveAll();
 			this._dragPanel = null;
 		}
+		base.OnDestroy();
 	}
 
 	/// <summary>

@@ -104,6 +104,7 @@ public class TreasureStartPopup : LPCommonPopup
         _labelLeftTime = null;
         _labelClearScore = null;
         _delete = null;
+        base.OnDestroy();
     }
 
     public void SetInfo(int index, long messageSeq, System.Action delete)

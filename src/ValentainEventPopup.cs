@@ -35,6 +35,7 @@ public class ValentainEventPopup : LPCommonPopup
 		_chocolatesB = null;
 		_chocolatesC = null;
 		_labelDesc = null;
+		base.OnDestroy();
 	}
 
 	void Start()

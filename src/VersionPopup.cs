@@ -8,6 +8,7 @@ public class VersionPopup : LPCommonPopup
 	public void OnDestroy()
 	{
         versions = null;
+        base.OnDestroy();
 	}
 
     #endregion

@@ -8,6 +8,7 @@ public class WeeklyMissionInfoPopup : LPCommonPopup
 	void OnDestroy()
 	{
 		_descLabel = null;
+		base.OnDestroy();
 	}
 	#endregion
 	
