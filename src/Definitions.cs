@@ -469,8 +469,8 @@ public enum ClippingState
  */
 public enum BaseHoldState
 {
-  // Mended: None was -1, which made every "(state & filter) != None" test true (every cell read as
-  // an entrance). The plain cell is 0 under both names, as the cell code uses them.
+  // The plain cell is 0 under both names, as the cell code uses them, so a "(state & filter) != None"
+  // test reads only the filter's bits.
   None = 0,
   Normal = 0,
   /// <summary>

@@ -1201,7 +1201,7 @@ public class GrowthyController : MonoBehaviour {
 
     /// <summary>
     /// Logs the end of a play. Pass playLevel -1 when no level is known, and userLevel is used for
-    /// both level fields. The give-ups in PausePopup pass no medal (mended: medal had no default).
+    /// both level fields. The give-ups in PausePopup pass no medal.
     /// </summary>
     public static void PlayGameEvent(bool giveUp, bool clear, int score, int turn, int playLevel, int medal = 0) {
 		PlayLog log = new PlayLog();

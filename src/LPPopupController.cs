@@ -422,8 +422,8 @@ public partial class LPPopupController : MonoBehaviour {
     } else {
       if (msg.shareMsgType == 1) {
         // The delta must be taken before friendCoin is overwritten further down. For example,
-        // local 50 and server 80 log "30" and "80". Mended: the ranking-up share is type 1 (the
-        // beat-level share sends 2), as ResultRankingUpPopup sends it.
+        // local 50 and server 80 log "30" and "80". The ranking-up share is type 1 (the beat-level
+        // share sends 2), as ResultRankingUpPopup sends it.
         int coin = (int)msg.nFriendsCoin - (int)LPCommon.instance.friendCoin;
         GrowthyController.MoneyLogShereRankingUp(coin.ToString(), msg.nFriendsCoin.ToString());
       } else {

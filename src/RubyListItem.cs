@@ -134,7 +134,7 @@ public class RubyListItem : UIDragScrollView
 
 			// Yen is shown without decimals (1200 becomes "1,200"). Other languages get two
 			// decimals (9.99 stays "9.99").
-			// Mended: "#,###.00" dropped the units digit below one dollar (0.99 showed as "$.99").
+			// "#,##0.00" keeps the units digit below one dollar (0.99 shows as "$0.99").
 			_strPrice = LPLocalization.LPLanguage == SystemLanguage.Japanese ? info.price.ToString("N0") : info.price.ToString("#,##0.00");
 			_price.text = LPLocalization.LPLanguage == SystemLanguage.Japanese ? "&" + info.price.ToString ("N0") : "$" + info.price.ToString ("#,##0.00");
 

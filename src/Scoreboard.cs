@@ -402,7 +402,7 @@ public class Scoreboard : MonoBehaviour
         _matchTime = Time.time;
 
 		// Integer Random.Range excludes its maximum, so this picks one of 11 consecutive sound
-		// tags starting at Combo1 (the tag was garbled here; mended).
+		// tags starting at Combo1.
 		int rand = UnityEngine.Random.Range(0, 11);
         Speaker.instance.Play((SoundTags)((int)SoundTags.Combo1 + rand));
     }

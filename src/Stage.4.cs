@@ -300,8 +300,8 @@ public partial class Stage : MonoBehaviour
 		public void Process(Stage s)
 		{
 			Logger.Log("Turn Start!");
-			// Mended: the turn-end checks start over each move; left at their last state (MAX),
-			// no move after the first ran its end-of-turn steps (minimon skill, bujang, bombs...).
+			// The turn-end checks start over each move, so every move runs its end-of-turn steps
+			// (minimon skill, bujang, bombs...).
 			_turnEndProcess = TurnEndState.NONE;
 			if ((bool)s._tutorialControl)
 			{

@@ -182,8 +182,8 @@ public partial class Stage : MonoBehaviour
             bh.Impact();
         }
 
-        // Mended: the damage the hits gathered (TakeSingleDamage/TakeMultiDamage) was never
-        // applied; the boss and the big hammers take it here, once per break.
+        // The damage the hits gathered (TakeSingleDamage/TakeMultiDamage) is applied here: the boss
+        // and the big hammers take it once per break.
         if (_boss != null) _boss.TakeDamage();
         foreach (MultiBaseObject m in new List<MultiBaseObject>(_multiBaseObjects)) m.TakeDamage();
 

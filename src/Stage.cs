@@ -814,8 +814,8 @@ public partial class Stage : MonoBehaviour
         {
             Logger.LogError("not contain IT_MAGICWAND");
         }
-        // Mended: read IT_ADDMOVE (the pre-game +3), while the in-game move item it logs and buys is
-        // IT_ADDMOVE_FIVE.
+        // The in-game move item that this logs and buys is IT_ADDMOVE_FIVE (IT_ADDMOVE is the
+        // pre-game +3).
         if (LPGameData.instance._dicInventory.ContainsKey((ushort)ItemType.IT_ADDMOVE_FIVE))
         {
             Logger.Log("contain IT_ADDMOVE_FIVE");
