@@ -1,4 +1,4 @@
-// The friends' and mailbox popups (F1-F7): the item templates of their lists, with the row buttons
+// The friends' and mailbox popups: the item templates of their lists, with the row buttons
 // the editor wires, and the parts whose code plays an animation on them.
 using System;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The events (G1-G11): event stage, treasure island, coin exchange, weekly mission, collection
+// The events: event stage, treasure island, coin exchange, weekly mission, collection
 // events, lucky bag, rival competition, offers, stamps and rewards, themed popups, store review.
 public class EventsTests
 {

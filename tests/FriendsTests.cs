@@ -6,7 +6,7 @@ using LGUnity;
 using UnityEngine;
 using Xunit;
 
-// Friends and the mailbox (F1-F7): friends from the SDK stand-in's file, answers from the server's data.
+// Friends and the mailbox: friends from the SDK stand-in's file, answers from the server's data.
 public class FriendsTests
 {
 	const string Cony = "u00000000000000000000000000cony", Brown = "u0000000000000000000000000brown", Sally = "u000000000000000000000000sally";

@@ -3,7 +3,7 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-// The lobby and its world map (B1-B9).
+// The lobby and its world map.
 public class LobbyTests
 {
 	const string Chapter = "UI_HLobby/StageController/Chapters/HorizontalStage";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Minimons (E1-E6): gacha, list and equipment, production, evolution, collection, treasure boxes.
+// Minimons: gacha, list and equipment, production, evolution, collection, treasure boxes.
 public class MinimonTests
 {
 	const string Popups = "UI_Popup/_anchor/";

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 using static PuzzleTests;
 
-// In-game items (C5, D4): the HUD's item buttons, the board's touch that picks the target, the
+// In-game items: the HUD's item buttons, the board's touch that picks the target, the
 // item spent through the server, and more bought with rubies when none is left.
 public class PuzzleItemTests
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Missions and scoring (C4): a level's mission counts down in the HUD as the player plays, and
+// Missions and scoring: a level's mission counts down in the HUD as the player plays, and
 // once it is reached the level clears and its result goes to the server and the result popup.
 public class PuzzleMissionTests
 {

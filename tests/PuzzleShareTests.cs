@@ -4,12 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Puzzle play (C10, C11): level 1's tutorial, and the share from the ranking popup after a clear.
+// Puzzle play: level 1's tutorial, and the share from the ranking popup after a clear.
 public class PuzzleShareTests
 {
 	const string Guide = "Tutorial_Root/_anchor/Tutorial_0(Clone)";
 
-	// C11: level 1 begins with its guide over the dimmed HUD and the board's hint on a swap; the
+	// Level 1 begins with its guide over the dimmed HUD and the board's hint on a swap; the
 	// swap hides it, the settled board brings the goal and the touch prompt, and a touch ends the
 	// tutorial: the guide goes, the HUD lights up and new pieces come at random again.
 	[Fact]
@@ -34,7 +34,7 @@ public class PuzzleShareTests
 		}
 	}
 
-	// C11's rules: the skip button ends the tutorial at once, and a device shows a level's tutorial
+	// The tutorial's rules: the skip button ends the tutorial at once, and a device shows a level's tutorial
 	// only the first time the level loads.
 	[Fact]
 	public void TheSkipButtonEndsTheTutorialWhichShowsOnlyOnce()
@@ -67,7 +67,7 @@ public class PuzzleShareTests
 		return game.Shows(Ranking + "/_notice \"" + notice) && Player.Find(Ranking + "/_shareButton").GetComponent<LPButton>().enabled;
 	}
 
-	// C10 (C9): level 1 (its tutorial off) cleared by one move passes the server's ranking-up and
+	// Level 1 (its tutorial off) cleared by one move passes the server's ranking-up and
 	// beaten friends on to the ranking popup after the result; each share, once confirmed, sends
 	// its LINE message and REQ_ShareRankingReward, whose answer brings the friend coins (logged by
 	// the share's type) and the next notice. The ranking-up goes to the friend passed, the

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Puzzle play (C1-C11): a level opened from the lobby's map and started from its start popup,
+// Puzzle play: a level opened from the lobby's map and started from its start popup,
 // then played with drags on the board and taps on the HUD and the popups.
 public class PuzzleTests
 {
@@ -14,8 +14,8 @@ public class PuzzleTests
 
 	internal const string LevelStartPopup = "UI_Popup/_anchor/LevelStartPopup";
 
-	// The game in the lobby; then the level's button on the map (B3) and the start popup's play
-	// button (B4), which take it into the Stage scene.
+	// The game in the lobby; then the level's button on the map and the start popup's play
+	// button, which take it into the Stage scene.
 	internal static GameSession Play(int level, Action<GameSession> before = null)
 	{
 		GameSession game = new GameSession("English");
@@ -122,7 +122,7 @@ public class PuzzleTests
 		Drag(game, Swap(true));
 	}
 
-	// C1, C3, C4: the level comes from its level data onto a board of pooled pieces, with its
+	// The level comes from its level data onto a board of pooled pieces, with its
 	// background and mission HUD; a swap that lines up three clears them, the pieces fall and the
 	// board refills, and the mission counts down; a swap that matches nothing goes back.
 	[Fact]
@@ -155,7 +155,7 @@ public class PuzzleTests
 		}
 	}
 
-	// C2, C6: the items chosen in the start popup are charged with the heart and go on the board
+	// The items chosen in the start popup are charged with the heart and go on the board
 	// after the mission popup, then level 2's free item is offered; Pebble, drawn for rubies and
 	// equipped from the minimon list, has a skill (every second move, three more moves) that
 	// charges as moves pass and then goes off.
@@ -218,7 +218,7 @@ public class PuzzleTests
 		return LPCommon._curScene == "NewLobby" && StageControl.instance == null && NewLobbyControl.instance != null && NewLobbyControl.instance.isAllReady;
 	}
 
-	// C7, C9: out of moves the continue popup offers five more for rubies; stopping offers the ruby
+	// Out of moves the continue popup offers five more for rubies; stopping offers the ruby
 	// sale first, and closing that fails the level: the result goes to the server with the score,
 	// the result popup shows the fail, and its close goes back to the lobby.
 	[Fact]
@@ -248,7 +248,7 @@ public class PuzzleTests
 
 	const string PausePopup = "UI_Popup/_anchor/PausePopup";
 
-	// C7, C8: out of moves, five more moves bought with rubies through the server; then the pause
+	// Out of moves, five more moves bought with rubies through the server; then the pause
 	// popup: play resumes, a retry gives up and opens the level's start popup again, and giving up
 	// goes back to the lobby.
 	[Fact]

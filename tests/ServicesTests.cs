@@ -10,7 +10,7 @@ using Toast.LogNCrash;
 using UnityEngine;
 using Xunit;
 
-// The crash-log service (J6), as a caller starts it: nothing in the game calls LogNCrash.Initialize.
+// The crash-log service, as a caller starts it: nothing in the game calls LogNCrash.Initialize.
 // Its collector is a receiver on this machine, named by the setting GAME_LOGNCRASH before the
 // settings asset is first loaded (the asset is loaded once per run).
 public class LogNCrashTests
@@ -148,10 +148,10 @@ public class BrokenScript : MonoBehaviour
 	void Update() { throw new InvalidOperationException("gauge is gone"); }
 }
 
-// The other services that the game's code calls (J2-J10).
+// The other services that the game's code calls.
 public class ServicesTests
 {
-	// Logging (J5): a caller that turns the file on gets the lines its level lets through in the
+	// Logging: a caller that turns the file on gets the lines its level lets through in the
 	// hour's file under the data folder.
 	[Fact]
 	public void LogFileTakesTheLevelsLinesInTheHoursFile()
@@ -183,7 +183,7 @@ public class ServicesTests
 		}
 	}
 
-	// Server error log (J7): a handler's error branch (the lobby's mailbox answered with an error)
+	// Server error log: a handler's error branch (the lobby's mailbox answered with an error)
 	// sends the response's name and error code.
 	[Fact]
 	public void AHandlersErrorBranchSendsTheServerErrorLog()
@@ -200,7 +200,7 @@ public class ServicesTests
 		}
 	}
 
-	// Formatter (J10) as the lobby's notice step reads the event info popup's hide-for-today stamp:
+	// Formatter as the lobby's notice step reads the event info popup's hide-for-today stamp:
 	// Base64 of the UTC+9 date's 64-bit binary form. No stamp or one of another day asks for the
 	// event info list; today's goes on to the daily popup.
 	[Fact]
@@ -228,7 +228,7 @@ public class ServicesTests
 		}
 	}
 
-	// Data packs (J2): the packs the download opened serve the screens' loads by type and name (the
+	// Data packs: the packs the download opened serve the screens' loads by type and name (the
 	// chapter image from a bundle of its own), the minimon index check and the event pack's clearing
 	// (both called as the map tool and the lobby's event button call them); deleting all from the
 	// version popup returns to login with no pack left.
@@ -272,7 +272,7 @@ public class ServicesTests
 		}
 	}
 
-	// Game data (J3): the master tables that the lobby loads from the text pack, with what the
+	// Game data: the master tables that the lobby loads from the text pack, with what the
 	// lobby's answers add (the minimon deck, what can be got, the event plans), looked up as the
 	// screens do.
 	[Fact]
@@ -331,7 +331,7 @@ public class ServicesTests
 		}
 	}
 
-	// Analytics and attribution (J8): the lobby's connect log carries the player's level and
+	// Analytics and attribution: the lobby's connect log carries the player's level and
 	// balances; a paid ruby purchase is logged with the server's count and balance and the reserved
 	// product, and measured with the goods' price; a clear of the player's current level is measured
 	// at its milestone, a replay of an older one is not. (The shop's rows and a played level are

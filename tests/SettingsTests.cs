@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Settings, language, colour-blind mode and sound (H1-H3, H5).
+// Settings, language, colour-blind mode and sound.
 public class SettingsTests
 {
 	const string Popup = "UI_Popup/_anchor/SettingPopup";

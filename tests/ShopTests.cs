@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The shop and purchases (D1-D9), from the lobby through the stand-in server and billing.
+// The shop and purchases, from the lobby through the stand-in server and billing.
 public class ShopTests
 {
 	const string Dialog = "UI_Popup/Dialog/_message \"";

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The start (A1-A7): logo, language, login, download, lobby.
+// The start: logo, language, login, download, lobby.
 public class StartTests
 {
 	[Fact]
@@ -130,7 +130,7 @@ public class StartTests
 	}
 }
 
-// Common dialogs (H4).
+// Common dialogs.
 public class DialogTests
 {
 	[Fact]

@@ -5,7 +5,7 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-// The tools (I1-I5), each started as its own scene. The host starts them in the data folder, as in
+// The tools, each started as its own scene. The host starts them in the data folder, as in
 // a level designer's project folder, with the shipped levels (MapData/), text tables and chapter layout.
 public class ToolTests : IDisposable
 {
