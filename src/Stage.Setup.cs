@@ -90,11 +90,11 @@ public partial class Stage : MonoBehaviour {
     public void CalculateThiefArea()
     {
         Logger.Log("CalculateThiefArea");
-        var vanta = GetPseudoMapForThief();
+        var countMap = GetPseudoMapForThief();
         var lstLargeArea = new List<BaseHold>();
         var lstMiddleArea = new List<BaseHold>();
         var lstSmallArea = new List<BaseHold>();
-        for (int i = 0; i < vanta.Length; ++i)
+        for (int i = 0; i < countMap.Length; ++i)
         {
             // The map has a fixed 9 columns, so columns and rows beyond the real board are
             // skipped.
@@ -103,13 +103,13 @@ public partial class Stage : MonoBehaviour {
                 continue;
             }
 
-            for (int j = 0; j < vanta[i].Length; ++j)
+            for (int j = 0; j < countMap[i].Length; ++j)
             {
                 if (j < 0 || j >= baseholds[i].Length)
                 {
                     continue;
                 }
-                var count = vanta[i][j];
+                var count = countMap[i][j];
                 if (count >= 19)
                 {
                     lstLargeArea.Add(_baseholds[i][j]);
@@ -139,7 +139,7 @@ public partial class Stage : MonoBehaviour {
             }
         }
         Logger.Log("lstLargeArea.Count = " + lstLargeArea.Count + ", lstMiddleArea = " + lstMiddleArea.Count + ", lstSmallArea = " + lstSmallArea.Count);
-        vanta = null;
+        countMap = null;
 
         var targetLargeAreaCount = Mathf.Max(Scoreboard.instance.GetMissionInfo(DashboardKey.ThiefCountA), 0);
         var targetMiddleAreaCount = Mathf.Max(Scoreboard.instance.GetMissionInfo(DashboardKey.ThiefCountB), 0);
