@@ -348,7 +348,7 @@ public class LPCommon : MonoBehaviour
 	/// </summary>
 	public double curTime
 	{
-		get { return (double)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + _serverTimeOffset; }
+		get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + _serverTimeOffset; }
 	}
 
 	/// <summary>

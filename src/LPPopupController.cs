@@ -317,9 +317,9 @@ public partial class LPPopupController : MonoBehaviour {
   }
   private void OnHeartConsumeAchievement(RES_HeartconsumeAchievement msg){
     Logger.Log.Invoke("msg.resultCode = " + msg.resultCode);
-    // The wait flag is cleared for every result code. Codes other than 1 and 2 do nothing else.
+    // The wait flag is cleared for every result code. Codes other than OK and ALREADY_HEART_CHARGED do nothing else.
     LPCommon.instance.waitingForChargeEvent = false;
-    if (msg.resultCode == 1) {
+    if (msg.resultCode == (int)HeartConsumeAchievementResult.OK) {
       // Save writes the flag to disk now, so it survives a restart even if the app is killed
       // before its normal save.
       PlayerPrefs.SetInt("FreeHeartCharge", 1);
@@ -328,7 +328,7 @@ public partial class LPPopupController : MonoBehaviour {
         _lobbyUIControl.ShowHeartPresentPopup();
       };
       GrowthyController.HeartFullExhausted();
-    } else if (msg.resultCode == 2) {
+    } else if (msg.resultCode == (int)HeartConsumeAchievementResult.ALREADY_HEART_CHARGED) {
       LPCommon.instance.CheckCollaboration();
     }
   }

@@ -552,7 +552,7 @@ public class EventsTests
 
 			// Out of hearts, a lost level asks for the free refill; the server grants it, and it
 			// shows back in the lobby.
-			Answer(game, "RES_HeartconsumeAchievement", Msg("resultCode", 1L));
+			Answer(game, "RES_HeartconsumeAchievement", Msg("resultCode", (long)HeartConsumeAchievementResult.OK));
 			LPCommon.instance.CheckRemainHeart();
 			Assert.True(game.RunUntil(() => Asked(game, "REQ_HeartConsumeAchievement") && !LPCommon.instance.waitingForChargeEvent));
 			Assert.Equal(1, PlayerPrefs.GetInt("FreeHeartCharge", 0));
@@ -574,7 +574,7 @@ public class EventsTests
 			Answer(game, "RES_NoticeInfoList", Msg("noticeInfoList", Notices(
 				Msg("llNoticeSeq", 21L, "noticeInfoType", 1L, "thumbnailImageURL", "$SERVER/notice/notice_1.png", "noticeImageURL", "$SERVER/notice/notice_1.png", "noticeLinkURL", ""),
 				Msg("llNoticeSeq", 22L, "noticeInfoType", 1L, "thumbnailImageURL", "$SERVER/notice/notice_1.png", "noticeImageURL", "$SERVER/notice/notice_1.png", "noticeLinkURL", ""))));
-			Answer(game, "RES_HeartconsumeAchievement", Msg("resultCode", 2L));
+			Answer(game, "RES_HeartconsumeAchievement", Msg("resultCode", (long)HeartConsumeAchievementResult.ALREADY_HEART_CHARGED));
 			game.EnterLobby();
 
 			// The anniversary event's popup comes with the server's notice.

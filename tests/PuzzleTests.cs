@@ -10,7 +10,8 @@ using Xunit;
 public class PuzzleTests
 {
 	// Item types (ItemType): two taken into a level, and the in-game ones.
-	const ushort AddMove = 1, Rainbow = 3, Hammer = 5, Refresh = 6, FailMove = 8;
+	const ushort AddMove = (ushort)ItemType.IT_ADDMOVE, Rainbow = (ushort)ItemType.IT_RAINBOW, Hammer = (ushort)ItemType.IT_HAMMER,
+		Refresh = (ushort)ItemType.IT_REFRESH, FailMove = (ushort)ItemType.IT_FAILMOVE;
 
 	internal const string LevelStartPopup = "UI_Popup/_anchor/LevelStartPopup";
 

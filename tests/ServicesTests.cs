@@ -191,7 +191,7 @@ public class ServicesTests
 		using (GameSession game = new GameSession("English"))
 		{
 			game.EnterLobby();
-			game.server.data["RES_V310_MessageList"] = new Dictionary<string, object> { { "resultCode", 10003 } };
+			game.server.data["RES_V310_MessageList"] = new Dictionary<string, object> { { "resultCode", (int)TALRIREX_ERROR_CODE.ERR_INVALID_USERNO } };
 			Nelo.logs.Clear();
 			game.Do("tap UI_Popup OnMessageButtonClicked");
 			Assert.True(game.RunUntil(() => Nelo.logs.Count > 0, 5f));
