@@ -4,7 +4,7 @@ using Lpp;
 using UnityEngine;
 using Xunit;
 
-public class ServiceTests
+public class UtilityTests
 {
 	[Fact]
 	public void ZipperCompressesAndEncryptsAStringAndBack()
