@@ -76,8 +76,7 @@ public class HorizontalAni : HorizontalDeco
 
         public override LobbyData MakeNewData()
         {
-                AniData j = new AniData();
-                return j;
+                return new AniData();
         }
 
         public override LobbyData GetData()

@@ -78,8 +78,7 @@ public class HorizontalBalloon : HorizontalDeco
 
         public override LobbyData MakeNewData()
         {
-                BalloonData j = new BalloonData();
-                return j;
+                return new BalloonData();
         }
 
         public override LobbyData GetData()

@@ -545,8 +545,7 @@ public class HorizontalBonus : HorizontalButton
 
 	override public LobbyData MakeNewData()
 	{
-		BonusData data = new BonusData();
-		return data;
+		return new BonusData();
 	}
 
 	override public LobbyData GetData()

@@ -184,8 +184,7 @@ public class HorizontalButton : HorizontalObject {
     }
 
     public override LobbyData MakeNewData() {
-        ButtonData data = new ButtonData();
-        return data;
+        return new ButtonData();
     }
 
     public override LobbyData GetData() {

@@ -55,8 +55,7 @@ public class HorizontalDeco : HorizontalObject
 
         public override LobbyData MakeNewData()
         {
-                DecoData j = new DecoData();
-                return j;
+                return new DecoData();
         }
 
         public override LobbyData GetData()

@@ -147,14 +147,12 @@ public class HorizontalGate : HorizontalButton
 
     public override LobbyData MakeNewData()
     {
-        GateData newData = new GateData();
-        return newData;
+        return new GateData();
     }
 
     public override LobbyData GetData()
     {
-        GateData gate = (GateData)base.GetData();
-        return gate;
+        return (GateData)base.GetData();
     }
 
     public void OnButtonClickedGate()

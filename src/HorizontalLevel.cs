@@ -603,8 +603,7 @@ public class HorizontalLevel : HorizontalButton
 
     public override LobbyData MakeNewData()
     {
-        LevelData newData = new LevelData();
-        return newData;
+        return new LevelData();
     }
 
     public override LobbyData GetData()

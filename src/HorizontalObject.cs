@@ -69,8 +69,7 @@ public class HorizontalObject : MonoBehaviour
 
         public virtual LobbyData MakeNewData()
         {
-                LobbyData j = new LobbyData();
-                return j;
+                return new LobbyData();
         }
 
         public virtual LobbyData GetData()

@@ -29,8 +29,7 @@ public class HorizontalSprite : HorizontalDeco
 
 
 	public override LobbyData MakeNewData() {
-		SpriteData spriteData = new SpriteData();
-		return spriteData;
+		return new SpriteData();
 	}
 	public override LobbyData GetData()
 	{

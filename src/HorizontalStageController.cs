@@ -1197,8 +1197,7 @@ public class HorizontalStageController : MonoBehaviour
         // Uses local time, so the version changes at local midnight and two saves on the same day
         // share a version.
         DateTime date = DateTime.Now;
-		string version = date.ToString("yyMMdd");
-        return version; 
+		return date.ToString("yyMMdd");
     }
 
     void WriteUnifiedLobbyInfo()

@@ -489,8 +489,7 @@ public class MapInfoTool : MonoBehaviour
     public string GetVersion()
     {
         System.DateTime now = System.DateTime.Now;
-        string version = now.ToString("yyMMdd");
-        return version;
+        return now.ToString("yyMMdd");
     }
 
     /// <summary>

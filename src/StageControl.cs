@@ -1447,8 +1447,7 @@ public class StageControl : MonoBehaviour
         {
             // Random.Range with ints excludes the upper bound, so the roll is 0 to 10000 and ratio
             // is read as a chance out of 10000.
-            bool result = UnityEngine.Random.Range(0, 10001) < bombRatio;
-            return result;
+            return UnityEngine.Random.Range(0, 10001) < bombRatio;
         }
     }
 
@@ -1456,8 +1455,7 @@ public class StageControl : MonoBehaviour
     {
         get
         {
-            bool result = UnityEngine.Random.Range(0, 10001) < windmillRatio;
-            return result;
+            return UnityEngine.Random.Range(0, 10001) < windmillRatio;
         }
     }
 
@@ -1474,8 +1472,7 @@ public class StageControl : MonoBehaviour
     {
         get
         {
-            bool result = UnityEngine.Random.Range(0, 10001) < chameleonRatio;
-            return result;
+            return UnityEngine.Random.Range(0, 10001) < chameleonRatio;
         }
     }
 
@@ -1542,8 +1539,7 @@ public class StageControl : MonoBehaviour
     {
         get
         {
-            bool result = UnityEngine.Random.Range(0, 10001) < gatpaRatio;
-            return result;
+            return UnityEngine.Random.Range(0, 10001) < gatpaRatio;
         }
     }
 

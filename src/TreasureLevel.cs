@@ -400,8 +400,7 @@ public class TreasureLevel : HorizontalButton
 	
 	public override LobbyData MakeNewData ()
 	{
-		LevelData data = new LevelData();
-		return data;
+		return new LevelData();
 	}
 	
 	public override LobbyData GetData ()
