@@ -347,12 +347,6 @@ namespace Toast.LogNCrash.Implementation
 			
 			return result.ToString ();
 		}
-
-		private static string EscapeJson(string s)
-		{
-			if (s == null) return s;
-			return s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
-		}
 	#region
 		
 		public void exceptionReport(string type, string body, string condition = null, string stackTrace = null)
@@ -481,7 +475,7 @@ namespace Toast.LogNCrash.Implementation
 				string cur_str = cur_msSinceEpoch.ToString();
 				double cur_time = double.Parse(cur_str);
 				
-				String logContent = "{\"logVersion\":\"" + logVersion + "\",\"body\":\"" + EscapeJson(body) + "\",\"projectName\":\"" + LogNCrashSettings.GetterAppKey + "\",\"projectVersion\":\"" + LogNCrashSettings.GetterVersion + "\",\"Platform\":\"" + SystemInfo.operatingSystem.ToString () + "\",\"DeviceModel\":\"" + deviceModel + "\",\"NetworkType\":\"" + networkType + "\",\"sendTime\":\"" + Math.Truncate(cur_time) + "\",\"SymMethod\":\"none\",\"CrashStyle\":\"unity-cs\",\"SdkVersion\":\"" + SdkVersion + "\",\"logLevel\":\"" + type + "\"";
+				String logContent = "{\"logVersion\":\"" + logVersion + "\",\"body\":\"" + LogNCrashCustomField._escapeJson(body) + "\",\"projectName\":\"" + LogNCrashSettings.GetterAppKey + "\",\"projectVersion\":\"" + LogNCrashSettings.GetterVersion + "\",\"Platform\":\"" + SystemInfo.operatingSystem.ToString () + "\",\"DeviceModel\":\"" + deviceModel + "\",\"NetworkType\":\"" + networkType + "\",\"sendTime\":\"" + Math.Truncate(cur_time) + "\",\"SymMethod\":\"none\",\"CrashStyle\":\"unity-cs\",\"SdkVersion\":\"" + SdkVersion + "\",\"logLevel\":\"" + type + "\"";
 				if (stackTrace != null)
 				{
 					string dmp = condition + "\n" + stackTrace;

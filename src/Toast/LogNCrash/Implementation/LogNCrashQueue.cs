@@ -52,19 +52,13 @@ namespace Toast.LogNCrash.Implementation
 				stacktrace = stacktrace.Replace ("\n", "<br>");
 			}
 
-			string logContent = "{\"type\":\"" + EscapeJson(type) + "\",\"condition\":\"" + EscapeJson(condition) + "\",\"stacktrace\":\"" + EscapeJson(stacktrace) + "\"}";
+			string logContent = "{\"type\":\"" + LogNCrashCustomField._escapeJson(type) + "\",\"condition\":\"" + LogNCrashCustomField._escapeJson(condition) + "\",\"stacktrace\":\"" + LogNCrashCustomField._escapeJson(stacktrace) + "\"}";
 			
 			sw.WriteLine(logContent);
 			
 			sw.Flush();
 			sw.Close();
 			fs.Close();
-		}
-		
-		private static string EscapeJson(string s)
-		{
-			if (s == null) return null;
-			return s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
 		}
 		
 		/// <summary>
