@@ -111,10 +111,21 @@ public class LobbyTests
 		using (GameSession game = new GameSession("English"))
 		{
 			game.EnterLobby();
+			const string popup = "UI_Popup/_anchor/LevelStartPopup/";
+			// Level 1 runs the first tutorial: only its first item may be taken, the others are greyed.
+			game.Do("tap " + Level(1) + "/_btn");
+			Assert.True(game.RunUntil(() => LobbyUIControl.instance._popupMgr.isLevelStartPopupShown && !NewLobbyControl.instance.blockInput));
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Equal(i == 0, Player.Find(popup + "Item" + i).GetComponent<UIButton>().isEnabled);
+				Assert.True(game.Shows(popup + "Item" + i + "/Sprite [level_item_0" + (i + 1) + (i == 0 ? "]" : "_inactive]")));
+			}
+			game.Do("tap UI_Popup/_anchor/LevelStartPopup OnCloseButtonClicked");
+			Assert.True(game.RunUntil(() => !LobbyUIControl.instance._popupMgr.isLevelStartPopupShown && !NewLobbyControl.instance.blockInput));
+
 			game.Do("tap " + Level(3) + "/_btn");
 			Assert.True(game.RunUntil(() => LobbyUIControl.instance._popupMgr.isLevelStartPopupShown && !NewLobbyControl.instance.blockInput));
 			Assert.Contains("REQ_PlayLevelMain", game.server.received);
-			const string popup = "UI_Popup/_anchor/LevelStartPopup/";
 			// The level's goal, the friends' scores and the item slots with their counts.
 			Assert.Equal("3", Shown(popup + "_level"));
 			Assert.Equal(Localization.Get("lobby_mission_clear_block"), Shown(popup + "_conditions/_clearBlock"));
@@ -123,6 +134,12 @@ public class LobbyTests
 			Assert.True(game.Shows(popup + "_grid/LevelRankingListItem#1/_medal [medal_2]"));
 			Assert.Equal("1", Shown(popup + "_InventoryCnt0"));
 			Assert.Equal("0", Shown(popup + "_InventoryCnt2"));
+			// Without a tutorial, on a level that allows items, every item may be taken.
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.True(Player.Find(popup + "Item" + i).GetComponent<UIButton>().isEnabled);
+				Assert.True(game.Shows(popup + "Item" + i + "/Sprite [level_item_0" + (i + 1) + "]"));
+			}
 
 			// An item chosen, then play: the level starts with it in the Stage scene.
 			game.Do("tap " + popup + "Item0", "tap " + popup + "Play");
