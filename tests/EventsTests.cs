@@ -257,7 +257,7 @@ public class EventsTests
 			// the island.
 			game.server.data["RES_TreasureIslandLevelStart"] = Msg("levelId", 40001L, "turnCount", 20L, "txId", 88L);
 			game.server.data["RES_TreasureIslandLevelResult"] = Msg("isComplete", true, "levelId", 40001L, "medal", 3L, "score", 3200L, "gatherPoint", 600L,
-				"clearAfterTotalPoint", 3000L, "beforeMyRank", 2L, "afterMyRank", 1L, "leaderBoard", ((Dictionary<string, object>)game.server.data["RES_TreasureIslandJoin"])["leaderBoard"]);
+				"clearAfterTotalPoint", 3000L, "beforeMyRank", 0L, "afterMyRank", 1L, "leaderBoard", ((Dictionary<string, object>)game.server.data["RES_TreasureIslandJoin"])["leaderBoard"]);
 			Answer(game, "RES_TreasureIslandDetailInfo", Msg("resultCode", (long)TALRIREX_ERROR_CODE.ERR_TREASURE_ISLAND_ALREDY_END, "notify", Notices(
 				Msg("type", "RES_TreasureIslandEndNotify", "isSuccess", true, "islandTypeId", 1L,
 					"myRank", Msg("rank", 1L, "point", 1200L, "mid", "u00000000000000000000000000test", "coin", 50L),
@@ -267,7 +267,7 @@ public class EventsTests
 			game.Do("wait 1");
 			StageControl.instance.RequestResult(true);
 			Assert.True(game.RunUntil(() => Asked(game, "REQ_TreasureIslandLevelResult") && Open("TreasureLevelResultPopup")));
-			// The player's rank rose within the island's list: the rank-up shows on the way out.
+			// The player, unranked before, now ranks first in the island's list: the rank-up shows on the way out.
 			game.Do("tap " + Popups + "TreasureLevelResultPopup OnLevelMainButtonClicked");
 			Assert.True(game.RunUntil(() => Open("PlayRankingPopup")));
 			game.Do("tap " + Popups + "PlayRankingPopup OnClosePopupButtonClicked");

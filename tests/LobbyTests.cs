@@ -301,6 +301,13 @@ public class LobbyTests
 			LPPopupController.instance.RequestDailyEvent();
 			game.RunUntil(() => sent.FindAll(r => r == "REQ_DailyPopType").Count == 2 && !NetworkController.isWaitingForResponse);
 			Assert.Single(sent.FindAll(r => r == "REQ_V120_TreasureBoxOpenEnableInfo"));
+
+			// A list of several, none of them the one shown: only the first, the ranking, is shown and kept.
+			game.server.data["RES_DailyPopType"] = Json.Deserialize("{ \"lstPopupType\": [1, 3] }");
+			LPPopupController.instance.RequestDailyEvent();
+			Assert.True(game.RunUntil(() => sent.Contains("REQ_FriendRanking") && !NetworkController.isWaitingForResponse));
+			Assert.Equal("PT_RANKING", PlayerPrefs.GetString("DailyPopup"));
+			Assert.DoesNotContain("REQ_GetSentPresentFriends", sent);
 		}
 	}
 }

@@ -237,6 +237,12 @@ public class MinimonTests
 			Assert.True(game.RunUntil(() => game.Shows(Popups + "EvolutionResultPopup/_labelName \"Blossom\"")));
 			Assert.True(LPGameData.instance.GetMinimon(4).bEquip);
 			Assert.False(LPGameData.instance.GetMinimon(3).bGet);
+			// Once its show ends, a tap on the result plays its sound and leaves the input on; the popup closes.
+			Assert.True(game.RunUntil(() => LobbyUIControl.instance._uicamera.enabled));
+			game.Do("tap " + Popups + "EvolutionResultPopup OnButtonPlaySound");
+			Assert.True(LobbyUIControl.instance._uicamera.enabled);
+			game.Do("tap " + Popups + "EvolutionResultPopup OnClosePopupButtonClicked");
+			Assert.True(game.RunUntil(() => !game.Shows(Popups + "EvolutionResultPopup/_labelName")));
 
 			// A level's start asks which levels give materials; the map marks them.
 			game.Do("tap UI_HLobby/StageController/Chapters/HorizontalStage/_buttonTrans/HorizontalLevel OnButtonClickedLevel");
