@@ -93,6 +93,22 @@ public class LogNCrashTests
 				Assert.Equal("CRASH", crash["logType"]);
 				Assert.Contains("BrokenScript.Update", Encoding.UTF8.GetString(Convert.FromBase64String(crash["DmpData"])));
 				Assert.Contains(logs, l => l["logType"] == "SESSION" && l["body"] == "LogNCrash Init-r" && l["SessionID"] != crash["SessionID"]);
+
+				// An error logged with its stack goes out as a crash whose dump starts with the error.
+				Clear();
+				Debug.LogError("the reward table is empty");
+				Assert.True(game.RunUntil(() => Logs().Any(l => l["body"] == "the reward table is empty"), 5f));
+				SimpleLog error = Logs().First(l => l["body"] == "the reward table is empty");
+				Assert.Equal("CRASH", error["logType"]);
+				Assert.StartsWith("the reward table is empty\n", Encoding.UTF8.GetString(Convert.FromBase64String(error["DmpData"])));
+
+				// A message and a custom field with quotes in them arrive as they were written.
+				Clear();
+				LogNCrash.AddCustomField("chest", "the \"gold\" one");
+				LogNCrash.SendInfo("chest \"gold\" opened");
+				Assert.True(game.RunUntil(() => Logs().Any(l => l["body"] == "chest \"gold\" opened"), 5f));
+				Assert.Equal("the \"gold\" one", Logs().First(l => l["body"] == "chest \"gold\" opened")["chest"]);
+				LogNCrash.RemoveCustomField("chest");
 			}
 			finally
 			{

@@ -227,6 +227,18 @@ public class ToolTests : IDisposable
 			game.Do("tap " + tool + "Game", "tap UI_Tool/MapInfoTool/Skill", "tap " + tool + "Load", "wait 0.1",
 				"tap " + tool + "SelectSkill/Skills/GameSkillListItem/Select");
 			Assert.Equal(value.ToString(), Value(tool + "_inputValue"));
+
+			// The first skill given the lowest free id of its type's block and saved: the minimons
+			// that carry it carry the new id.
+			string renumbered = ((long)((Dictionary<string, object>)((Dictionary<string, object>)shipped["skill"])[id])["M_Skill_Type"] * 10000).ToString();
+			game.Do("tap " + tool + "Set", "tap " + tool + "SelectSkill/Skills/GameSkillListItem/UpdateId", "tap UI_Popup/Dialog/YesNoStyle/Yes", "tap " + tool + "Save");
+			saved = ReadJson("textdata_skill.txt");
+			Assert.True(((Dictionary<string, object>)saved["skill"]).ContainsKey(renumbered));
+			foreach (KeyValuePair<string, object> minimon in (Dictionary<string, object>)shipped["minimon"])
+			{
+				string[] carried = ((string)((Dictionary<string, object>)minimon.Value)["M_Skills"]).Split(',');
+				Assert.Equal(string.Join(",", Array.ConvertAll(carried, s => s == id ? renumbered : s)), ((Dictionary<string, object>)((Dictionary<string, object>)saved["minimon"])[minimon.Key])["M_Skills"]);
+			}
 		}
 	}
 

@@ -94,6 +94,17 @@ public class UiTests
 		Assert.Equal(new[] { "spark_1", "spark_2", "spark_3", "spark_1", "spark_2", "spark_3" }, shown);
 		Assert.False(anim.isPlaying);
 		Assert.Equal("spark_3", sprite.spriteName);
+
+		// Played again with an end: the end comes once the last loop has shown, not at the start.
+		bool ended = false;
+		anim.ShowAnimation(0, () => ended = true);
+		for (int i = 0; i < 500 && anim.isPlaying; i++)
+		{
+			Assert.False(ended);
+			Runtime.Run(0.02f);
+		}
+		Runtime.Run(0.02f);
+		Assert.True(ended);
 	}
 
 	[Fact]
