@@ -50,25 +50,9 @@ namespace Toast.LogNCrash.Implementation
 		{
 			if (s == null)
 				return string.Empty;
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
-			foreach (char c in s)
-			{
-				switch (c)
-				{
-					case '"': sb.Append("\\\""); break;
-					case '\\': sb.Append("\\\\"); break;
-					case '\n': sb.Append("\\n"); break;
-					case '\r': sb.Append("\\r"); break;
-					case '\t': sb.Append("\\t"); break;
-					default:
-						if (c < ' ')
-							sb.Append("\\u" + ((int)c).ToString("x4"));
-						else
-							sb.Append(c);
-						break;
-				}
-			}
-			return sb.ToString();
+			// The JSON string that MiniJSON writes, without its quotes.
+			string json = MiniJSON.Json.Serialize(s);
+			return json.Substring(1, json.Length - 2);
 		}
 		
 		public int _getFieldCount()
