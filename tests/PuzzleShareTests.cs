@@ -34,8 +34,8 @@ public class PuzzleShareTests
 		}
 	}
 
-	// The tutorial's rules: the skip button ends the tutorial at once, and a device shows a level's tutorial
-	// only the first time the level loads.
+	// The tutorial's rules: the skip button ends the tutorial at once, and a device shows a level's
+	// tutorial only the first time the level loads.
 	[Fact]
 	public void TheSkipButtonEndsTheTutorialWhichShowsOnlyOnce()
 	{

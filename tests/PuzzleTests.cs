@@ -9,7 +9,7 @@ using Xunit;
 // then played with drags on the board and taps on the HUD and the popups.
 public class PuzzleTests
 {
-	// Item types (ItemType): two taken into a level, and the in-game ones.
+	// Item types: two taken into a level, and the in-game ones.
 	const ushort AddMove = (ushort)ItemType.IT_ADDMOVE, Rainbow = (ushort)ItemType.IT_RAINBOW, Hammer = (ushort)ItemType.IT_HAMMER,
 		Refresh = (ushort)ItemType.IT_REFRESH, FailMove = (ushort)ItemType.IT_FAILMOVE;
 
