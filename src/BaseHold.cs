@@ -2612,9 +2612,9 @@ public class BaseHold : StageObject
 	}
 
 	/// <summary>
-	/// Takes one layer, or all layers when isimmediately is set. jellyCount drops once per call,
-	/// which the setter records as one ice break. The scoreboard is credited only in jelly-clearing
-	/// missions.
+	/// Takes one layer, or all layers when isimmediately is set. jellyCount drops by the layers
+	/// taken in one step, which the setter records as one ice break. The scoreboard is credited
+	/// only in jelly-clearing missions.
 	/// </summary>
 	public void RemoveJelly( bool isimmediately = false ) {
 		if( !ContainObject( Fly.Indexer.Jelly ) ) {
@@ -2622,6 +2622,7 @@ public class BaseHold : StageObject
 		}
 		
 		Jelly flyJelly = GetObject<Jelly>( Fly.Indexer.Jelly );
+		int layers = 1;
 		
 		if( flyJelly ) {
 			PackedSprite breakIce = GetObject<PackedSprite>( Fly.Indexer.BreakIce );
@@ -2649,6 +2650,7 @@ public class BaseHold : StageObject
 				}
 			}
 			else {
+				layers = flyJelly.durability;
 				flyJelly.durability = 0;
 			}
 			
@@ -2656,7 +2658,7 @@ public class BaseHold : StageObject
 				DestroyJelly();
 			}
 
-			--jellyCount;
+			jellyCount -= layers;
 			if( Scoreboard.instance.missionType == MissionType.JellyClear ) {
 				Scoreboard.instance.Achieve( 0, 0 );
 			}

@@ -63,7 +63,6 @@ public class EventInfoListItem : LPUIListItem
 	public void SetInfo(NOTICE_INFO info)
 	{
 		// 중복 방지
-		_llNoticeSeq = info.llNoticeSeq;
 		if (_thumbnailImageURL != string.Empty)
 		{
 			if (LobbyUIControl.instance._popupMgr.isEventInfoPopupShown)
@@ -71,6 +70,7 @@ public class EventInfoListItem : LPUIListItem
 				LobbyUIControl.instance._popupMgr.eventInfoPopup.CancelDownload(_thumbnailImageURL, _llNoticeSeq);
 			}
 		}
+		_llNoticeSeq = info.llNoticeSeq;
 
 		_thumbnailImageURL = info.thumbnailImageURL;
 		Logger.Log("_thumbnailImageURL : " + _thumbnailImageURL);

@@ -54,13 +54,13 @@ public class LoginStampSlot : MonoBehaviour
 		}
 		else if (stampType == STAMP_TYPE.TODAY)
 		{
-			_bg.spriteName = "StampbgFutureday";
+			_bg.spriteName = "StampbgPresentday";
 			if (_bonusEff)
 				_bonusEff.SetActive(true);
 		}
 		else
 		{
-			_bg.spriteName = "StampbgPresentday";
+			_bg.spriteName = "StampbgFutureday";
 		}
 
 		SetReward(rewardType, rewardAmount);

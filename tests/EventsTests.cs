@@ -536,10 +536,10 @@ public class EventsTests
 			const string stamps = Popups + "LoginStampPopup/_loginStampSlot";
 			Assert.True(game.Shows(stamps + "0/_bg [StampbgPastday]"));
 			Assert.True(Player.Find(stamps + "0/_stamp").activeSelf);
-			Assert.True(game.Shows(stamps + "1/_bg [StampbgFutureday]"));
+			Assert.True(game.Shows(stamps + "1/_bg [StampbgPresentday]"));
 			Assert.True(Player.Find(stamps + "1/_bonusEff").activeSelf);
-			Assert.True(game.Shows(stamps + "2/_bg [StampbgPresentday]"));
-			Assert.True(game.Shows(stamps + "3/_bg [StampbgPresentday]"));
+			Assert.True(game.Shows(stamps + "2/_bg [StampbgFutureday]"));
+			Assert.True(game.Shows(stamps + "3/_bg [StampbgFutureday]"));
 			Assert.True(game.Shows(stamps + "1/_rewardCount \"x50\""));
 			Assert.Equal("12.31~01.07 08:59", Text(Popups + "LoginStampPopup/_eventPeriod"));
 
@@ -586,6 +586,13 @@ public class EventsTests
 			game.Do("tap UI_Popup OnInfoButtonClicked");
 			Assert.True(game.RunUntil(() => Open("EventInfoPopup") && Asked(game, "REQ_NoticeInfoList")));
 			Assert.True(game.RunUntil(() => Player.Find(Popups + "EventInfoPopup/_dragPanel").transform.childCount == 2));
+			// A row given another notice while its picture still waits behind a download drops that wait.
+			EventInfoPopup infoPopup = LobbyUIControl.instance._popupMgr.eventInfoPopup;
+			EventInfoListItem row = Player.Find(Popups + "EventInfoPopup/_dragPanel").GetComponentInChildren<EventInfoListItem>();
+			infoPopup.Download(row._photo, 20, "notice_20.png");
+			row.SetInfo(new NOTICE_INFO { llNoticeSeq = 23, thumbnailImageURL = "notice_23.png" });
+			row.SetInfo(new NOTICE_INFO { llNoticeSeq = 24, thumbnailImageURL = "notice_24.png" });
+			Assert.False(infoPopup.CancelDownload("notice_23.png", 23));
 			game.Do("tap " + Popups + "EventInfoPopup OnClosePopupButtonClicked");
 			Assert.True(game.RunUntil(() => !Open("EventInfoPopup")));
 

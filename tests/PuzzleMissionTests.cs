@@ -119,14 +119,19 @@ public class PuzzleMissionTests
 	}
 
 	// The rules the missions of the board's obstacles rest on, played through the real board:
-	// jelly under the broken pieces goes; a match beside the boss's damage points hurts it (the
-	// damage is applied once the break is over); a goal score counts only on the last move.
+	// jelly under the broken pieces goes, and one of two layers taken at once leaves none; a match
+	// beside the boss's damage points hurts it (the damage is applied once the break is over); a
+	// goal score counts only on the last move.
 	[Fact]
 	public void TheBoardsObstaclesAndScoreReachTheirMissions()
 	{
 		Dictionary<string, object> jelly = new Dictionary<string, object> { { "state", "Normal" }, { "jelly", 1 } };
 		Stage stage = PlayYellows(Level("JellyClear", null, 20, new Dictionary<string, Dictionary<string, object>> { { "0,1", jelly }, { "0,2", jelly } }));
 		Assert.True(Run(() => stage.cleared));
+		Assert.Equal(0, BaseHold.jellyCount);
+		Dictionary<string, object> thick = new Dictionary<string, object> { { "state", "Normal" }, { "jelly", 2 } };
+		stage = BoardTests.LoadStage(Level("JellyClear", null, 20, new Dictionary<string, Dictionary<string, object>> { { "0,1", thick } }));
+		stage.GetBaseHold(0, 1).RemoveJelly(true);
 		Assert.Equal(0, BaseHold.jellyCount);
 
 		List<object> ninja = new List<object> { new Dictionary<string, object> { { "category", "Ninja" }, { "threshold", 1 } } };
